@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UIWidgets;
+using UIWidgets.extensions;
+using UnityEngine.UI;
+
+
+namespace UIWidgetsSamples
+{
+    /// <summary>
+    /// Same filtered list behaviour as PlayerScoreTabView, on a separate component type.
+    /// </summary>
+    public class PlayerScoreTabWindow: ListViewCustomHeight<PlayerScoreTabLineComponent,PlayerScoreTabLine>
+    {
+        ObservableList<PlayerScoreTabLine> fullDataSource;
+
+        /// <summary>
+        /// Gets or sets the data source.
+        /// </summary>
+        /// <value>Data source.</value>
+        public ObservableList<PlayerScoreTabLine> FullDataSource {
+            get {
+                return fullDataSource;
+            }
+            set {
+                if (fullDataSource != null){
+                    // Unsubscribe from the old list first so its later changes no longer rebuild
+                    // this view.
+                    fullDataSource.OnChange -= UpdateDataSource;
+                }
+                fullDataSource = value;
+                if (fullDataSource != null) {
+                    fullDataSource.OnChange += UpdateDataSource;
+                }
+                // Rebuild at once so the visible list matches the new source, even when it is
+                // null.
+                UpdateDataSource();
+            }
+        }
+
+        Func<PlayerScoreTabLine,bool> filter;
+
+        public Func<PlayerScoreTabLine,bool> Filter {
+            get {
+                return filter;
+            }
+            set {
+                filter = value;
+                UpdateDataSource();
+            }
+        }
+
+        /// <summary>
+        /// Clears and refills DataSource from FullDataSource; BeginUpdate and EndUpdate group this
+        /// into one change notification.
+        /// </summary>
+        void UpdateDataSource()
+        {
+            DataSource.BeginUpdate();
+            DataSource.Clear();
+            if (filter != null)
+            {
+                // Assumes FullDataSource is set; Start creates it when none was assigned.
+                DataSource.AddRange(FullDataSource.Where(Filter));
+            }
+            else
+            {
+                DataSource.AddRange(FullDataSource);
+            }
+            DataSource.EndUpdate();
+            
+        }
+
+        /// <summary>
+        /// Fill DataSource with values.
+        /// </summary>
+        bool isStarted = false;
+        public override void Start()
+        {
+
+            // Start may be called more than once; the flag keeps the base setup and subscription
+            // from running twice.
+            if (isStarted)
+            {
+                return;
+            }
+            isStarted = true;
+            base.Start();
+
+            if (fullDataSource == null)
+            {
+                fullDataSource = new ObservableList<PlayerScoreTabLine>(true);
+                // Lines already in DataSource, such as ones set in the inspector, become the full
+                // list so filtering does not drop them.
+                fullDataSource.AddRange(DataSource);
+
+                fullDataSource.OnChange += UpdateDataSource;
+
+                UpdateDataSource();
+            }
+        }
+
+        [UnityEngine.SerializeField]
+		private PlayerScoreTabView SomeChatView;
+		public void UsingListView()
+		{
+			SomeChatView.FullDataSource.Add(new PlayerScoreTabLine(){UserName = "some name"});
+			SomeChatView.Filter = x => x.UserName == "some name";
+		}
+        protected override void SetData(PlayerScoreTabLineComponent component, PlayerScoreTabLine item) {
+            component.SetData(item);
+        }
+
+        protected override void HighlightColoring(PlayerScoreTabLineComponent component) {
+
+        }
+        protected override void SelectColoring(PlayerScoreTabLineComponent component)
+        {
+        }
+        protected override void DefaultColoring(PlayerScoreTabLineComponent component) {
+        }
+    }
+}
