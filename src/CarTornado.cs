@@ -2180,7 +2180,7 @@ public class CarTornado : Photon.MonoBehaviour
         if (staticObject != null && collision.gameObject.GetComponent<Rigidbody>() == null)
         {
             //light static objects get physics when the car hits them
-            if (staticObject.objectMassType == StaticTornadoObject.ObjectMass.VERY_LIGHT ||
+            if (staticObject.objectMassType == StaticTornadoObject.ObjectMass.EXTRA_LIGHT ||
                 staticObject.objectMassType == StaticTornadoObject.ObjectMass.LIGHT ||
                 staticObject.objectMassType == StaticTornadoObject.ObjectMass.MEDIUM)
             {

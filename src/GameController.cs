@@ -757,12 +757,12 @@ public class GameController : Photon.MonoBehaviour {
 	}
 
 	private void chooseRandomWeather() {
-		if(GlobalValues.Instance.getWeather() != GlobalValues.Weather.RANDOM) {
+		if(GlobalValues.Instance.getWeather() != GlobalValues.Weather.EMPTY) {
 			weatherIndex = GlobalValues.Instance.getUnistormWeatherIndex();
 		} else {
 			weatherIndex = 11;
 		}
-		if(GlobalValues.Instance.getTimeOfDay() != GlobalValues.TimeOfDay.RANDOM) {
+		if(GlobalValues.Instance.getTimeOfDay() != GlobalValues.TimeOfDay.EMPTY) {
 			timeOfDay = GlobalValues.getTimeOfDayHour(GlobalValues.Instance.getTimeOfDay());
 		} else {
 			GlobalValues.TimeOfDay randomTimeOfDay = GlobalValues.TimeOfDay.AFTERNOON;
@@ -951,9 +951,9 @@ public class GameController : Photon.MonoBehaviour {
 			if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_FREE_ROAMING ||
 				GlobalValues.Instance.gameType == GlobalValues.GameType.ONLINE_FREE_ROAMING)
 			{
-				if(GlobalValues.Instance.getGameMode() == GlobalValues.GameMode.TORNADO_DEMO_FEEDBACK) {
+				if(GlobalValues.Instance.getGameMode() == GlobalValues.GameMode.PHOTO) {
 					if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_FREE_ROAMING ||
-						GlobalValues.Instance.onlineMode == GlobalValues.OnlineMode.OFFICIAL)
+						GlobalValues.Instance.onlineMode == GlobalValues.OnlineMode.PLAY_PUBLIC)
 					{
 						if(unistorm.hourCounter == 0 || unistorm.hourCounter == 12) { //Rest hours
 							if(!hasGainXPToday) { //Give XP only once for each rest hour
@@ -1004,7 +1004,7 @@ public class GameController : Photon.MonoBehaviour {
 					}
 					if(gameTimer.GetValue() < 0) {
 						photonView.RPC("gameOver", PhotonTargets.All, scores.getTeamScore(PunTeams.Team.red), scores.getTeamScore(PunTeams.Team.blue), scores.getTeamScore(PunTeams.Team.none), false);
-					} else if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION && GlobalValues.Instance.gameMode == GlobalValues.GameMode.TORNADO_DEMO_FEEDBACK) {
+					} else if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION && GlobalValues.Instance.gameMode == GlobalValues.GameMode.PHOTO) {
 						if(snapshotScript.getRemainingExposures() <= 0 && GlobalValues.Instance.getPodsCount() == 0) {
 							if(GlobalValues.Instance.getMissionValues().secondaryObjective == MissionValues.MissionObjective.SINGLE_PHOTO_SCORE || GlobalValues.Instance.getMissionValues().secondaryObjectiveSuccess) {
 								photonView.RPC("gameOver", PhotonTargets.All, scores.getTeamScore(PunTeams.Team.red), scores.getTeamScore(PunTeams.Team.blue), scores.getTeamScore(PunTeams.Team.none), false);

@@ -9,7 +9,7 @@ using Photon;
 /// Rest menu for the home: offline it fast-forwards the weather clock for a fixed number of hours
 /// and heals; online it heals instantly or starts a sleep or reset vote.
 /// </summary>
-public class HomeRestUI : MonoBehaviour
+public class HomeRestUI : UnityEngine.MonoBehaviour
 {
     [HideInInspector]
     public GameObject offlineButtons;

@@ -317,7 +317,7 @@ public class NetworkUIMenu : Photon.PunBehaviour
         Fader.Fade("Loading", Color.black, 1f);
     }
 
-    public void OnConnectedToMaster()
+    public override void OnConnectedToMaster()
     {
         PhotonPlayer player = PhotonNetwork.player;
         // Clears the team left from an earlier session before the mode chooser is shown.

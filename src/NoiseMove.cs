@@ -48,7 +48,7 @@ public class NoiseMove : MonoBehaviour
         currentDirection = Vector3.Lerp(currentDirection, targetDirection, acceleration * 0.25f * Time.deltaTime);
         updatePosition(currentDirection, true);
 
-        if (GetComponent<Tornado>().tornadoType == TornadoType.NATURAL)
+        if (GetComponent<Tornado>().tornadoType == Tornado.TornadoType.REAL)
         {
             if (transform.position.x > GameController.Instance.getPlayableSquare().xMax || transform.position.x < GameController.Instance.getPlayableSquare().xMin
                 || transform.position.z > GameController.Instance.getPlayableSquare().yMax || transform.position.z < GameController.Instance.getPlayableSquare().yMin)

@@ -43,8 +43,8 @@ public class ObjectDamage : MonoBehaviour {
         colAudio.spatialBlend = 1f;
         colAudio.rolloffMode = AudioRolloffMode.Linear;
 
-        // VOID or no GameController leaves clip arrays empty, so no sound plays.
-        if (objectDamageType != StaticTornadoObject.ObjectDamageType.VOID && GameController.Instance != null)
+        // NONE or no GameController leaves clip arrays empty, so no sound plays.
+        if (objectDamageType != StaticTornadoObject.ObjectDamageType.NONE && GameController.Instance != null)
         {
             switch (objectDamageType)
             {

@@ -326,7 +326,7 @@ public class Player : Photon.MonoBehaviour
 		// sets the team colors
 		playerTeam = PhotonNetwork.player.GetTeam();
 		changePlayerColor(PhotonNetwork.player.GetTeam());
-		if (GlobalValues.Instance.onlineValues.onlineTask == OnlineValues.Task.CREATE_ROOM ||
+		if (GlobalValues.Instance.onlineValues.onlineTask == OnlineValues.Task.CREATE_PRIVATE ||
 			GlobalValues.Instance.onlineValues.onlineTask == OnlineValues.Task.JOIN_PRIVATE) {
 			onlineInactivityTime *= 2;
 		}

@@ -99,7 +99,7 @@ public class Scores : MonoBehaviour {
 			neutralTabSecondaryObjectiveText.text = GlobalValues.Instance.getMissionValues ().getSecondaryObjectiveText ();
 			ingamePrimaryObjectiveText.text = GlobalValues.Instance.getMissionValues ().getPrimaryObjectiveText ();
 			ingameSecondaryObjectiveText.text = GlobalValues.Instance.getMissionValues ().getSecondaryObjectiveText ();
-            if (GlobalValues.Instance.getMissionValues().secondaryObjective == GlobalValues.SecondaryObjective.NONE) {
+            if (GlobalValues.Instance.getMissionValues().secondaryObjective == MissionValues.MissionObjective.NONE) {
                 neutralTabSecondaryObjectiveText.gameObject.SetActive(false);
                 neutralTabSecondaryObjectiveCheck.gameObject.SetActive(false);
                 ingameSecondaryObjectiveText.gameObject.SetActive(false);

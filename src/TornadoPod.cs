@@ -220,8 +220,8 @@ public class TornadoPod : Photon.MonoBehaviour
             if (tor == null)
                 continue;
 
-            // Only enabled waterspouts that touch the ground can count.
-            if (tor.tornadoType != Tornado.TornadoType.WATERSPOUT)
+            // Only enabled real tornadoes that touch the ground can count.
+            if (tor.tornadoType != Tornado.TornadoType.REAL)
                 continue;
 
             if (tor.state != Tornado.TornadoState.ENABLED)

@@ -25,7 +25,7 @@ public class Utils
 	/// </summary>
 	/// <param name="root">gameObject root.</param>
 	/// <param name="isInitialSelection">If set to <c>true</c> then this is the initial selection.</param>
-	public static void selectFirstButton(GameObject root, bool isInitialSelection)
+	public static void selectFirstButton(GameObject root, bool isInitialSelection = true)
 	{
 		// Acts only in controller mode. Other input modes leave the selection untouched.
 		if( GlobalValues.Instance.inputMode == InputControl.eInputState.Controller) {

@@ -136,7 +136,7 @@ public class VehicleInput : MonoBehaviour
 			car.radioPlayer.toggleRadioMode();
 	}
 	
-	private Player rewiredPlayer;
+	private Rewired.Player rewiredPlayer;
 	void FixedUpdate()
 	{
 		if(target == null)

@@ -1,5 +1,6 @@
 using System;
 using UIWidgets;
+using UIWidgets.extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,0 +1,111 @@
+// The host's side of the engine: starts a scene through the builders, steps the frame loop and carries out the typed
+// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, quit).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public static class Game
+	{
+		public const float FrameTime = 1f / 60f;
+
+		public static bool HasQuit { get { return EngineLoop.quitRequested; } }
+
+		public static void Start(string scene)
+		{
+			EngineLoop.sceneBuilder = Scenes.Build;
+			SceneManager.LoadScene(scene);
+			EngineLoop.Step();
+		}
+
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count && !HasQuit; i++)
+				EngineLoop.Step();
+		}
+
+		public static void Wait(float seconds)
+		{
+			Frames(Mathf.Max(1, Mathf.RoundToInt(seconds / FrameTime)));
+		}
+
+		public static string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return "";
+			string argument = words.Length > 1 ? words[1] : "";
+			string rest = words.Length > 2 ? words[2] : "";
+			switch (words[0])
+			{
+				case "click":
+					Button button = Active<Button>(argument);
+					if (button == null)
+						return "no active button " + argument + "\n";
+					button.onClick.Invoke();
+					break;
+				case "press":
+					Input.SetButton(argument, true);
+					Frames(1);
+					Input.SetButton(argument, false);
+					break;
+				case "hold":
+					Input.SetButton(argument, true);
+					break;
+				case "release":
+					Input.SetButton(argument, false);
+					break;
+				case "axis":
+					Input.SetAxis(argument, float.Parse(rest, CultureInfo.InvariantCulture));
+					break;
+				case "select":
+					Dropdown dropdown = Active<Dropdown>(argument);
+					if (dropdown == null)
+						return "no active dropdown " + argument + "\n";
+					dropdown.value = int.Parse(rest, CultureInfo.InvariantCulture);
+					break;
+				case "type":
+					InputField field = Active<InputField>(argument);
+					if (field == null)
+						return "no active input field " + argument + "\n";
+					field.text = rest;
+					field.onEndEdit.Invoke(rest);
+					break;
+				case "wait":
+					Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+					return "";
+				case "screen":
+					return Screen();
+				case "quit":
+					Application.Quit();
+					return "";
+				default:
+					return "unknown command " + words[0] + "\n";
+			}
+			Frames(1);
+			return "";
+		}
+
+		/// <summary>The scene's name, every active Text with its text, and the active buttons.</summary>
+		public static string Screen()
+		{
+			StringBuilder screen = new StringBuilder();
+			screen.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0))
+				screen.Append("text ").Append(text.name).Append(": ").Append(text.text.Replace("\n", " | ")).Append('\n');
+			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable))
+				screen.Append("button ").Append(button.name).Append('\n');
+			return screen.ToString();
+		}
+
+		static T Active<T>(string name) where T : Behaviour
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name && c.enabled);
+		}
+	}
+}

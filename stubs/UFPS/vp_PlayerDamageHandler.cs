@@ -1,0 +1,20 @@
+// Stand-in for UFPS's vp_PlayerDamageHandler: the player's health, starting full and lowered by Damage while enabled.
+using UnityEngine;
+
+public class vp_PlayerDamageHandler : MonoBehaviour
+{
+	public float MaxHealth = 10f;
+	public float CurrentHealth;
+
+	protected virtual void Awake()
+	{
+		CurrentHealth = MaxHealth;
+	}
+
+	public virtual void Damage(float damage)
+	{
+		if (!enabled || CurrentHealth <= 0f)
+			return;
+		CurrentHealth = Mathf.Max(0f, CurrentHealth - damage);
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for Unity's BillboardAsset: a billboard (far tree) asset.
+namespace UnityEngine
+{
+	public class BillboardAsset : Object
+	{
+	}
+}

@@ -1,0 +1,22 @@
+// Stand-in for Unity's Shader: a named shader; Find hands back one shader object per name.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+
+		public static Shader Find(string name)
+		{
+			Shader shader;
+			if (!s_Shaders.TryGetValue(name, out shader))
+			{
+				shader = new Shader();
+				shader.name = name;
+				s_Shaders[name] = shader;
+			}
+			return shader;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for Unity's TextureFormat: the pixel format a texture is made with.
+namespace UnityEngine
+{
+	public enum TextureFormat
+	{
+		Alpha8 = 1,
+		ARGB4444 = 2,
+		RGB24 = 3,
+		RGBA32 = 4,
+		ARGB32 = 5,
+		RGB565 = 7,
+		DXT1 = 10,
+		DXT5 = 12,
+		BGRA32 = 14
+	}
+}
