@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -19,6 +20,7 @@ namespace Host
 		public static void Start(string scene)
 		{
 			EngineLoop.sceneBuilder = Scenes.Build;
+			Prefabs.RegisterAll();
 			SceneManager.LoadScene(scene);
 			EngineLoop.Step();
 		}
@@ -36,31 +38,43 @@ namespace Host
 
 		public static string Execute(string line)
 		{
-			string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0)
+			string trimmed = line.Trim();
+			if (trimmed.Length == 0)
 				return "";
-			string argument = words.Length > 1 ? words[1] : "";
-			string rest = words.Length > 2 ? words[2] : "";
-			switch (words[0])
+			int space = trimmed.IndexOf(' ');
+			string command = space < 0 ? trimmed : trimmed.Substring(0, space);
+			string argument = space < 0 ? "" : trimmed.Substring(space + 1).Trim();
+			// axis and select take a name (which may hold spaces) and a number at the end; type takes a name and the text.
+			int split = command == "type" ? argument.IndexOf(' ') : argument.LastIndexOf(' ');
+			string rest = "";
+			if ((command == "axis" || command == "select" || command == "type") && split > 0)
+			{
+				rest = argument.Substring(split + 1);
+				argument = argument.Substring(0, split);
+			}
+			switch (command)
 			{
 				case "click":
 					Button button = Active<Button>(argument);
 					if (button == null)
 						return "no active button " + argument + "\n";
-					button.onClick.Invoke();
+					button.OnPointerClick(new PointerEventData(EventSystem.current));
 					break;
 				case "press":
+					UseDevice(argument);
 					Input.SetButton(argument, true);
 					Frames(1);
 					Input.SetButton(argument, false);
 					break;
 				case "hold":
+					UseDevice(argument);
 					Input.SetButton(argument, true);
 					break;
 				case "release":
 					Input.SetButton(argument, false);
 					break;
 				case "axis":
+					UseDevice(argument);
 					Input.SetAxis(argument, float.Parse(rest, CultureInfo.InvariantCulture));
 					break;
 				case "select":
@@ -85,7 +99,7 @@ namespace Host
 					Application.Quit();
 					return "";
 				default:
-					return "unknown command " + words[0] + "\n";
+					return "unknown command " + command + "\n";
 			}
 			Frames(1);
 			return "";
@@ -101,6 +115,17 @@ namespace Host
 			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable))
 				screen.Append("button ").Append(button.name).Append('\n');
 			return screen.ToString();
+		}
+
+		/// <summary>The device that a typed input name belongs to becomes Rewired's last active controller.</summary>
+		static void UseDevice(string name)
+		{
+			if (name.StartsWith("Joystick", StringComparison.OrdinalIgnoreCase))
+				Rewired.ReInput.lastActiveControllerType = Rewired.ControllerType.Joystick;
+			else if (name.StartsWith("Mouse", StringComparison.OrdinalIgnoreCase))
+				Rewired.ReInput.lastActiveControllerType = Rewired.ControllerType.Mouse;
+			else
+				Rewired.ReInput.lastActiveControllerType = Rewired.ControllerType.Keyboard;
 		}
 
 		static T Active<T>(string name) where T : Behaviour
