@@ -678,7 +678,7 @@ public class GameController : Photon.MonoBehaviour {
 
 		GPSInitialAltitude = GPSCameras[0].orthographicSize;
 
-		GlobalValues.Instance.currentMoney = new SafeFloat(GlobalValues.Instance.moneyAtStart);
+		GlobalValues.Instance.currentMoney = new SafeFloat(GlobalValues.Instance.initialMoney());
 		GlobalValues.Instance.currentGPSUpgrade = 0;
 		GlobalValues.Instance.currentProbeUpgrade = 0;
 		GlobalValues.Instance.currentWindCompassUpgrade = 0;

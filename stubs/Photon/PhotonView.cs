@@ -108,7 +108,8 @@ public class PhotonView : MonoBehaviour
 
 	private bool CanSend(string methodName)
 	{
-		if (PhotonNetwork.offlineMode || PhotonNetwork.inRoom) {
+		// As PUN: offline too, an RPC needs a room (offline mode's room comes from CreateRoom or JoinRoom).
+		if (PhotonNetwork.inRoom) {
 			return true;
 		}
 		Debug.LogWarning("RPC " + methodName + " dropped: the client is not in a room.");
