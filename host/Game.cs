@@ -105,7 +105,7 @@ namespace Host
 			return "";
 		}
 
-		/// <summary>The scene's name, every active Text with its text, and the active buttons.</summary>
+		/// <summary>The scene's name, every active Text with its text, and the active buttons (the selected one marked).</summary>
 		public static string Screen()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -113,7 +113,7 @@ namespace Host
 			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0))
 				screen.Append("text ").Append(text.name).Append(": ").Append(text.text.Replace("\n", " | ")).Append('\n');
 			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable))
-				screen.Append("button ").Append(button.name).Append('\n');
+				screen.Append("button ").Append(button.name).Append(EventSystem.current != null && EventSystem.current.currentSelectedGameObject == button.gameObject ? " (selected)\n" : "\n");
 			return screen.ToString();
 		}
 
