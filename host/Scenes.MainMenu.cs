@@ -212,60 +212,15 @@ namespace Host
 
 			GameObject preview = Make.Go("CharacterAndCarPreview", customizeMenu.transform);
 			CharacterAndCarUpdator updator = preview.AddComponent<CharacterAndCarUpdator>();
-			updator.characterMalePrefab = Body("CharacterMale");
-			updator.characterFemalePrefab = Body("CharacterFemale");
+			updator.characterMalePrefab = Prefabs.CharacterBody(PlayerBody.Gender.MALE);
+			updator.characterFemalePrefab = Prefabs.CharacterBody(PlayerBody.Gender.FEMALE);
 			updator.characterPosition = Make.Go("CharacterPosition", preview.transform).transform;
-			updator.truckController = Truck(preview.transform);
+			updator.truckController = Prefabs.Truck(preview.transform);
 			updator.paintNoPatternMaterial = Make.Blank<Material>("PaintNoPattern");
 			updator.paintMilitaryPatternMaterial = Make.Blank<Material>("PaintMilitaryPattern");
 			updator.paintPoliceBlackWhitePatternMaterial = Make.Blank<Material>("PaintPoliceBlackWhitePattern");
 			updator.paintPoliceRedBluePatternMaterial = Make.Blank<Material>("PaintPoliceRedBluePattern");
 			return customizeMenu;
-		}
-
-		/// <summary>A character body template (a prefab of the scene): skin renderer and materials, three of each cloth.</summary>
-		static GameObject Body(string name)
-		{
-			GameObject body = Make.Go(name);
-			PlayerBody playerBody = body.AddComponent<PlayerBody>();
-			playerBody.skinRenderers = new Renderer[] { Make.Go("Skin", body.transform).AddComponent<SkinnedMeshRenderer>() };
-			playerBody.skinMaterials = Make.Blanks<Material>(System.Enum.GetValues(typeof(PlayerBody.SkinColor)).Length);
-			playerBody.ownerInvisibleRenderers = playerBody.skinRenderers;
-			playerBody.transportPosition = Make.Go("TransportPosition", body.transform).transform;
-			playerBody.topCloths = Cloths(body.transform, "Top");
-			playerBody.bottomCloths = Cloths(body.transform, "Bottom");
-			playerBody.shoesCloths = Cloths(body.transform, "Shoes");
-			EngineLoop.MakeTemplate(body);
-			return body;
-		}
-
-		static GameObject[] Cloths(Transform body, string name)
-		{
-			GameObject[] cloths = new GameObject[3];
-			for (int i = 0; i < cloths.Length; i++)
-			{
-				cloths[i] = Make.Go(name + i, body);
-				cloths[i].AddComponent<SkinnedMeshRenderer>();
-			}
-			return cloths;
-		}
-
-		/// <summary>The pickup truck model: LOD 0 with its five material slots (paint, non paint, unused, lights, interior), a wheel and the police accessories.</summary>
-		static TruckController Truck(Transform parent)
-		{
-			GameObject truck = Make.Go("Truck", parent);
-			TruckController controller = truck.AddComponent<TruckController>();
-			MeshRenderer lod = Make.Go("TruckLOD0", truck.transform).AddComponent<MeshRenderer>();
-			lod.materials = Make.Blanks<Material>(5);
-			controller.truckMeshLODs = new[] { lod.gameObject };
-			MeshRenderer wheel = Make.Go("Wheel", truck.transform).AddComponent<MeshRenderer>();
-			wheel.material = Make.Blank<Material>("Wheel");
-			controller.Wheels = new[] { wheel.gameObject };
-			controller.WheelBones = new[] { Make.Go("WheelBone", truck.transform).transform };
-			MeshRenderer accessories = Make.Go("PoliceAccessories", truck.transform).AddComponent<MeshRenderer>();
-			accessories.material = Make.Blank<Material>("Accessories");
-			controller.policeAccessories = accessories.gameObject;
-			return controller;
 		}
 
 		static GameObject ImageGallery(Transform parent)
