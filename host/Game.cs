@@ -1,8 +1,10 @@
 // The host's side of the engine: starts a scene through the builders, steps the frame loop and carries out the typed
-// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, quit).
+// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, look, quit).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -95,6 +97,8 @@ namespace Host
 					return "";
 				case "screen":
 					return Screen();
+				case "look":
+					return Look(argument);
 				case "quit":
 					Application.Quit();
 					return "";
@@ -105,16 +109,56 @@ namespace Host
 			return "";
 		}
 
-		/// <summary>The scene's name, every active Text with its text, and the active buttons (the selected one marked).</summary>
+		/// <summary>The scene's name, every active Text with its text, the options of the active dropdowns and the active buttons
+		/// (the selected one marked).</summary>
 		public static string Screen()
 		{
 			StringBuilder screen = new StringBuilder();
 			screen.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
 			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0))
 				screen.Append("text ").Append(text.name).Append(": ").Append(text.text.Replace("\n", " | ")).Append('\n');
+			foreach (Dropdown dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>().Where(d => d.enabled))
+				screen.Append("dropdown ").Append(dropdown.name).Append(": ").Append(string.Join(" | ", dropdown.options.Select(o => o.text))).Append('\n');
 			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable))
 				screen.Append("button ").Append(button.name).Append(EventSystem.current != null && EventSystem.current.currentSelectedGameObject == button.gameObject ? " (selected)\n" : "\n");
 			return screen.ToString();
+		}
+
+		/// <summary>What the active object of that name shows: each active renderer under it (its path from the object) with
+		/// its main material and the colours and numbers set on that material.</summary>
+		public static string Look(string name)
+		{
+			GameObject root = GameObject.Find(name);
+			if (root == null)
+				return "no active object " + name + "\n";
+			StringBuilder look = new StringBuilder();
+			foreach (Renderer renderer in root.GetComponentsInChildren<Renderer>().Where(r => r.enabled))
+			{
+				string path = "";
+				for (Transform t = renderer.transform; t != root.transform; t = t.parent)
+					path = "/" + t.name + path;
+				look.Append("renderer ").Append(root.name).Append(path).Append(": ");
+				Material material = renderer.sharedMaterial;
+				if (material != null)
+				{
+					look.Append(material.name);
+					foreach (var color in (Dictionary<string, Color>)materialColors.GetValue(material))
+						look.Append(' ').Append(color.Key).Append("=#").Append(Hex(color.Value.r)).Append(Hex(color.Value.g)).Append(Hex(color.Value.b));
+					foreach (var number in (Dictionary<string, float>)materialFloats.GetValue(material))
+						look.Append(' ').Append(number.Key).Append('=').Append(number.Value.ToString(CultureInfo.InvariantCulture));
+				}
+				look.Append('\n');
+			}
+			return look.ToString();
+		}
+
+		// The material stand-in keeps its properties to itself, as a shader does; the screen reads them as the eye would.
+		static readonly FieldInfo materialColors = typeof(Material).GetField("m_Colors", BindingFlags.NonPublic | BindingFlags.Instance);
+		static readonly FieldInfo materialFloats = typeof(Material).GetField("m_Floats", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		static string Hex(float channel)
+		{
+			return Mathf.RoundToInt(Mathf.Clamp01(channel) * 255f).ToString("X2");
 		}
 
 		/// <summary>The device that a typed input name belongs to becomes Rewired's last active controller.</summary>

@@ -134,7 +134,7 @@ namespace Host
 			SkinnedMeshRenderer hands = Make.Go("Hands", body.transform).AddComponent<SkinnedMeshRenderer>();
 			playerBody.ownerInvisibleRenderers = new Renderer[] { head, hair };
 			playerBody.skinRenderers = new Renderer[] { head, hands };
-			playerBody.skinMaterials = Make.Blanks<Material>(System.Enum.GetValues(typeof(PlayerBody.SkinColor)).Length);
+			playerBody.skinMaterials = System.Array.ConvertAll(System.Enum.GetNames(typeof(PlayerBody.SkinColor)), skin => Make.Blank<Material>("Skin" + skin));
 			head.sharedMaterial = playerBody.skinMaterials[0];
 			hands.sharedMaterial = playerBody.skinMaterials[0];
 			playerBody.topCloths = Cloths(body.transform, "Top");

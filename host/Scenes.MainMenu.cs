@@ -220,6 +220,7 @@ namespace Host
 			updator.paintMilitaryPatternMaterial = Make.Blank<Material>("PaintMilitaryPattern");
 			updator.paintPoliceBlackWhitePatternMaterial = Make.Blank<Material>("PaintPoliceBlackWhitePattern");
 			updator.paintPoliceRedBluePatternMaterial = Make.Blank<Material>("PaintPoliceRedBluePattern");
+			CustomizeRows(customizeMenu.transform, updator);
 			return customizeMenu;
 		}
 

@@ -214,6 +214,7 @@ public class Player : Photon.MonoBehaviour
 		if (photonView.isMine) {
 			photonUserId = PhotonNetwork.player.ID;
 		    updatePlayerBody(GlobalValues.Instance.gender);
+		    body.GetComponent<PlayerBody>().updateApearance(GlobalValues.Instance.skinColor, GlobalValues.Instance.topClothIndex, GlobalValues.Instance.bottomClothIndex, GlobalValues.Instance.shoesClothIndex);
 		}
 	}
 

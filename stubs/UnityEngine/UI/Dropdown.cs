@@ -74,6 +74,13 @@ namespace UnityEngine.UI
 			RefreshShownValue();
 		}
 
+		public void ClearOptions()
+		{
+			m_Options.Clear();
+			m_Value = 0;
+			RefreshShownValue();
+		}
+
 		public void RefreshShownValue()
 		{
 			if (captionText != null)
