@@ -79,9 +79,18 @@ namespace Host
 					break;
 				case "select":
 					Dropdown dropdown = Active<Dropdown>(argument);
-					if (dropdown == null)
-						return "no active dropdown " + argument + "\n";
-					dropdown.value = int.Parse(rest, CultureInfo.InvariantCulture);
+					if (dropdown != null)
+					{
+						dropdown.value = int.Parse(rest, CultureInfo.InvariantCulture);
+						break;
+					}
+					// A list or tile view: its row showing that item index is clicked.
+					UIWidgets.ListViewBase list = Active<UIWidgets.ListViewBase>(argument);
+					UIWidgets.ListViewItem row = list == null ? null : (list.Container ?? list.transform).GetComponentsInChildren<UIWidgets.ListViewItem>()
+						.FirstOrDefault(r => r.Index == int.Parse(rest, CultureInfo.InvariantCulture));
+					if (row == null)
+						return "no active dropdown or list item " + argument + " " + rest + "\n";
+					row.OnPointerClick(new PointerEventData(EventSystem.current));
 					break;
 				case "type":
 					InputField field = Active<InputField>(argument);
