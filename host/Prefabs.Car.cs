@@ -294,7 +294,7 @@ namespace Host
 			radio.FMRadioInfoTitle = Make.Text(radioPanel.transform, "FMRadioInfoTitle");
 			radio.FMRadioInfoText = Make.Text(radioPanel.transform, "FMRadioInfoText");
 			radio.FMRadioInfoText.gameObject.AddComponent<AudioSource>();
-			radio.EASWarningInfoText = Make.Text(radioPanel.transform, "EASWarningInfoText");
+			radio.EASWarningInfoText = Make.Text(radioPanel.transform, "EASWarningInfoText", "EMERGENCY ALERT");
 			radio.EASWarningInfoText.gameObject.SetActive(false);
 		}
 

@@ -47,7 +47,7 @@ namespace Host
 			GameObject hail = Make.Go("HailSound");
 			hail.AddComponent<AudioSource>().loop = true;
 			controller.hailSound = hail.AddComponent<AudioFadeIn>();
-			controller.radioManager = Make.Go("RadioManager").AddComponent<Crosstales.Radio.RadioManager>();
+			Radio(controller);
 
 			// Map limits, the parents of tornadoes and their warnings, the lightning bolt and the photo camera.
 			Transform limits = Make.Go("MapLimits").transform;

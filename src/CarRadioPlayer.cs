@@ -38,6 +38,7 @@ public class CarRadioPlayer : MonoBehaviour {
     private float FMRadioInfoTimer;
     private bool[] savedSirenState;
     private float radioVolume = 0.4f;
+    private float radioVolumeMultiplier = 0.5f;
     private bool isEmittingWarning;
     private float warningTime;
     private float warningTimer;
@@ -160,12 +161,11 @@ public class CarRadioPlayer : MonoBehaviour {
         if (isEmittingWarning)
         {
             warningTimer += Time.deltaTime;
-            // Restores the volume saved when the warning began, plus any multiplier changes made
-            // while it played.
+            // Restores the radio's volume with the multiplier in force now.
             if (warningTimer > warningTime)
             {
                 // End warning
-                radioAudioSource.volume = radioVolume;
+                radioAudioSource.volume = radioVolume * radioVolumeMultiplier;
                 FMRadioInfoText.gameObject.SetActive(true);
                 EASWarningInfoText.gameObject.SetActive(false);
                 isEmittingWarning = false;
@@ -403,7 +403,6 @@ public class CarRadioPlayer : MonoBehaviour {
         warningTimer = 0;
         warningTime = warningAudio.length;
         // Pause the FM Radio
-        radioVolume = radioAudioSource.volume;
         radioAudioSource.volume = 0;
 
         FMRadioInfoText.gameObject.SetActive(false);
@@ -416,10 +415,10 @@ public class CarRadioPlayer : MonoBehaviour {
 
     public void setRadioVolumeMultiplier(float multiplier)
     {
-        // During a warning only the saved volume is scaled; it is applied when the warning ends.
+        // During a warning the multiplier is kept; it is applied when the warning ends.
+        radioVolumeMultiplier = multiplier;
         if (isEmittingWarning)
         {
-            radioVolume = radioVolume * multiplier;
             return;
         }
         radioAudioSource.volume = radioVolume * multiplier;
@@ -605,13 +604,23 @@ public class CarRadioPlayer : MonoBehaviour {
         if(Path.GetExtension(path) == ".mp3")
         {
             ThreadPool.QueueUserWorkItem(delegate (object obj) {
-                audioFileReader = new AudioFileReader(path);
-                // audioFileReader.Length is used both as the float count and as the clip's sample
-                // length.
-                audioData = new float[(int)audioFileReader.Length];
-                audioFileReader.Read(audioData, 0, (int)audioFileReader.Length);
+                int samples;
+                try
+                {
+                    audioFileReader = new AudioFileReader(path);
+                    // Length is in bytes of float output: a quarter of it in floats, read
+                    // interleaved, so the clip has samples / channels per channel.
+                    audioData = new float[(int)(audioFileReader.Length / sizeof(float))];
+                    samples = audioFileReader.Read(audioData, 0, audioData.Length);
+                    audioFileReader.Dispose();
+                }
+                catch (Exception)
+                {
+                    UnityThread.executeInUpdate(failedMusicFile);
+                    return;
+                }
                 UnityThread.executeInUpdate(() => {
-                    AudioClip audioClip = AudioClip.Create(Path.GetFileNameWithoutExtension(path), (int)audioFileReader.Length, audioFileReader.WaveFormat.Channels, audioFileReader.WaveFormat.SampleRate, false);
+                    AudioClip audioClip = AudioClip.Create(Path.GetFileNameWithoutExtension(path), samples / audioFileReader.WaveFormat.Channels, audioFileReader.WaveFormat.Channels, audioFileReader.WaveFormat.SampleRate, false);
                     audioClip.SetData(audioData, 0);
                     radioAudioSource.clip = audioClip;
                     radioAudioSource.Play();
@@ -625,9 +634,14 @@ public class CarRadioPlayer : MonoBehaviour {
         {
             WWW www = new WWW("file://" + path);
             AudioClip audioClip = www.GetAudioClip();
-            // Other formats load through WWW; each frame yields until the clip is loaded.
+            // Other formats load through WWW; each frame yields until the clip is loaded or fails.
             while (audioClip.loadState != AudioDataLoadState.Loaded)
             {
+                if (audioClip.loadState == AudioDataLoadState.Failed)
+                {
+                    failedMusicFile();
+                    yield break;
+                }
                 yield return www;
             }
             audioClip.name = Path.GetFileNameWithoutExtension(path);
@@ -636,5 +650,12 @@ public class CarRadioPlayer : MonoBehaviour {
             showMusicTrackName();
             loadingLocalFile = false;
         }
+    }
+
+    // An unreadable file shows the local error; the next frame moves on to the next track.
+    private void failedMusicFile()
+    {
+        FMRadioInfoText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("UI.Ingame.FM.LocalError");
+        loadingLocalFile = false;
     }
 }

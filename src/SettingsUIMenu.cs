@@ -195,5 +195,8 @@ public class SettingsUIMenu : MonoBehaviour
 			return;
 		PlayerPrefs.SetString(PlayerPrefsManager.Settings_RadioLocalDirectory, directory);
 		PlayerPrefs.Save();
+		// In the game, the car radio rescans the new folder.
+		if(GameController.Instance != null && GameController.Instance.getLocalCar() != null)
+			GameController.Instance.getLocalCar().radioPlayer.refresh();
 	}
 }

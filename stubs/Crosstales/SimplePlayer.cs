@@ -1,4 +1,4 @@
-// Stand-in for Crosstales Radio's SimplePlayer: steps through the manager's stations and plays the current one on the RadioPlayer beside it, telling its listeners of station changes and audio starts.
+// Stand-in for Crosstales Radio's SimplePlayer: steps through the manager's stations and plays the current one on the RadioPlayer beside it, telling its listeners of station changes (each time a stopped player tunes in) and audio starts.
 using System.Collections.Generic;
 using Crosstales.Radio.Model;
 using UnityEngine;
@@ -54,8 +54,8 @@ namespace Crosstales.Radio
 		{
 			if (CountStations() == 0)
 				return;
-			if (player.CurrentStation == null)
-				changeStation(0);
+			if (!player.isAudioPlaying)
+				changeStation(Mathf.Max(0, stationIndex) % CountStations());
 			player.Play();
 			if (OnAudioStart != null)
 				OnAudioStart(player.CurrentStation);
@@ -70,7 +70,8 @@ namespace Crosstales.Radio
 		{
 			if (CountStations() == 0)
 				return;
-			changeStation((stationIndex + 1) % CountStations());
+			stationIndex = (stationIndex + 1) % CountStations();
+			player.Stop();
 			Play();
 		}
 
@@ -78,14 +79,14 @@ namespace Crosstales.Radio
 		{
 			if (CountStations() == 0)
 				return;
-			changeStation((stationIndex - 1 + CountStations()) % CountStations());
+			stationIndex = (Mathf.Max(0, stationIndex) - 1 + CountStations()) % CountStations();
+			player.Stop();
 			Play();
 		}
 
 		private void changeStation(int index)
 		{
 			stationIndex = index;
-			player.Stop();
 			player.CurrentStation = Stations[index];
 			if (OnStationChange != null)
 				OnStationChange(player.CurrentStation);

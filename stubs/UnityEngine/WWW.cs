@@ -1,7 +1,8 @@
-// Stand-in for Unity's WWW, for local files only (file:// URLs): reads the file at once; GetAudioClip reads WAV and Ogg Vorbis headers for the clip's length (other data gives a clip whose load failed).
+// Stand-in for Unity's WWW, for local files only (file:// URLs): reads the file at once; GetAudioClip decodes WAV (PCM or float) and Ogg Vorbis (through the served NVorbis decoder) into the clip's samples (other data gives a clip whose load failed).
 using System;
 using System.IO;
 using System.Text;
+using NVorbis;
 
 namespace UnityEngine
 {
@@ -35,26 +36,38 @@ namespace UnityEngine
 			return clip;
 		}
 
-		// RIFF/WAVE: channels and rate from "fmt ", the sample count from the "data" chunk size.
+		// RIFF/WAVE: channels, rate and sample format from "fmt ", the interleaved samples from the "data" chunk.
 		private static bool ReadWav(AudioClip clip, byte[] b)
 		{
 			if (b.Length < 12 || Encoding.ASCII.GetString(b, 0, 4) != "RIFF" || Encoding.ASCII.GetString(b, 8, 4) != "WAVE")
 				return false;
-			int channels = 0, rate = 0, bits = 0, pos = 12;
+			int format = 0, channels = 0, rate = 0, bits = 0, pos = 12;
 			while (pos + 8 <= b.Length)
 			{
 				string id = Encoding.ASCII.GetString(b, pos, 4);
 				int size = BitConverter.ToInt32(b, pos + 4);
 				if (id == "fmt " && pos + 24 <= b.Length)
 				{
+					format = BitConverter.ToInt16(b, pos + 8);
 					channels = BitConverter.ToInt16(b, pos + 10);
 					rate = BitConverter.ToInt32(b, pos + 12);
 					bits = BitConverter.ToInt16(b, pos + 22);
+					// WAVE_FORMAT_EXTENSIBLE names the real format at the start of its sub-format GUID.
+					if (format == -2 && size >= 40 && pos + 34 <= b.Length)
+						format = BitConverter.ToInt16(b, pos + 32);
 				}
 				else if (id == "data" && channels > 0 && bits > 0)
 				{
-					int frames = Math.Min(size, b.Length - pos - 8) / (channels * bits / 8);
+					int width = bits / 8;
+					bool isFloat = format == 3 && bits == 32;
+					if (!(format == 1 || isFloat) || width < 1 || width > 4)
+						return false;
+					int frames = Math.Min(size, b.Length - pos - 8) / (channels * width);
+					float[] data = new float[frames * channels];
+					for (int i = 0, at = pos + 8; i < data.Length; i++, at += width)
+						data[i] = isFloat ? BitConverter.ToSingle(b, at) : Pcm(b, at, width);
 					clip.Set(frames, channels, rate);
+					clip.SetData(data, 0);
 					return true;
 				}
 				pos += 8 + size + (size & 1);
@@ -62,30 +75,42 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Ogg Vorbis: channels and rate from the identification header, the sample count from the
-		// granule position of the last page.
+		// One little-endian integer sample scaled to -1..1 (8-bit samples are unsigned).
+		private static float Pcm(byte[] b, int at, int width)
+		{
+			if (width == 1)
+				return (b[at] - 128) / 128f;
+			int value = 0;
+			for (int k = 0; k < width; k++)
+				value |= b[at + k] << (8 * (k + 4 - width));
+			return value / 2147483648f;
+		}
+
+		// Ogg Vorbis, decoded whole.
 		private static bool ReadOgg(AudioClip clip, byte[] b)
 		{
-			if (b.Length < 28 || Encoding.ASCII.GetString(b, 0, 4) != "OggS")
+			if (b.Length < 4 || Encoding.ASCII.GetString(b, 0, 4) != "OggS")
 				return false;
-			int header = 27 + b[26];
-			if (header + 16 > b.Length || b[header] != 1 || Encoding.ASCII.GetString(b, header + 1, 6) != "vorbis")
-				return false;
-			int channels = b[header + 11];
-			int rate = BitConverter.ToInt32(b, header + 12);
-			long granule = 0;
-			for (int pos = b.Length - 27; pos >= 0; pos--)
+			try
 			{
-				if (b[pos] == 'O' && b[pos + 1] == 'g' && b[pos + 2] == 'g' && b[pos + 3] == 'S')
+				using (VorbisReader reader = new VorbisReader(new MemoryStream(b), true))
 				{
-					granule = BitConverter.ToInt64(b, pos + 6);
-					break;
+					long total = reader.TotalSamples;
+					if (reader.Channels <= 0 || total <= 0 || total * reader.Channels > int.MaxValue)
+						return false;
+					float[] data = new float[total * reader.Channels];
+					int read = 0, n;
+					while (read < data.Length && (n = reader.ReadSamples(data, read, data.Length - read)) > 0)
+						read += n;
+					clip.Set(read / reader.Channels, reader.Channels, reader.SampleRate);
+					clip.SetData(data, 0);
+					return true;
 				}
 			}
-			if (channels <= 0 || rate <= 0 || granule <= 0 || granule > int.MaxValue)
+			catch (Exception)
+			{
 				return false;
-			clip.Set((int)granule, channels, rate);
-			return true;
+			}
 		}
 
 		public void Dispose() { }

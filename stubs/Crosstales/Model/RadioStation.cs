@@ -1,4 +1,4 @@
-// Stand-in for Crosstales Radio's RadioStation: one internet radio station.
+// Stand-in for Crosstales Radio's RadioStation: one internet radio station (its stream is never fetched).
 using System;
 
 namespace Crosstales.Radio.Model
@@ -7,6 +7,7 @@ namespace Crosstales.Radio.Model
 	public class RadioStation
 	{
 		public string Name = string.Empty;
+		public string Url = string.Empty;
 		public bool UpdateDataAtPlay = true;
 	}
 }
