@@ -1004,7 +1004,7 @@ public class GameController : Photon.MonoBehaviour {
 					}
 					if(gameTimer.GetValue() < 0) {
 						photonView.RPC("gameOver", PhotonTargets.All, scores.getTeamScore(PunTeams.Team.red), scores.getTeamScore(PunTeams.Team.blue), scores.getTeamScore(PunTeams.Team.none), false);
-					} else if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION && GlobalValues.Instance.gameMode == GlobalValues.GameMode.PHOTO) {
+					} else if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION && GlobalValues.Instance.getGameMode() == GlobalValues.GameMode.PHOTO) {
 						if(snapshotScript.getRemainingExposures() <= 0 && GlobalValues.Instance.getPodsCount() == 0) {
 							if(GlobalValues.Instance.getMissionValues().secondaryObjective == MissionValues.MissionObjective.SINGLE_PHOTO_SCORE || GlobalValues.Instance.getMissionValues().secondaryObjectiveSuccess) {
 								photonView.RPC("gameOver", PhotonTargets.All, scores.getTeamScore(PunTeams.Team.red), scores.getTeamScore(PunTeams.Team.blue), scores.getTeamScore(PunTeams.Team.none), false);

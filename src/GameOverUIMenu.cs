@@ -3,7 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// GameOver scene: shows the results GameController.gameOver stored in GlobalValues (how the match
-/// ended and the scores) and goes back to the main menu.
+/// ended and the scores) and goes back to the main menu. After a mission it also shows the
+/// objectives reached, awards the mission XP, unlocks the next mission when the mission is won and
+/// sends the score to the mission's leaderboard.
 /// </summary>
 public class GameOverUIMenu : MonoBehaviour {
 	public GameObject finishTitle;
@@ -17,6 +19,18 @@ public class GameOverUIMenu : MonoBehaviour {
 	public Text blueScoreText;
 
 	public GameObject selectedObject;
+
+	public GameObject missionObject;
+	public GameObject missionWonTitle;
+	public GameObject missionLostTitle;
+	public Text primaryObjectiveText;
+	public Image primaryObjectiveCheck;
+	public Text secondaryObjectiveText;
+	public Image secondaryObjectiveCheck;
+	public Sprite checkOnSprite;
+	public Sprite checkOffSprite;
+	public GameObject newMissionObject;
+	public LeaderboardMission leaderboard;
 
 	void Start () {
 		Cursor.visible = true;
@@ -34,8 +48,44 @@ public class GameOverUIMenu : MonoBehaviour {
 		redScoreText.text = GlobalValues.Instance.redTeamScore.ToString();
 		blueScoreText.text = GlobalValues.Instance.blueTeamScore.ToString();
 
+		bool isMission = GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION;
+		missionObject.SetActive(isMission);
+		if(isMission) {
+			showMissionResults(isDead);
+		}
+
 		MainUIMenu.selectUIObject(selectedObject);
 		Fader.UnFade(Color.black, 3f);
+	}
+
+	private void showMissionResults(bool isDead) {
+		MissionValues mission = GlobalValues.Instance.getMissionValues();
+		int missionIndex = GlobalValues.Instance.getMissionsIndex();
+		int score = GlobalValues.Instance.neutralTeamScore;
+
+		// Won when the crew's score reaches the objective score, the same rule as the in-game check.
+		bool hasWon = !isDead && score >= GlobalValues.Instance.getObjectiveScore();
+		missionWonTitle.SetActive(hasWon);
+		missionLostTitle.SetActive(!hasWon);
+		primaryObjectiveText.text = mission.getPrimaryObjectiveText();
+		primaryObjectiveCheck.sprite = hasWon ? checkOnSprite : checkOffSprite;
+		bool hasSecondaryObjective = mission.secondaryObjective != MissionValues.MissionObjective.NONE;
+		secondaryObjectiveText.gameObject.SetActive(hasSecondaryObjective);
+		secondaryObjectiveCheck.gameObject.SetActive(hasSecondaryObjective);
+		secondaryObjectiveText.text = mission.getSecondaryObjectiveText();
+		secondaryObjectiveCheck.sprite = mission.secondaryObjectiveSuccess ? checkOnSprite : checkOffSprite;
+
+		OnlineLevel.addMissionXP(missionIndex, score, hasWon);
+
+		// A won mission unlocks the next one; replaying an earlier mission never locks later ones.
+		int nextMission = missionIndex + 1;
+		bool unlocked = hasWon && nextMission < GlobalValues.Instance.missionsValues.Length && nextMission > PlayerPrefs.GetInt(PlayerPrefsManager.AVAILABLE_MISSION_INDEX, 0);
+		if(unlocked) {
+			PlayerPrefs.SetInt(PlayerPrefsManager.AVAILABLE_MISSION_INDEX, nextMission);
+		}
+		newMissionObject.SetActive(unlocked);
+
+		leaderboard.updateLeaderboard(missionIndex);
 	}
 
 	public void showMainMenu () {
