@@ -92,8 +92,9 @@ namespace Host
 					CarSpawnerAt(root.transform, "CarSpawner", 1, new Vector3(100f * i + 6f, 0f, 0f), false);
 				controller.spawnersMissions[i] = root;
 			}
-			controller.spawnersOnlineVersus = Make.Go("SpawnersOnlineVersus", null, false);
-			controller.spawnersOnlineFreeRoaming = Make.Go("SpawnersOnlineFreeRoaming", null, false);
+			controller.spawnersOnlineVersus = OnlineVersusSpawners();
+			controller.spawnersOnlineFreeRoaming = FreeRoamingSpawners("SpawnersOnlineFreeRoaming", cow);
+			OnlineFreeRoamingPlaces(controller.spawnersOnlineFreeRoaming);
 			controller.carRespawners1Root = Make.Go("CarRespawners1");
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");
@@ -110,6 +111,7 @@ namespace Host
 			canvas.gameObject.AddComponent<Canvas>();
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
+			OnlineScoreTabs(controller);
 			Messages(canvas, controllerObject, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
 			controller.generalStoreUIObject = Make.Go("GeneralStore", canvas, false, true);

@@ -111,7 +111,7 @@ namespace Host
 			menu.ImageGallery = ImageGallery(canvas);
 			menu.MissionsMenu = MissionsMenu(canvas, menu);
 			menu.FreeRoamingMenu = FreeRoamingMenu(canvas, menu);
-			menu.NetworkMenu = Make.Go("NetworkMenu", canvas, false, true);
+			menu.NetworkMenu = NetworkMenu(canvas, menu);
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
 		}

@@ -488,6 +488,9 @@ public class GameController : Photon.MonoBehaviour {
 		if(!PhotonNetwork.offlineMode) {
 			PhotonPlayer[] playerList = getIndexOrderedPlayersList();
 			for (int i = 0; i < playerList.Length; i++) {
+				if(playerList[i] == PhotonNetwork.player || TeamExtensions.GetGameIndex(playerList[i]) == 0) {
+					continue;
+				}
 				if(localPlayerGeneralGameIndex < TeamExtensions.GetGameIndex(playerList[i])) {
 					break;
 				}
@@ -1120,8 +1123,8 @@ public class GameController : Photon.MonoBehaviour {
 		GlobalValues.Instance.redTeamScore = redScore;
 		GlobalValues.Instance.blueTeamScore = blueScore;
 		GlobalValues.Instance.neutralTeamScore = neutralScore;
-		GlobalValues.Instance.blueTeamPlayers = PunTeams.PlayersPerTeam[PunTeams.Team.blue];
-		GlobalValues.Instance.redTeamPlayers = PunTeams.PlayersPerTeam[PunTeams.Team.red];
+		GlobalValues.Instance.blueTeamPlayers = new List<PhotonPlayer>(PunTeams.PlayersPerTeam[PunTeams.Team.blue]);
+		GlobalValues.Instance.redTeamPlayers = new List<PhotonPlayer>(PunTeams.PlayersPerTeam[PunTeams.Team.red]);
 		GlobalValues.Instance.blueTeamPlayers.Sort(Scores.SortByScore);
 		GlobalValues.Instance.redTeamPlayers.Sort(Scores.SortByScore);
 		if(PhotonNetwork.isMasterClient) {
@@ -2060,7 +2063,9 @@ public class GameController : Photon.MonoBehaviour {
 				PhotoScore = ScoreExtensions.GetPhotoScore(player).ToString(),
 				PodScore = ScoreExtensions.GetPodScore(player).ToString(),
 				DeathCount = ScoreExtensions.GetDeathCount(player).ToString(),
-				Ping = ScoreExtensions.GetPing(player).ToString()
+				Ping = ScoreExtensions.GetPing(player).ToString(),
+				UserTeam = TeamExtensions.GetTeam(player),
+				ConnectionState = PhotonPlayer.Find(player.ID) == null ? -1 : (votationPlayerIds.ContainsKey(TeamExtensions.GetViewId(player)) ? 1 : 0)
 			};
 			if(playerScoreTabWindow.DataSource.Count > i) {
 				playerScoreTabWindow.DataSource[i] = playerScoreTabLine;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// GameOver scene: shows the results GameController.gameOver stored in GlobalValues (how the match
-/// ended and the scores) and goes back to the main menu.
+/// ended and the scores), gives the versus XP and goes back to the main menu.
 /// </summary>
 public class GameOverUIMenu : MonoBehaviour {
 	public GameObject finishTitle;
@@ -33,9 +33,20 @@ public class GameOverUIMenu : MonoBehaviour {
 		neutralScoreText.text = GlobalValues.Instance.neutralTeamScore.ToString();
 		redScoreText.text = GlobalValues.Instance.redTeamScore.ToString();
 		blueScoreText.text = GlobalValues.Instance.blueTeamScore.ToString();
+		if (isVersus) {
+			addVersusXP();
+		}
 
 		MainUIMenu.selectUIObject(selectedObject);
 		Fader.UnFade(Color.black, 3f);
+	}
+
+	// The local player earns his own score as XP; more when his team scored more than the other.
+	private void addVersusXP () {
+		PunTeams.Team team = TeamExtensions.GetTeam(PhotonNetwork.player);
+		int teamScore = team == PunTeams.Team.red ? GlobalValues.Instance.redTeamScore : GlobalValues.Instance.blueTeamScore;
+		int otherTeamScore = team == PunTeams.Team.red ? GlobalValues.Instance.blueTeamScore : GlobalValues.Instance.redTeamScore;
+		OnlineLevel.addOnlineVersusXP(ScoreExtensions.GetScore(PhotonNetwork.player), teamScore > otherTeamScore);
 	}
 
 	public void showMainMenu () {

@@ -175,6 +175,7 @@ public class OnlineAuthentication : MonoBehaviour {
 		customAuth.AddAuthParameter("username", _playFabPlayerIdCache);    // expected by PlayFab custom auth service
 		//We add "token" parameter. PlayFab expects it to contain Photon Authentication Token issues to your during previous step.
 		customAuth.AddAuthParameter("token", obj.PhotonCustomAuthenticationToken);
+		PhotonNetwork.AuthValues = customAuth;
 
 		GetGeneralData();
 	}
@@ -265,7 +266,7 @@ public class OnlineAuthentication : MonoBehaviour {
 			}
 			GlobalValues.Instance.SetInitialInfoText (result.Data["INITIAL_INFO"]);
 
-			GlobalValues.Instance.xpMultiplier = new SafeFloat(float.Parse(result.Data["XP_MULTIPLIER"]));
+			GlobalValues.Instance.xpMultiplier = new SafeFloat(float.Parse(result.Data["XP_MULTIPLIER"], System.Globalization.CultureInfo.InvariantCulture));
 
 			string LevelUnlock = result.Data["LEVEL_UNLOCK_AWARDS"];
 			PlayerPrefs.SetString(PlayerPrefsManager.LEVEL_REWARDS, LevelUnlock);

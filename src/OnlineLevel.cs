@@ -12,7 +12,7 @@ public class OnlineLevel : MonoBehaviour {
 		int xp = score;
 
 		if (hasWon) {
-			xp *= (int)(GlobalValues.Instance.xpMultiplier.GetValue () / 0.50f);
+			xp = (int)(xp * GlobalValues.Instance.xpMultiplier.GetValue () / 0.50f);
 		}
 
 		addXP (xp);
@@ -24,7 +24,7 @@ public class OnlineLevel : MonoBehaviour {
 		int xp = score;
 		
 		if (hasWon) {
-			xp *= (int)(GlobalValues.Instance.xpMultiplier.GetValue ());
+			xp = (int)(xp * GlobalValues.Instance.xpMultiplier.GetValue ());
 		}
 		
 		addXP (xp);
@@ -33,7 +33,7 @@ public class OnlineLevel : MonoBehaviour {
 	public static void addFreeRoamingXP (int score) {
 		int xp = score;
 
-		xp *= (int)(GlobalValues.Instance.xpMultiplier.GetValue () * 0.5f);
+		xp = (int)(xp * GlobalValues.Instance.xpMultiplier.GetValue () * 0.5f);
 
 		addXP (xp);
 	}

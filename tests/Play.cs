@@ -19,7 +19,8 @@ public static class Play
 			Directory.CreateDirectory(dataFolder);
 		}
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataFolder);
-		PhotonNetwork.Disconnect();
+		PhotonNetwork.ResetServer();
+		PlayFab.PlayFabStandInServer.Clear();
 		SteamManager.Initialized = false;
 		EngineLoop.Reset();
 		Game.Start(scene);

@@ -1,11 +1,11 @@
-// Stand-in for PUN classic's PhotonNetwork: offline mode runs fully in this process; online, the "server" is also inside this process (rooms made here, one player).
+// Stand-in for PUN classic's PhotonNetwork: offline mode runs fully in this process; online, the "server" is also inside this process (rooms made here; other players are remote players a test adds, see PhotonNetwork.Remote.cs).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class PhotonNetwork
+public static partial class PhotonNetwork
 {
 	public static PhotonLogLevel logLevel = PhotonLogLevel.ErrorsOnly;
 	public static bool automaticallySyncScene;
@@ -132,6 +132,11 @@ public static class PhotonNetwork
 		}
 		state = ClientState.ConnectingToMasterserver;
 		PhotonHandler.Enqueue(() => {
+			if (!running) {
+				state = ClientState.PeerCreated;
+				SendMonoMessage("OnFailedToConnectToPhoton", "ExceptionOnConnect");
+				return;
+			}
 			state = ClientState.ConnectedToMaster;
 			SendMonoMessage("OnConnectedToMaster");
 		});
@@ -158,9 +163,10 @@ public static class PhotonNetwork
 	{
 	}
 
+	// The in-process server answers a frame after each request: the round trip takes one frame.
 	public static int GetPing()
 	{
-		return 0;
+		return connected && !offline ? Mathf.RoundToInt(Time.unscaledDeltaTime * 1000f) : 0;
 	}
 
 	public static void CacheSendMonoMessageTargets(Type type)
@@ -271,6 +277,9 @@ public static class PhotonNetwork
 			} else {
 				EnterRoom(serverRoom);
 				SendMonoMessage("OnJoinedRoom");
+				if (automaticallySyncScene && serverRoom.loadedLevel != null && !isMasterClient) {
+					SceneManager.LoadSceneAsync(serverRoom.loadedLevel);
+				}
 			}
 		});
 		return true;
@@ -297,6 +306,9 @@ public static class PhotonNetwork
 
 	public static AsyncOperation LoadLevelAsync(string levelName)
 	{
+		if (currentRoom != null && isMasterClient) {
+			currentRoom.loadedLevel = levelName;
+		}
 		return SceneManager.LoadSceneAsync(levelName);
 	}
 

@@ -1,11 +1,15 @@
 // Stand-in for PUN's PhotonPlayer: a player in the room (actor number, nickname, custom properties), ordered by ID.
 using System;
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 
 public class PhotonPlayer : IComparable<PhotonPlayer>, IComparable
 {
 	private string nickName = string.Empty;
 	private readonly Hashtable customProperties = new Hashtable();
+
+	// The names of the RPCs this remote player received (PhotonNetwork.AddRemotePlayer).
+	public readonly List<string> ReceivedRpcs = new List<string>();
 
 	public PhotonPlayer(int actorID, string name)
 	{

@@ -80,15 +80,28 @@ public class PhotonView : MonoBehaviour
 		if (!CanSend(methodName)) {
 			return;
 		}
+		PhotonNetwork.SendToRemotes(methodName, target, PhotonNetwork.player);
 		switch (target) {
 			case PhotonTargets.All:
-				ExecuteRpc(methodName, parameters);
+				ExecuteRpc(methodName, parameters, PhotonNetwork.player);
 				break;
 			case PhotonTargets.MasterClient:
 				if (PhotonNetwork.isMasterClient) {
-					ExecuteRpc(methodName, parameters);
+					ExecuteRpc(methodName, parameters, PhotonNetwork.player);
 				}
 				break;
+		}
+	}
+
+	// An RPC that the remote player sender sent through this view: it runs here when target reaches the local player.
+	public void RpcFrom(PhotonPlayer sender, string methodName, PhotonTargets target, params object[] parameters)
+	{
+		if (!CanSend(methodName)) {
+			return;
+		}
+		PhotonNetwork.SendToRemotes(methodName, target, sender);
+		if (target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient) {
+			ExecuteRpc(methodName, parameters, sender);
 		}
 	}
 
@@ -102,7 +115,9 @@ public class PhotonView : MonoBehaviour
 			return;
 		}
 		if (targetPlayer == PhotonNetwork.player) {
-			ExecuteRpc(methodName, parameters);
+			ExecuteRpc(methodName, parameters, PhotonNetwork.player);
+		} else {
+			targetPlayer.ReceivedRpcs.Add(methodName);
 		}
 	}
 
@@ -116,7 +131,7 @@ public class PhotonView : MonoBehaviour
 		return false;
 	}
 
-	private void ExecuteRpc(string methodName, object[] parameters)
+	private void ExecuteRpc(string methodName, object[] parameters, PhotonPlayer sender)
 	{
 		if (parameters == null) {
 			parameters = new object[0];
@@ -137,7 +152,7 @@ public class PhotonView : MonoBehaviour
 				} else if (methodParameters.Length == parameters.Length + 1 && methodParameters[parameters.Length].ParameterType == typeof(PhotonMessageInfo) && PhotonNetwork.ParametersMatch(methodParameters, parameters, parameters.Length)) {
 					callArgs = new object[parameters.Length + 1];
 					parameters.CopyTo(callArgs, 0);
-					callArgs[parameters.Length] = new PhotonMessageInfo(PhotonNetwork.player, Time.time, this);
+					callArgs[parameters.Length] = new PhotonMessageInfo(sender, Time.time, this);
 				}
 				if (callArgs == null) {
 					continue;

@@ -1,4 +1,4 @@
-// Stand-in for PUN's Room: the room the local player is in, with its players and master client.
+// Stand-in for PUN's Room: the room the local player is in, with its players, master client and the scene its master loaded.
 using System.Collections.Generic;
 
 public class Room : RoomInfo
@@ -6,6 +6,7 @@ public class Room : RoomInfo
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal int masterClientId;
 	internal int nextActorNumber = 1;
+	internal string loadedLevel;
 
 	internal Room(string roomName, RoomOptions options) : base(roomName, options == null ? (byte)0 : options.MaxPlayers, options == null || options.IsOpen, options == null || options.IsVisible)
 	{

@@ -8,7 +8,7 @@ namespace PlayFab
 {
 	public static class PlayFabClientAPI
 	{
-		private static string loggedInPlayFabId;
+		internal static string loggedInPlayFabId;
 
 		public static void LoginWithSteam(LoginWithSteamRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
