@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// GameOver scene: shows the results GameController.gameOver stored in GlobalValues (how the match
 /// ended and the scores) and goes back to the main menu. After a mission it also shows the
 /// objectives reached, awards the mission XP, unlocks the next mission when the mission is won and
-/// sends the score to the mission's leaderboard.
+/// sends the score to the mission's leaderboard. After a versus match it gives the versus XP.
 /// </summary>
 public class GameOverUIMenu : MonoBehaviour {
 	public GameObject finishTitle;
@@ -47,6 +47,9 @@ public class GameOverUIMenu : MonoBehaviour {
 		neutralScoreText.text = GlobalValues.Instance.neutralTeamScore.ToString();
 		redScoreText.text = GlobalValues.Instance.redTeamScore.ToString();
 		blueScoreText.text = GlobalValues.Instance.blueTeamScore.ToString();
+		if (isVersus) {
+			addVersusXP();
+		}
 
 		bool isMission = GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION;
 		missionObject.SetActive(isMission);
@@ -86,6 +89,14 @@ public class GameOverUIMenu : MonoBehaviour {
 		newMissionObject.SetActive(unlocked);
 
 		leaderboard.updateLeaderboard(missionIndex);
+	}
+
+	// The local player earns his own score as XP; more when his team scored more than the other.
+	private void addVersusXP () {
+		PunTeams.Team team = TeamExtensions.GetTeam(PhotonNetwork.player);
+		int teamScore = team == PunTeams.Team.red ? GlobalValues.Instance.redTeamScore : GlobalValues.Instance.blueTeamScore;
+		int otherTeamScore = team == PunTeams.Team.red ? GlobalValues.Instance.blueTeamScore : GlobalValues.Instance.redTeamScore;
+		OnlineLevel.addOnlineVersusXP(ScoreExtensions.GetScore(PhotonNetwork.player), teamScore > otherTeamScore);
 	}
 
 	public void showMainMenu () {
