@@ -98,6 +98,7 @@ namespace Host
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");
 			CarSpawnerAt(controller.carRespawners2Root.transform, "CarRespawner", 1, new Vector3(-500f, 0f, 300f), true);
+			CarZones();
 
 			// The camera and text shown until the match starts.
 			controller.loadingUICamera = Make.Go("LoadingUICamera");

@@ -64,7 +64,7 @@ public class CarForbiddenZone : MonoBehaviour
         {
             // Speeding back up inside the zone hides it but leaves isCarInForbiddenZone set. Only
             // exiting the trigger clears that flag.
-            if (playerCar != null && playerCar.getSpeed() < 2f)
+            if (playerCar != null && Mathf.Abs(playerCar.getSpeed()) < 2f)
             {
                 foreach (var mesh in renderers)
                 {

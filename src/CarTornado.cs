@@ -1772,6 +1772,7 @@ public class CarTornado : Photon.MonoBehaviour
         vehicleController.engineStopped = true;
 
         isEngineStarted = false;
+        isStartingEngine = false;
 
         changeLight(false);
         changeSiren(false);
@@ -2396,6 +2397,10 @@ public class CarTornado : Photon.MonoBehaviour
         {
             d.RepairObject();
         }
+        foreach (Destructible d in windshieldDestructibles)
+        {
+            d.RepairObject();
+        }
         windowsAreBroken = false;
 
         if (driverPlayerId != -1)
@@ -2900,10 +2905,10 @@ public class CarTornado : Photon.MonoBehaviour
                     tornadoPodsObjects.Add(obj);
                 }
             }
-            else if (tornadoPodsObjects.Count > i)
+            else if (tornadoPodsObjects.Count > tornadoPodsCount)
             {
-                Destroy(tornadoPodsObjects[i]);
-                tornadoPodsObjects.RemoveAt(i);
+                Destroy(tornadoPodsObjects[tornadoPodsCount]);
+                tornadoPodsObjects.RemoveAt(tornadoPodsCount);
             }
         }
     }
@@ -2911,9 +2916,11 @@ public class CarTornado : Photon.MonoBehaviour
     private void updatePortableGas()
     {
         portableGasCount = Mathf.Max(0, Mathf.Min(portableGasPositions.Length, portableGasCount));
-        // The clamped count is written back to the global upgrade value, so remote updates also
-        // change it.
-        GlobalValues.Instance.currentPortableGasUpgrade = portableGasCount;
+        // The clamped count of the player's own car is written back to the global upgrade value.
+        if (photonView.isMine)
+        {
+            GlobalValues.Instance.currentPortableGasUpgrade = portableGasCount;
+        }
 
         for (int i = 0; i < portableGasPositions.Length; i++)
         {
@@ -2931,7 +2938,10 @@ public class CarTornado : Photon.MonoBehaviour
     private void updateReplacementTire()
     {
         replacementTireCount = Mathf.Max(0, Mathf.Min(replacementTirePositions.Length, replacementTireCount));
-        GlobalValues.Instance.currentReplacementTireUpgrade = replacementTireCount;
+        if (photonView.isMine)
+        {
+            GlobalValues.Instance.currentReplacementTireUpgrade = replacementTireCount;
+        }
 
         for (int i = 0; i < replacementTirePositions.Length; i++)
         {

@@ -600,6 +600,9 @@ public class Player : Photon.MonoBehaviour
 				gameController.getLocalPlayer().playMoneyAudioClip();
 				gameController.spendMoney(StoreZone.getUpgradePrice(StoreZone.UpgradeType.RESPAWN_CAR));
 				gameController.respawnCar(UnityEngine.Random.Range(1,3));
+				// the removed car never leaves the zone's trigger, so the penalty ends here
+				isCarInForbiddenZone = false;
+				carEnterInForbiddenZoneTime = 0;
 			} else {
 				float percentage = Mathf.Min(1f, time/carInForbiddenZoneMaxTime);
 				showActionProgress(LanguageManager.Instance.GetTextValue("UI.Ingame.CarInForbiddenZone"), percentage);
@@ -1644,6 +1647,26 @@ public class Player : Photon.MonoBehaviour
 	   GetComponent<vp_FPPlayerDamageHandler>().Damage(GetComponent<vp_FPPlayerDamageHandler>().MaxHealth);
 	}
 	#endregion
+
+	///<summary>
+	/// Called by PlayerRespawner when the player is back at a respawn point: alive again, out of any
+	/// tornado, and invincible for respawnInvincibleTime seconds
+	///</summary>
+	public void respawn()
+	{
+		if (isInsideTornado) {
+			changeControllersExitTornado();
+		}
+		isDead = false;
+		isInsideTornado = false;
+		isFlying = false;
+		isNearTornado = false;
+		isInvincible = true;
+		isInvincibleTimer = 0f;
+		GetComponent<vp_FPPlayerDamageHandler>().enabled = false;
+		healthUIObject.SetActive(false);
+		invincibleTimeUIObject.SetActive(gameController.isShowingUI);
+	}
 
 	#region player controll
 

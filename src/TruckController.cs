@@ -61,7 +61,7 @@ public class TruckController : MonoBehaviour {
 			r.materials = truckMeshLODs[0].GetComponent<Renderer>().materials;
 		}
 
-		for (i = 1; i < Wheels.Length-1; i++) {
+		for (i = 1; i < Wheels.Length; i++) {
 			r = Wheels[i].GetComponent<Renderer>();
 			r.material = wheelMat;
 		}
@@ -163,7 +163,9 @@ public class TruckController : MonoBehaviour {
 		r.materials = mats;
 		paintMat = r.materials[0];
 		UpdateLODMaterials();
-		policeAccessories.SetActive(true);
+		if(policeAccessories) {
+			policeAccessories.SetActive(true);
+		}
 	}
 
 	/// <summary>
@@ -177,7 +179,9 @@ public class TruckController : MonoBehaviour {
 		r.materials = mats;
 		paintMat = r.materials[0];
 		UpdateLODMaterials();
-		policeAccessories.SetActive(true);
+		if(policeAccessories) {
+			policeAccessories.SetActive(true);
+		}
 	}
 
 	public void updateNormalPaintTemplate() {
@@ -188,7 +192,9 @@ public class TruckController : MonoBehaviour {
 		r.materials = mats;
 		paintMat = r.materials[0];
 		UpdateLODMaterials();
-		policeAccessories.SetActive(false);
+		if(policeAccessories) {
+			policeAccessories.SetActive(false);
+		}
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_FPPlayerEventHandler: the player's shared values (position, rotation, velocity, motor throttle, first person) and activities (run, jump, crouch, use camera), held on this component.
+// Stand-in for UFPS's vp_FPPlayerEventHandler: the player's shared values (position, rotation, velocity, motor throttle, first person, the input's move vector and look) and activities (run, jump, crouch, use camera, dead), held on this component; an activity that starts or stops sends OnStart_NAME / OnStop_NAME to the components of this object.
 using UnityEngine;
 
 public class vp_FPPlayerEventHandler : MonoBehaviour
@@ -11,6 +11,9 @@ public class vp_FPPlayerEventHandler : MonoBehaviour
 	private bool jumping;
 	private bool crouching;
 	private bool usingCamera;
+	private bool dead;
+	private Vector2 inputMoveVector;
+	private Vector2 inputRawLook;
 
 	public vp_Value<Vector3> Position
 	{
@@ -44,23 +47,49 @@ public class vp_FPPlayerEventHandler : MonoBehaviour
 		get { return new vp_Value<bool>(() => isFirstPerson, v => isFirstPerson = v); }
 	}
 
+	public vp_Value<Vector2> InputMoveVector
+	{
+		get { return new vp_Value<Vector2>(() => inputMoveVector, v => inputMoveVector = v); }
+	}
+
+	public vp_Value<Vector2> InputRawLook
+	{
+		get { return new vp_Value<Vector2>(() => inputRawLook, v => inputRawLook = v); }
+	}
+
 	public vp_Activity Run
 	{
-		get { return new vp_Activity(() => running, v => running = v); }
+		get { return Activity("Run", () => running, v => running = v); }
 	}
 
 	public vp_Activity Jump
 	{
-		get { return new vp_Activity(() => jumping, v => jumping = v); }
+		get { return Activity("Jump", () => jumping, v => jumping = v); }
 	}
 
 	public vp_Activity Crouch
 	{
-		get { return new vp_Activity(() => crouching, v => crouching = v); }
+		get { return Activity("Crouch", () => crouching, v => crouching = v); }
 	}
 
 	public vp_Activity UseCamera
 	{
-		get { return new vp_Activity(() => usingCamera, v => usingCamera = v); }
+		get { return Activity("UseCamera", () => usingCamera, v => usingCamera = v); }
+	}
+
+	public vp_Activity Dead
+	{
+		get { return Activity("Dead", () => dead, v => dead = v); }
+	}
+
+	private vp_Activity Activity(string name, System.Func<bool> get, System.Action<bool> set)
+	{
+		return new vp_Activity(get, v =>
+		{
+			if (v == get())
+				return;
+			set(v);
+			SendMessage((v ? "OnStart_" : "OnStop_") + name, SendMessageOptions.DontRequireReceiver);
+		});
 	}
 }

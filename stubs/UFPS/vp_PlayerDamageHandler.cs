@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_PlayerDamageHandler: the player's health, starting full and lowered by Damage while enabled.
+// Stand-in for UFPS's vp_PlayerDamageHandler: the player's health, starting full and lowered by Damage while enabled; at 0 the player dies (the event handler's Dead activity starts).
 using UnityEngine;
 
 public class vp_PlayerDamageHandler : MonoBehaviour
@@ -16,5 +16,14 @@ public class vp_PlayerDamageHandler : MonoBehaviour
 		if (!enabled || CurrentHealth <= 0f)
 			return;
 		CurrentHealth = Mathf.Max(0f, CurrentHealth - damage);
+		if (CurrentHealth <= 0f)
+			Die();
+	}
+
+	public virtual void Die()
+	{
+		vp_FPPlayerEventHandler player = GetComponent<vp_FPPlayerEventHandler>();
+		if (player != null)
+			player.Dead.TryStart();
 	}
 }

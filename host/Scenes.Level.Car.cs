@@ -1,0 +1,44 @@
+// The places of the level where the car is looked after, on the road ahead of the free roaming start: a gas station
+// whose forecourt is a FuelZone, a repair workshop (a StaticTornadoObject building with the RepairWorkshop trigger and
+// its markers) further on, and a general store (StoreZone, shop 1) that the player walks into behind the start.
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		static void CarZones()
+		{
+			GameObject gasStation = Make.Go("GasStation");
+			gasStation.transform.position = new Vector3(6f, 0f, 50f);
+			Zone<FuelZone>(gasStation.transform, "FuelZone", new Vector3(12f, 4f, 12f));
+
+			GameObject workshop = Make.Go("RepairWorkshopBuilding");
+			workshop.transform.position = new Vector3(6f, 0f, 100f);
+			workshop.AddComponent<StaticTornadoObject>().objectMassType = StaticTornadoObject.ObjectMass.EXTRA_HEAVY;
+			RepairWorkshop repair = Zone<RepairWorkshop>(workshop.transform, "RepairWorkshop", new Vector3(12f, 4f, 12f));
+			MeshRenderer marker = Make.Go("RepairMarker", repair.transform).AddComponent<MeshRenderer>();
+			marker.transform.localPosition = new Vector3(0f, 6f, 0f);
+			marker.sharedMaterial = Make.Blank<Material>("RepairMarker");
+			repair.renderers = new Renderer[] { marker };
+
+			GameObject store = Make.Go("GeneralStoreBuilding");
+			store.transform.position = new Vector3(0f, 0f, -12f);
+			StoreZone storeZone = Zone<StoreZone>(store.transform, "StoreZone", new Vector3(6f, 4f, 6f));
+			storeZone.shopIndex = 1;
+			MeshRenderer storeMarker = Make.Go("StoreMarker", storeZone.transform).AddComponent<MeshRenderer>();
+			storeMarker.transform.localPosition = new Vector3(0f, 4f, 0f);
+			storeMarker.sharedMaterial = Make.Blank<Material>("StoreMarker");
+		}
+
+		static T Zone<T>(Transform parent, string name, Vector3 size) where T : Component
+		{
+			GameObject zone = Make.Go(name, parent);
+			zone.transform.localPosition = new Vector3(0f, size.y * 0.5f, 0f);
+			BoxCollider box = zone.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = size;
+			return zone.AddComponent<T>();
+		}
+	}
+}

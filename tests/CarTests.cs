@@ -1,0 +1,148 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class CarTests
+{
+	internal static string Text(string name)
+	{
+		Match line = Regex.Match(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline);
+		return line.Success ? line.Groups[1].Value : null;
+	}
+
+	internal static Player LocalPlayer { get { return GameController.Instance.getLocalPlayer(); } }
+	internal static CarTornado LocalCar { get { return GameController.Instance.getLocalCar(); } }
+
+	// From the free roaming start: turn right, walk to the car's driver door and look at it.
+	internal static void WalkToTheDriverDoor()
+	{
+		Play.Do("axis Look Horizontal 1.5", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 0.9", "axis Move Vertical 0", "wait 0.2");
+	}
+
+	internal static void StartInTheDriverSeat()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5");
+	}
+
+	static Color GearColor(string gear)
+	{
+		return GameObject.Find("GearBox" + gear).GetComponent<UnityEngine.UI.Text>().color;
+	}
+
+	[Fact]
+	public void ThePlayerIsOfferedEachPartOfTheCarEntersAsDriverChangesSeatAndGetsOut()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		foreach (CarPlayerTrigger trigger in LocalCar.GetComponentsInChildren<CarPlayerTrigger>())
+		{
+			LocalPlayer.transform.position = trigger.transform.position - Vector3.up;
+			Play.Do("wait 0.1");
+			Assert.Equal(trigger.triggerType, LocalPlayer.carInteractionType);
+		}
+		LocalPlayer.transform.position = Vector3.zero;
+		Play.Do("wait 0.1");
+		Assert.Equal(CarPlayerTrigger.TriggerType.NONE, LocalPlayer.carInteractionType);
+
+		WalkToTheDriverDoor();
+		Assert.Equal("Drive", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 1.5");
+		Assert.True(LocalPlayer.isInsideCar && LocalPlayer.isCarDriver);
+		Assert.True(LocalCar.GetComponent<EVP.VehicleInput>().enabled);
+
+		// look at the passenger door
+		Play.Do("axis Look Horizontal 2", "wait 0.97", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1.13", "axis Look Vertical 0", "wait 0.5");
+		Assert.Equal("Change seat", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 1.5");
+		Assert.False(LocalPlayer.isCarDriver);
+		Assert.False(LocalCar.GetComponent<EVP.VehicleInput>().enabled);
+
+		Play.Do("axis Look Horizontal 2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5");
+		Assert.Equal("Get out", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 1.5");
+		Assert.False(LocalPlayer.isInsideCar);
+		Assert.Null(LocalPlayer.transform.parent);
+		Assert.InRange(LocalPlayer.transform.position.x, 6.5f, 10f);
+	}
+
+	[Fact]
+	public void TheEngineStartsFromTheThrottleTheCarDrivesSteersBrakesReversesAndTheEngineStops()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 0.3");
+		Assert.False(LocalCar.isEngineStarted);
+		Play.Do("wait 2");
+		Assert.True(LocalCar.isEngineStarted);
+		Play.Do("wait 3");
+		Assert.True(LocalCar.getSpeed() > 8f);
+		Assert.True(LocalCar.transform.position.z > 15f);
+		Assert.Equal(LocalCar.enabledIconColor, GearColor("D"));
+		Assert.Equal(LocalCar.disabledIconColor, GearColor("N"));
+
+		Play.Do("axis Horizontal 1", "wait 1", "axis Horizontal 0");
+		Assert.InRange(LocalCar.transform.eulerAngles.y, 10f, 180f);
+
+		Play.Do("axis Vertical -1", "wait 8");
+		Assert.True(LocalCar.getSpeed() < -1f);
+		Assert.Equal(LocalCar.enabledIconColor, GearColor("R"));
+
+		Play.Do("axis Vertical 0", "hold ShowCarCommands", "press QuickChat1", "release ShowCarCommands", "wait 2");
+		Assert.False(LocalCar.isEngineStarted);
+		Assert.InRange(LocalCar.getSpeed(), -0.1f, 0.1f);
+		Assert.Equal(LocalCar.enabledIconColor, GearColor("N"));
+	}
+
+	[Fact]
+	public void ACarWreckedWhileItsEngineStartsStaysOffAndWontStart()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 0.8", "axis Vertical 0");
+		LocalCar.damage(600f);
+		LocalCar.damage(500f);
+		Play.Do("wait 3");
+		Assert.True(LocalCar.isWrecked());
+		Assert.False(LocalCar.isEngineStarted);
+		Play.Do("axis Vertical 1", "wait 3", "axis Vertical 0");
+		Assert.False(LocalCar.isEngineStarted);
+	}
+
+	[Fact]
+	public void LightsSirenOnPoliceCarsLockTurnSignalsAndHazards()
+	{
+		Play.Begin("Loading");
+		GlobalValues.Instance.vehicleType = CarTornado.VehicleType.PICKUP_POLICE_RED_BLUE;
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5");
+		bool lights = LocalCar.frontLight.activeSelf;
+		Play.Do("press ToggleCarLight", "press ToggleSirenLight", "wait 0.1");
+		Assert.NotEqual(lights, LocalCar.frontLight.activeSelf);
+		Assert.True(LocalCar.sirenLight.activeSelf);
+
+		Play.Do("hold ShowCarCommands", "press QuickChat3", "release ShowCarCommands");
+		Assert.True(LocalCar.onlineLock);
+		Assert.Equal(LocalCar.enabledIconColor, LocalCar.lockIcon.color);
+
+		Play.Do("press CarLeftTurnSignal", "wait 0.25");
+		Assert.NotEqual(LocalCar.disabledIconColor, LocalCar.leftTurnIcon.color);
+		Assert.Equal(LocalCar.disabledIconColor, LocalCar.rightTurnIcon.color);
+		Play.Do("hold CarLeftTurnSignal", "press CarRightTurnSignal", "release CarLeftTurnSignal", "wait 0.25");
+		Assert.NotEqual(LocalCar.disabledIconColor, LocalCar.rightTurnIcon.color);
+		Assert.Equal(LocalCar.leftTurnIcon.color, LocalCar.rightTurnIcon.color);
+		Play.Do("press CarLeftTurnSignal", "press CarLeftTurnSignal", "wait 0.25");
+		Assert.Equal(LocalCar.disabledIconColor, LocalCar.leftTurnIcon.color);
+		Assert.Equal(LocalCar.disabledIconColor, LocalCar.rightTurnIcon.color);
+	}
+
+	[Fact]
+	public void TheSirenStaysOffOnAPlainPickup()
+	{
+		StartInTheDriverSeat();
+		Play.Do("press ToggleSirenLight", "wait 0.1");
+		Assert.False(LocalCar.sirenLight.activeSelf);
+	}
+}
