@@ -111,6 +111,7 @@ namespace Host
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
 			Messages(canvas, controllerObject, controller);
+			SnapshotCamera(canvas, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
 			controller.generalStoreUIObject = Make.Go("GeneralStore", canvas, false, true);
 			controller.homeMenuUIObject = Make.Go("HomeMenu", canvas, false, true);
