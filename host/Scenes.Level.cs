@@ -114,6 +114,7 @@ namespace Host
 			ScoreViews(canvas, controllerObject, controller);
 			OnlineScoreTabs(controller);
 			Messages(canvas, controllerObject, controller);
+			SnapshotCamera(canvas, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
 			controller.generalStoreUIObject = Make.Go("GeneralStore", canvas, false, true);
 			controller.homeMenuUIObject = Make.Go("HomeMenu", canvas, false, true);
