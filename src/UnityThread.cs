@@ -37,11 +37,18 @@ public class UnityThread : MonoBehaviour
 			runningActions.AddRange(queuedActions);
 			queuedActions.Clear();
 		}
-		foreach (Action action in runningActions)
+		// Each action runs once, even when one of them throws.
+		try
 		{
-			action();
+			foreach (Action action in runningActions)
+			{
+				action();
+			}
 		}
-		runningActions.Clear();
+		finally
+		{
+			runningActions.Clear();
+		}
 	}
 
 	void OnDestroy()
