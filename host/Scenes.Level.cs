@@ -121,6 +121,9 @@ namespace Host
 			controllerObject.AddComponent<StaticObjectPool>();
 			controllerObject.AddComponent<PunTeams>();
 			controllerObject.AddComponent<UploadData>();
+			LaptopMenus(controller);
+			HomeMenus(controller);
+			Houses();
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
 		}
@@ -176,12 +179,8 @@ namespace Host
 			home.combinedHouse = houseObject.AddComponent<House>();
 			home.combinedHouse.peopleAtHome = false;
 			home.combinedHouse.repairPrice = 500;
-			foreach (Home.HomeInteraction interaction in new[] { Home.HomeInteraction.Rest, Home.HomeInteraction.Repair })
-			{
-				GameObject zone = Make.Go("HomeZone" + interaction, houseObject.transform);
-				zone.AddComponent<BoxCollider>().isTrigger = true;
-				zone.AddComponent<HomeZone>().homeInteraction = interaction;
-			}
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(-2f, 0f, -5f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(2f, 0f, -5f));
 
 			EntitySpawner cows = Make.Go("CowSpawner", root.transform).AddComponent<EntitySpawner>();
 			cows.transform.localPosition = new Vector3(300f, 0f, -200f);

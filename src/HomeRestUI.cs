@@ -283,7 +283,7 @@ public class HomeRestUI : UnityEngine.MonoBehaviour
                         onlineSleepButton.interactable = false;
                         onlineResetButton.interactable = true;
                         updateOnlineButtons();
-                        voteStartedText.text = string.Format(LanguageManager.Instance.GetTextValue("UI.Ingame.Home.ResettingVotes"), GameController.Instance.votationPlayerIds.Count, (int)(PhotonNetwork.playerList.Length * 0.5f) + 1);
+                        voteStartedText.text = string.Format(LanguageManager.Instance.GetTextValue("UI.Ingame.Home.ResettingVotes"), GameController.Instance.votationPlayerIds.Count, PhotonNetwork.playerList.Length);
                         break;
                     case GameController.VotationType.NONE:
                         onlineSleepButton.interactable = true;

@@ -100,7 +100,7 @@ public class LaptopMapNavigationUI : MonoBehaviour
 
 
 		// scroll wheel or right trigger
-		rightTrigger = -rewiredPlayer.GetAxisRaw ("Map Zoom");
+		rightTrigger -= rewiredPlayer.GetAxisRaw ("Map Zoom");
 
 
 

@@ -80,17 +80,17 @@ public class LaptopUIMenu : MonoBehaviour
     }
 	
     /// <summary>
-    /// Every tab is made non-interactable, including the selected one; only the selected tab gets
-    /// the highlight colour.
+    /// Only the selected tab is made non-interactable and gets the highlight colour.
     /// </summary>
     public void ChangeSelectionButton(Button b)
     {
         for (int  i = 0; i < PanelButtons.Length; i++)
         {
-            PanelButtons[i].interactable = false;
+            PanelButtons[i].interactable = true;
             PanelButtons[i].GetComponent<Image>().color = unselectedTabColor;
         }
         
+        b.interactable = false;
         b.GetComponent<Image>().color = selectedTabColor;
     }
 

@@ -7,7 +7,7 @@ using Xunit;
 
 public class MatchTests
 {
-	static string Text(string name)
+	internal static string Text(string name)
 	{
 		Match line = Regex.Match(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline);
 		return line.Success ? line.Groups[1].Value : null;

@@ -1,0 +1,90 @@
+using UnityEngine;
+using Xunit;
+
+public class HomeTests
+{
+	static string Text(string name)
+	{
+		return MatchTests.Text(name);
+	}
+
+	// The player stands in the zone (the zone's trigger hands itself to the local player) and presses Interact.
+	static void Interact(string house, string zone)
+	{
+		GameController.Instance.getLocalPlayer().interactHomeZone = GameObject.Find(house).transform.Find(zone).GetComponent<HomeZone>();
+		Play.Do("press Interact", "wait 0.1");
+	}
+
+	[Fact]
+	public void RestingAtHomeLetsTheHoursPassAndGivesHealthBack()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Player player = GameController.Instance.getLocalPlayer();
+		player.damage(5f);
+		Interact("House", "HomeZoneRest");
+		Assert.Equal("1 h", Text("SitDownHours"));
+		Assert.Equal("3 h", Text("TakeANapHours"));
+		Assert.Equal("7 h", Text("SleepHours"));
+		float hour = GameController.Instance.unistorm.Hour;
+
+		Play.Do("click SitDownButton", "wait 1");
+		Assert.Equal("Resting...", Text("TimeLapseText"));
+		Assert.Null(Text("SitDownHours"));
+		Play.Do("wait 2");
+		Assert.Equal("75%", Text("HealthLabel"));
+		Assert.InRange((GameController.Instance.unistorm.Hour - hour + 24f) % 24f, 1f, 1.2f);
+
+		Play.Do("click SleepButton", "wait 12");
+		Assert.Equal("100%", Text("HealthLabel"));
+		Assert.InRange((GameController.Instance.unistorm.Hour - hour + 24f) % 24f, 8f, 8.3f);
+		Play.Do("press Cancel");
+		Assert.Null(Text("SleepHours"));
+		Assert.False(GameController.Instance.isPause);
+	}
+
+	[Fact]
+	public void TheHomeIsRepairedForItsPriceAndNotWithoutTheMoney()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Interact("House", "HomeZoneRepair");
+		Assert.Equal("$500", Text("RepairHomePrice"));
+		Play.Do("click RepairHomeButton", "wait 5");
+		Assert.Equal("500", Text("MoneyLabel"));
+		Assert.Equal("50%", Text("HomeRepairProgressPercent"));
+		Assert.Null(Text("RepairHomePrice"));
+		Play.Do("wait 5.5", "click RepairHomeButton", "wait 0.1");
+		Assert.Equal("0", Text("MoneyLabel"));
+		Play.Do("wait 10.5", "click RepairHomeButton", "wait 0.1");
+		Assert.Equal("0", Text("MoneyLabel"));
+		Assert.Equal("I don't have enough money.", Text("PlayerThoughtLabel"));
+		Assert.Equal("$500", Text("RepairHomePrice"));
+	}
+
+	[Fact]
+	public void AlertingAHouseEvacuatesItsPeopleForScoreOrFindsNobodyAtHome()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Interact("HouseWithPeople", "HomeZoneAlert");
+		Play.Do("wait 4.5");
+		Assert.Equal(200, PhotonNetwork.player.GetScore());
+		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("EvacuatePeople"));
+
+		Interact("HouseWithPeople", "HomeZoneAlert");
+		Play.Do("wait 4.5");
+		Assert.Equal(200, PhotonNetwork.player.GetScore());
+		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("NobodyAtHome"));
+
+		Interact("EmptyHouse", "HomeZoneAlert");
+		Play.Do("wait 4.5");
+		Assert.Equal(200, PhotonNetwork.player.GetScore());
+		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("NobodyAtHome"));
+	}
+
+	static string[] Thoughts(string name)
+	{
+		return System.Array.ConvertAll(new[] { 1, 2, 3 }, i => SmartLocalization.LanguageManager.Instance.GetTextValue("Player.Speak." + name + "." + i));
+	}
+}
