@@ -1,5 +1,5 @@
 // The host's side of the engine: starts a scene through the builders, steps the frame loop and carries out the typed
-// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, quit).
+// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, find, quit).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -95,6 +95,8 @@ namespace Host
 					return "";
 				case "screen":
 					return Screen();
+				case "find":
+					return Find(argument);
 				case "quit":
 					Application.Quit();
 					return "";
@@ -115,6 +117,15 @@ namespace Host
 			foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable))
 				screen.Append("button ").Append(button.name).Append(EventSystem.current != null && EventSystem.current.currentSelectedGameObject == button.gameObject ? " (selected)\n" : "\n");
 			return screen.ToString();
+		}
+
+		/// <summary>Every object in the scene with that name, where it is and whether it is shown.</summary>
+		public static string Find(string name)
+		{
+			StringBuilder found = new StringBuilder();
+			foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name && g.scene.IsValid()))
+				found.Append("object ").Append(name).Append(" at ").Append(go.transform.position).Append(go.activeInHierarchy ? "\n" : " (inactive)\n");
+			return found.Length > 0 ? found.ToString() : "no object " + name + "\n";
 		}
 
 		/// <summary>The device that a typed input name belongs to becomes Rewired's last active controller.</summary>

@@ -39,7 +39,7 @@ namespace Host
 			controller.sunLight = sun.AddComponent<Light>();
 			controller.sunLight.type = LightType.Directional;
 			sun.AddComponent<LensFlare>().flare = Make.Blank<Flare>("SunFlare");
-			controller.terrain = LevelTerrain();
+			controller.terrain = LevelTerrainTiles();
 			controller.crowFlock = Make.Go("Crows").AddComponent<FlockController>();
 			controller.ambientSound = Make.Go("AmbientSound").AddComponent<AudioSource>();
 			controller.ambientSound.volume = 0.5f;
@@ -121,21 +121,9 @@ namespace Host
 			controllerObject.AddComponent<StaticObjectPool>();
 			controllerObject.AddComponent<PunTeams>();
 			controllerObject.AddComponent<UploadData>();
+			LevelMap(controller);
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
-		}
-
-		static Terrain LevelTerrain()
-		{
-			GameObject terrainObject = Make.Go("Terrain");
-			terrainObject.layer = LayerMask.NameToLayer("Terrain");
-			terrainObject.transform.position = new Vector3(-2048f, 0f, -2048f);
-			Terrain terrain = terrainObject.AddComponent<Terrain>();
-			terrain.terrainData = new TerrainData();
-			terrain.terrainData.name = "TerrainData";
-			terrain.terrainData.size = new Vector3(4096f, 600f, 4096f);
-			terrainObject.AddComponent<TerrainCollider>().terrainData = terrain.terrainData;
-			return terrain;
 		}
 
 		static Camera GPSCamera(Transform parent, string name, bool pixelated)

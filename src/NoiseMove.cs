@@ -59,7 +59,7 @@ public class NoiseMove : MonoBehaviour
                     // duration so it ends soon.
                     GetComponent<Tornado>().timer = Mathf.Max(GetComponent<Tornado>().timer, GetComponent<Tornado>().durationTime * 0.8f);
                 }
-                else if (GetComponent<Tornado>().state == Tornado.TornadoState.DISABLED)
+                else if (GetComponent<Tornado>().state == Tornado.TornadoState.GROWING)
                 {
                     GetComponent<Tornado>().disableTornadoRPC();
                 }

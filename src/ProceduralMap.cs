@@ -1598,7 +1598,6 @@ public class ProceduralMap : MonoBehaviour {
         {
             go.name = "Water";
             go.transform.Find("Plane").GetComponent<Renderer>().material.color = new Color(0.2f,0.2f,0.7f);
-            totalSkyscrapers++;
         }
         incrementalButtonId++;
     }

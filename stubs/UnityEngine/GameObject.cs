@@ -65,6 +65,12 @@ namespace UnityEngine
 			}
 		}
 
+		// The loaded scene for an object in it; an invalid scene for a template (a prefab).
+		public SceneManagement.Scene scene
+		{
+			get { return Engine.InScene(this) ? SceneManagement.SceneManager.GetActiveScene() : default(SceneManagement.Scene); }
+		}
+
 		// Active and in the scene (not a template, not destroyed): what runs and what Find sees.
 		internal bool engineActive
 		{

@@ -15,6 +15,11 @@ namespace UnityEngine.SceneManagement
 		{
 			get { return sceneName; }
 		}
+
+		public bool IsValid()
+		{
+			return sceneName != null;
+		}
 	}
 
 	public static class SceneManager
