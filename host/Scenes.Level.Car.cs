@@ -1,6 +1,6 @@
-// The places of the level where the car is looked after, on the road ahead of the free roaming start: a gas station
-// whose forecourt is a FuelZone, a repair workshop (a StaticTornadoObject building with the RepairWorkshop trigger and
-// its markers) further on, and a general store (StoreZone, shop 1) that the player walks into behind the start.
+// The places of the level where the car is looked after, on the road ahead of the free roaming start (340 m on, a
+// gas station whose long forecourt is a FuelZone; 460 m on, a repair workshop (a StaticTornadoObject building with the RepairWorkshop trigger and
+// its markers), and a general store (StoreZone, shop 1) that the player walks into behind the start.
 using UnityEngine;
 
 namespace Host
@@ -10,13 +10,13 @@ namespace Host
 		static void CarZones()
 		{
 			GameObject gasStation = Make.Go("GasStation");
-			gasStation.transform.position = new Vector3(6f, 0f, 50f);
-			Zone<FuelZone>(gasStation.transform, "FuelZone", new Vector3(12f, 4f, 12f));
+			gasStation.transform.position = new Vector3(6f, 0f, 340f);
+			Zone<FuelZone>(gasStation.transform, "FuelZone", new Vector3(16f, 4f, 60f));
 
 			GameObject workshop = Make.Go("RepairWorkshopBuilding");
-			workshop.transform.position = new Vector3(6f, 0f, 100f);
+			workshop.transform.position = new Vector3(6f, 0f, 460f);
 			workshop.AddComponent<StaticTornadoObject>().objectMassType = StaticTornadoObject.ObjectMass.EXTRA_HEAVY;
-			RepairWorkshop repair = Zone<RepairWorkshop>(workshop.transform, "RepairWorkshop", new Vector3(12f, 4f, 12f));
+			RepairWorkshop repair = Zone<RepairWorkshop>(workshop.transform, "RepairWorkshop", new Vector3(16f, 4f, 60f));
 			MeshRenderer marker = Make.Go("RepairMarker", repair.transform).AddComponent<MeshRenderer>();
 			marker.transform.localPosition = new Vector3(0f, 6f, 0f);
 			marker.sharedMaterial = Make.Blank<Material>("RepairMarker");

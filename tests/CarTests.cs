@@ -145,4 +145,73 @@ public class CarTests
 		Play.Do("press ToggleSirenLight", "wait 0.1");
 		Assert.False(LocalCar.sirenLight.activeSelf);
 	}
+
+	// From the driver seat of a stopped car: get out by the driver door, step back to the fuel cap and look at it.
+	internal static void GetOutAndGoToTheFuelCap()
+	{
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5");
+		Assert.Equal("Get out", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 1.5");
+		Play.Do("axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 0.3", "axis Move Vertical 0",
+			"axis Look Horizontal -1.5", "wait 1", "axis Look Horizontal 0", "wait 0.3");
+		Assert.Equal(CarPlayerTrigger.TriggerType.CAR_FUEL, LocalPlayer.carInteractionType);
+	}
+
+	[Fact]
+	public void FuelBurnsWhileDrivingAndAnEmptyTankStopsTheCar()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 6");
+		float fuel = LocalCar.fuel;
+		Play.Do("wait 4");
+		Assert.InRange(fuel - LocalCar.fuel, 1.5f, 2.5f);
+		Assert.Null(Text("PlayerThoughtLabel"));
+
+		LocalCar.fuel = 1f;
+		Play.Do("wait 3");
+		Assert.Equal(0f, LocalCar.fuel);
+		Assert.Equal("We are running low on fuel.", Text("PlayerThoughtLabel"));
+		float speed = LocalCar.getSpeed();
+		Play.Do("wait 1");
+		Assert.True(LocalCar.getSpeed() < speed);
+		Play.Do("axis Vertical -1", "wait 5", "axis Vertical 1", "wait 2");
+		Assert.InRange(LocalCar.getSpeed(), -0.1f, 0.1f);
+	}
+
+	[Fact]
+	public void TheCarIsRefuelledForMoneyAtTheGasStation()
+	{
+		StartInTheDriverSeat();
+		// 340 m down the road, braking into the forecourt
+		Play.Do("axis Vertical 1", "wait 17", "axis Vertical -1", "wait 3.4", "axis Vertical 0", "wait 1");
+		Assert.True(LocalCar.insideFuelZone);
+		Assert.InRange(LocalCar.fuel, 90f, 95f);
+		GetOutAndGoToTheFuelCap();
+		Assert.False(LocalCar.isEngineStarted);
+		Assert.Equal("Refuel", Text("PlayerInteractionLabel"));
+		Assert.Equal("3/G", Text("MoneyCostLabel"));
+		float fuel = LocalCar.fuel;
+		Play.Do("press Interact", "wait 0.3");
+		Assert.Equal("Refuelling...", Text("PlayerActionProgressLabel"));
+		Play.Do("wait 2");
+		Assert.Equal(100f, LocalCar.fuel);
+		Assert.Equal(1000 - 3 * (int)((100f - fuel) / 5f), GlobalValues.Instance.currentMoney.GetValue());
+	}
+
+	[Fact]
+	public void AGasCanGivesAtMostAQuarterTankAndIsUsedUp()
+	{
+		StartInTheDriverSeat();
+		LocalCar.changePortableGas(1);
+		LocalCar.fuel = 40f;
+		Assert.True(LocalCar.portableGasPositions[0].gameObject.activeSelf);
+		GetOutAndGoToTheFuelCap();
+		Assert.Equal("Use the gas can", Text("PlayerInteractionLabel"));
+		Assert.Null(Text("MoneyCostLabel"));
+		Play.Do("press Interact", "wait 4");
+		Assert.Equal(65f, LocalCar.fuel);
+		Assert.Equal(0, LocalCar.portableGasCount);
+		Assert.False(LocalCar.portableGasPositions[0].gameObject.activeSelf);
+		Assert.Equal(1000f, GlobalValues.Instance.currentMoney.GetValue());
+	}
 }

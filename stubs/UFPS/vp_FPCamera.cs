@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_FPCamera: the first-person camera; Angle (pitch, yaw) turns it, and while it is on the player's look input (in MouseSensitivity degrees per unit) turns it too, the yaw turning the player; AddForce adds to a shake that dies away (nothing is drawn).
+// Stand-in for UFPS's vp_FPCamera: the first-person camera; Angle (pitch, yaw) turns it, and while it is on the player's look input (in MouseSensitivity degrees per unit) turns it too, through the player's Rotation, whose yaw turns the player; AddForce adds to a shake that dies away (nothing is drawn).
 using UnityEngine;
 
 public class vp_FPCamera : MonoBehaviour
@@ -41,9 +41,7 @@ public class vp_FPCamera : MonoBehaviour
 		Vector2 look = player.InputRawLook.Get();
 		if (look == Vector2.zero)
 			return;
-		float pitch = Mathf.Clamp(Mathf.DeltaAngle(0f, transform.eulerAngles.x) - look.y * MouseSensitivity.y, RotationPitchLimit.y, RotationPitchLimit.x);
-		float yaw = transform.eulerAngles.y + look.x * MouseSensitivity.x;
-		player.Rotation.Set(new Vector2(pitch, yaw));
-		Angle = new Vector2(pitch, yaw);
+		float pitch = Mathf.Clamp(Mathf.DeltaAngle(0f, angle.x) - look.y * MouseSensitivity.y, RotationPitchLimit.y, RotationPitchLimit.x);
+		player.Rotation.Set(new Vector2(pitch, angle.y + look.x * MouseSensitivity.x));
 	}
 }

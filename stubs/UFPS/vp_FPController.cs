@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_FPController: the first-person character controller. While it and the CharacterController are on, it walks the player along its facing from the event handler's move vector (faster running, slower crouching; not while dead), jumps, falls with gravity and stands on the ground below (the colliders of the ground layers, else the terrain's height, else 0); it keeps Velocity and MotorThrottle up to date.
+// Stand-in for UFPS's vp_FPController: the first-person character controller. While it and the CharacterController are on, it walks the player along its facing from the event handler's move vector (faster running, slower crouching; not while dead; stopped by a collider a metre up ahead), jumps, falls with gravity and stands on the ground below (the colliders of the ground layers, else the terrain's height, else 0); it keeps Velocity and MotorThrottle up to date.
 using UnityEngine;
 
 public class vp_FPController : MonoBehaviour
@@ -46,7 +46,11 @@ public class vp_FPController : MonoBehaviour
 			grounded = false;
 		}
 		fallSpeed += Physics.gravity.y * dt;
-		Vector3 position = transform.position + throttle * dt + Vector3.up * fallSpeed * dt;
+		Vector3 step = throttle * dt;
+		RaycastHit obstacle;
+		if (step != Vector3.zero && Physics.Raycast(transform.position + Vector3.up * (StepHeight + 0.5f), step.normalized, out obstacle, step.magnitude + character.radius, ~LayerMask.GetMask("Player"), QueryTriggerInteraction.Ignore))
+			step = Vector3.zero;
+		Vector3 position = transform.position + step + Vector3.up * fallSpeed * dt;
 		float ground = GroundHeight(position);
 		if (position.y <= ground)
 		{

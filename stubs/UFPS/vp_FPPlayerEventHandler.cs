@@ -1,4 +1,4 @@
-// Stand-in for UFPS's vp_FPPlayerEventHandler: the player's shared values (position, rotation, velocity, motor throttle, first person, the input's move vector and look) and activities (run, jump, crouch, use camera, dead), held on this component; an activity that starts or stops sends OnStart_NAME / OnStop_NAME to the components of this object.
+// Stand-in for UFPS's vp_FPPlayerEventHandler: the player's shared values (position, rotation (the body's yaw and the first-person camera's angle), velocity, motor throttle, first person, the input's move vector and look) and activities (run, jump, crouch, use camera, dead), held on this component; an activity that starts or stops sends OnStart_NAME / OnStop_NAME to the components of this object.
 using UnityEngine;
 
 public class vp_FPPlayerEventHandler : MonoBehaviour
@@ -28,6 +28,9 @@ public class vp_FPPlayerEventHandler : MonoBehaviour
 			{
 				rotation = v;
 				transform.eulerAngles = new Vector3(0f, v.y, 0f);
+				vp_FPCamera camera = GetComponentInChildren<vp_FPCamera>();
+				if (camera != null)
+					camera.Angle = v;
 			});
 		}
 	}
