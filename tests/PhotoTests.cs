@@ -6,14 +6,19 @@ using Xunit;
 
 public class PhotoTests
 {
-	static string Text(string name)
+	internal static string Text(string name)
 	{
-		Match line = Regex.Match(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline);
-		return line.Success ? line.Groups[1].Value : null;
+		string[] texts = Texts(name);
+		return texts.Length > 0 ? texts[0] : null;
+	}
+
+	internal static string[] Texts(string name)
+	{
+		return Regex.Matches(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	/// <summary>The game in free roaming with the player standing; the snapshot folder starts empty.</summary>
-	static Snapshot BeginWithCamera()
+	internal static Snapshot BeginWithCamera()
 	{
 		if (Directory.Exists(GlobalValues.getSnapshotPath()))
 			Directory.Delete(GlobalValues.getSnapshotPath(), true);
@@ -23,7 +28,7 @@ public class PhotoTests
 	}
 
 	/// <summary>A tornado at distance in front of the camera (turned by angle degrees), registered as the game does.</summary>
-	static Tornado PlaceTornado(Snapshot snapshot, float distance, float angle, Tornado.TornadoCategory category)
+	internal static Tornado PlaceTornado(Snapshot snapshot, float distance, float angle, Tornado.TornadoCategory category)
 	{
 		Transform camera = snapshot.snapshotCamera.transform;
 		Vector3 forward = Quaternion.Euler(0f, angle, 0f) * new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;

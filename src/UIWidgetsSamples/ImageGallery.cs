@@ -38,11 +38,12 @@ namespace UIWidgetsSamples
         /// </summary>
         private int selectedImageIndex = -1;
         /// <summary>
-        /// The default order matches option 0 of the order dropdown: names descending.
+        /// The default order matches option 0 of the order dropdown: newest first. The file names
+        /// hold the date in sortable form (the shown name does not).
         /// </summary>
         private System.Comparison<ImageGalleryItem> itemsComparison = delegate(ImageGalleryItem x, ImageGalleryItem y)
         {
-            return y.Name.CompareTo(x.Name);
+            return y.FilePath.CompareTo(x.FilePath);
         };
 
         public void ItemSelected(int index)
@@ -129,6 +130,7 @@ namespace UIWidgetsSamples
                 File.Delete(imageGalleryTiles.DataSource[selectedImageIndex].FilePath);
                 imageGalleryTiles.DataSource = getItems().ToObservableList(true);
                 imageGalleryTiles.UpdateItems();
+                orderByDropdownValueChanged();
                 closeFullScreen();
                 MainUIMenu.selectUIObject(selectedObject);
             }
@@ -191,14 +193,14 @@ namespace UIWidgetsSamples
                 for (var i = (filesPath.Length - 1); i >= 0; i--)
                 {
                     var filePath = filesPath[i];
-
+                    try
+                    {
                         // Only files whose path holds both the snapshot prefix and the snapshot
                         // format are touched; anything else in the folder is left alone.
                         if (filePath.Contains(GlobalValues.getSnapshotFilePrefix()) && filePath.Contains(GlobalValues.getSnapshotFileFormat()))
                         {
                         // The date is the text right after the last prefix, as long as the date
-                        // format string. A name that does not parse throws FormatException, which
-                        // the IOException handler does not catch.
+                        // format string. A name that does not parse is passed over.
                         var dateString = filePath.Substring(filePath.LastIndexOf(GlobalValues.getSnapshotFilePrefix()) + GlobalValues.getSnapshotFilePrefix().Length, GlobalValues.getSnapshotFileDateFormat().Length);
                         var dateTime = System.DateTime.ParseExact(dateString, GlobalValues.getSnapshotFileDateFormat(), System.Globalization.CultureInfo.InvariantCulture);
                         // The limit is strict, so a picture exactly minDays old is kept.
@@ -207,6 +209,11 @@ namespace UIWidgetsSamples
                             File.Delete(filePath);
                             }
                         }
+                    }
+                    catch (System.Exception ex) when (!(ex is IOException))
+                    {
+                        Debug.LogError("ImageGallery:: Not a snapshot file name: " + filePath + " (" + ex.Message + ")");
+                    }
                     }
                 }
             catch (IOException ex)
@@ -301,13 +308,13 @@ namespace UIWidgetsSamples
                 case 0:
                     itemsComparison = delegate(ImageGalleryItem x, ImageGalleryItem y)
                     {
-                        return y.Name.CompareTo(x.Name);
+                        return y.FilePath.CompareTo(x.FilePath);
                     };
                     break;
                 case 1:
                     itemsComparison = delegate(ImageGalleryItem x, ImageGalleryItem y)
                     {
-                        return x.Name.CompareTo(y.Name);
+                        return x.FilePath.CompareTo(y.FilePath);
                     };
                     break;
                 case 2:
@@ -340,9 +347,11 @@ namespace UIWidgetsSamples
         void OnDisable()
         {
             // Both dialogs are closed with "no" so leaving the gallery never deletes anything and
-            // the full screen buttons are turned back on.
+            // the full screen buttons are turned back on; the full screen view is left off, as
+            // the next Back would otherwise be used up closing it.
             deleteAllImage(false);
             deleteImage(false);
+            fullScreenImageUICanvas.SetActive(false);
         }
 
         public List<ImageGalleryItem> getItems()
@@ -360,6 +369,8 @@ namespace UIWidgetsSamples
                 for (var i = (filesPath.Length - 1); i >= 0; i--)
                 {
                     var filePath = filesPath[i];
+                    try
+                    {
                         if (filePath.Contains(GlobalValues.getSnapshotFilePrefix()) && filePath.Contains(GlobalValues.getSnapshotFileFormat()))
                         {
                         var item = new ImageGalleryItem();
@@ -376,6 +387,11 @@ namespace UIWidgetsSamples
                             }
                         item.FilePath = filePath;
                         items.Add(item);
+                    }
+                    }
+                    catch (System.Exception ex) when (!(ex is IOException))
+                    {
+                        Debug.LogError("ImageGallery:: Not a snapshot file name: " + filePath + " (" + ex.Message + ")");
                     }
                 }
             }
