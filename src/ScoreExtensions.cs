@@ -62,9 +62,10 @@ public static class ScoreExtensions
 				AddValue(player, 1, PunPlayerScores.DeathCountProp);
 				if (GlobalValues.Instance.gameType == GlobalValues.GameType.ONLINE_VERSUS) {
 					// Versus halves the total with integer division, e.g. 7 becomes 3; the event
-					// then reports minus the halved value.
-					SetScore (player, player.GetScore() / 2);
-					GameController.Instance.addScoreEvent (PhotonNetwork.player, -(player.GetScore()), scoreEvent);
+					// then reports the loss, -4.
+					int lostScore = player.GetScore() - player.GetScore() / 2;
+					SetScore (player, player.GetScore() - lostScore);
+					GameController.Instance.addScoreEvent (PhotonNetwork.player, -lostScore, scoreEvent);
 				} else {
 					// Logged before the reset so the event carries the full loss; swapping these
 					// would report zero.
