@@ -39,7 +39,7 @@ namespace Host
 			controller.sunLight = sun.AddComponent<Light>();
 			controller.sunLight.type = LightType.Directional;
 			sun.AddComponent<LensFlare>().flare = Make.Blank<Flare>("SunFlare");
-			controller.terrain = LevelTerrain();
+			controller.terrain = LevelTerrainTiles();
 			controller.crowFlock = Make.Go("Crows").AddComponent<FlockController>();
 			controller.ambientSound = Make.Go("AmbientSound").AddComponent<AudioSource>();
 			controller.ambientSound.volume = 0.5f;
@@ -47,7 +47,7 @@ namespace Host
 			GameObject hail = Make.Go("HailSound");
 			hail.AddComponent<AudioSource>().loop = true;
 			controller.hailSound = hail.AddComponent<AudioFadeIn>();
-			controller.radioManager = Make.Go("RadioManager").AddComponent<Crosstales.Radio.RadioManager>();
+			Radio(controller);
 
 			// Map limits, the parents of tornadoes and their warnings, the lightning bolt and the photo camera.
 			Transform limits = Make.Go("MapLimits").transform;
@@ -92,12 +92,14 @@ namespace Host
 					CarSpawnerAt(root.transform, "CarSpawner", 1, new Vector3(100f * i + 6f, 0f, 0f), false);
 				controller.spawnersMissions[i] = root;
 			}
-			controller.spawnersOnlineVersus = Make.Go("SpawnersOnlineVersus", null, false);
-			controller.spawnersOnlineFreeRoaming = Make.Go("SpawnersOnlineFreeRoaming", null, false);
+			controller.spawnersOnlineVersus = OnlineVersusSpawners();
+			controller.spawnersOnlineFreeRoaming = FreeRoamingSpawners("SpawnersOnlineFreeRoaming", cow);
+			OnlineFreeRoamingPlaces(controller.spawnersOnlineFreeRoaming);
 			controller.carRespawners1Root = Make.Go("CarRespawners1");
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");
 			CarSpawnerAt(controller.carRespawners2Root.transform, "CarRespawner", 1, new Vector3(-500f, 0f, 300f), true);
+			CarZones();
 
 			// The camera and text shown until the match starts.
 			controller.loadingUICamera = Make.Go("LoadingUICamera");
@@ -110,6 +112,7 @@ namespace Host
 			canvas.gameObject.AddComponent<Canvas>();
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
+			OnlineScoreTabs(controller);
 			Messages(canvas, controllerObject, controller);
 			SnapshotCamera(canvas, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
@@ -122,21 +125,12 @@ namespace Host
 			controllerObject.AddComponent<StaticObjectPool>();
 			controllerObject.AddComponent<PunTeams>();
 			controllerObject.AddComponent<UploadData>();
+			LaptopMenus(controller);
+			HomeMenus(controller);
+			Houses();
+			LevelMap(controller);
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
-		}
-
-		static Terrain LevelTerrain()
-		{
-			GameObject terrainObject = Make.Go("Terrain");
-			terrainObject.layer = LayerMask.NameToLayer("Terrain");
-			terrainObject.transform.position = new Vector3(-2048f, 0f, -2048f);
-			Terrain terrain = terrainObject.AddComponent<Terrain>();
-			terrain.terrainData = new TerrainData();
-			terrain.terrainData.name = "TerrainData";
-			terrain.terrainData.size = new Vector3(4096f, 600f, 4096f);
-			terrainObject.AddComponent<TerrainCollider>().terrainData = terrain.terrainData;
-			return terrain;
 		}
 
 		static Camera GPSCamera(Transform parent, string name, bool pixelated)
@@ -177,12 +171,8 @@ namespace Host
 			home.combinedHouse = houseObject.AddComponent<House>();
 			home.combinedHouse.peopleAtHome = false;
 			home.combinedHouse.repairPrice = 500;
-			foreach (Home.HomeInteraction interaction in new[] { Home.HomeInteraction.Rest, Home.HomeInteraction.Repair })
-			{
-				GameObject zone = Make.Go("HomeZone" + interaction, houseObject.transform);
-				zone.AddComponent<BoxCollider>().isTrigger = true;
-				zone.AddComponent<HomeZone>().homeInteraction = interaction;
-			}
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(-2f, 0f, -5f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(2f, 0f, -5f));
 
 			EntitySpawner cows = Make.Go("CowSpawner", root.transform).AddComponent<EntitySpawner>();
 			cows.transform.localPosition = new Vector3(300f, 0f, -200f);
