@@ -233,4 +233,26 @@ public class LaptopTests
 		Play.Do("press Cancel");
 		Assert.True(game.mapCamera.GetComponent<FollowObject>().enabled);
 	}
+
+	[Fact]
+	public void TheGeneralStoreSellsTheUpgradesAndBringsTheCarBackToItsRespawner()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		GameController game = GameController.Instance;
+		GameObject car = game.getLocalCar().gameObject;
+		game.toggleGeneralStoreMenu(1);
+		Play.Do("wait 0.1", "click UpgradeBANDWITHButton");
+		Assert.Equal("750", Text("LaptopMoneyText"));
+		Assert.Equal(1, GlobalValues.Instance.currentBandwithUpgrade);
+
+		Play.Do("click UpgradeRESPAWN_CARButton", "wait 0.1");
+		Assert.Equal("250", Text("LaptopMoneyText"));
+		Assert.Equal(0, GlobalValues.Instance.currentBandwithUpgrade);
+		Assert.True(car == null);
+		Vector3 respawner = game.carRespawners1Root.GetComponentInChildren<CarSpawner>().transform.position;
+		Assert.InRange(Vector3.Distance(game.getLocalCar().transform.position, respawner), 0f, 1f);
+		Play.Do("press Cancel");
+		Assert.Null(Text("LaptopMoneyText"));
+	}
 }
