@@ -1,4 +1,4 @@
-// The online parts of the game level: the spawners of online versus (a player and a car spawner for each place of
+// The online parts of the game level: the player's XP panel (OnlineAuthentication in game), the spawners of online versus (a player and a car spawner for each place of
 // the red and the blue team), the places of online free roaming beyond the first, and the rows of the three online
 // score tabs (PlayerScoreTabWindow: total, name, photo, pod, deaths and ping on a background coloured by the
 // player's connection state).
@@ -43,8 +43,11 @@ namespace Host
 			}
 		}
 
-		static void OnlineScoreTabs(GameController controller)
+		/// <summary>The online score tabs and the player's XP panel, shown in the game while XP is gained.</summary>
+		static void OnlineParts(Transform canvas, GameController controller)
 		{
+			PlayerProperties(canvas).GetComponent<OnlineAuthentication>().isIngame = true;
+
 			controller.blueTeamScoreTabWindow = ScoreTabWindow(controller.blueTeamScoreTabUIView, "BlueTab");
 			controller.redTeamScoreTabWindow = ScoreTabWindow(controller.redTeamScoreTabUIView, "RedTab");
 			controller.neutralOnlineTeamScoreTabWindow = ScoreTabWindow(controller.neutralOnlineTeamScoreTabUIView, "NeutralOnlineTab");

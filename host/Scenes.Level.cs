@@ -111,7 +111,7 @@ namespace Host
 			canvas.gameObject.AddComponent<Canvas>();
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
-			OnlineScoreTabs(controller);
+			OnlineParts(canvas, controller);
 			Messages(canvas, controllerObject, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
 			controller.generalStoreUIObject = Make.Go("GeneralStore", canvas, false, true);

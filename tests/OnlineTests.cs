@@ -239,4 +239,32 @@ public class OnlineTests
 		Play.Do("click ErrorDialogButton", "click NetworkButton");
 		Assert.Equal(Localized("UI.Menu.Network.NewVersion"), Text("ErrorText"));
 	}
+
+	[Fact]
+	public void PublicFreeRoamingGivesXPAtTheRestHourAndTheServerRestartsOnDaySeven()
+	{
+		SignIn();
+		GlobalValues.Instance.moddedGame = false;
+		Play.Do("click NetworkButton", "click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 8", "click TutorialButton");
+		Assert.Matches("^ONLINE_FREE_ROAMING_PHOTO_1\\.0_.+_" + Environment.UserName + "$", PhotonNetwork.room.Name);
+		Assert.Equal(10, PhotonNetwork.room.MaxPlayers);
+		GameController game = GameController.Instance;
+
+		PhotonNetwork.player.AddScore(200);
+		game.unistorm.SetDateAndTime(23, 59, 6, 6, 2017);
+		Play.Do("wait 2.5");
+		Assert.Equal("+ 150 pts", Text("PlayerXPText"));
+		Assert.Equal(0, PhotonNetwork.player.GetScore());
+		Assert.Contains("text ChatMessage: " + string.Format(Localized("UI.Ingame.Network.ResetServerAlert"), 2) + "\n", Play.Screen());
+		Play.Do("wait 6");
+		Assert.Equal(150, GlobalValues.Instance.playerXP);
+		Assert.Null(Text("PlayerXPText"));
+
+		game.unistorm.SetTime(1, 59);
+		Play.Do("wait 2.5");
+		Assert.Contains("text ChatMessage: " + Localized("UI.Ingame.Network.ResettingServer") + "\n", Play.Screen());
+		Play.Do("wait 8");
+		Assert.StartsWith("scene: test\n", Play.Screen());
+		Assert.NotSame(game, GameController.Instance);
+	}
 }
