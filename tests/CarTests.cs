@@ -113,8 +113,10 @@ public class CarTests
 	[Fact]
 	public void LightsSirenOnPoliceCarsLockTurnSignalsAndHazards()
 	{
-		Play.Begin("Loading");
-		GlobalValues.Instance.vehicleType = CarTornado.VehicleType.PICKUP_POLICE_RED_BLUE;
+		Play.Begin("Main Menu");
+		PlayerPrefs.SetInt(PlayerPrefsManager.PLAYER_XP, OnlineLevel.getXPNeededForLevel(15));
+		PlayerPrefs.SetInt(PlayerPrefsManager.CAR_TYPE, (int)CarTornado.VehicleType.PICKUP_POLICE_RED_BLUE);
+		Play.Begin("Loading", true);
 		Play.Do("wait 5");
 		WalkToTheDriverDoor();
 		Play.Do("press Interact", "wait 1.5");
