@@ -116,7 +116,6 @@ namespace Host
 			car.changingTireUI = new GameObject[4];
 			for (int i = 0; i < 4; i++)
 				car.changingTireUI[i] = Prompt(root.transform, "ChangingTireUI" + i);
-			CarTriggers(root.transform, car);
 
 			// Name tags and chat bubbles over the seats, for other players.
 			SeatCanvas(root.transform, "Driver", -0.4f, out car.driverInfoCanvas, out car.driverNameBackground, out car.driverNameLabelText, out car.driverChatBubbleUIObject, out car.driverChatBubbleLabelText);
@@ -143,6 +142,7 @@ namespace Host
 			car.handBrownSkinMaterial = Make.Blank<Material>("HandBrownSkin");
 			car.enabledIconColor = Color.white;
 			car.disabledIconColor = new Color(0.3f, 0.3f, 0.3f, 1f);
+			CarParts(root.transform, car);
 			return root;
 		}
 

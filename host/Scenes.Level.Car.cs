@@ -1,6 +1,6 @@
 // The places of the level where the car is looked after, on the road ahead of the free roaming start (340 m on, a
-// gas station whose long forecourt is a FuelZone; 460 m on, a repair workshop (a StaticTornadoObject building with the RepairWorkshop trigger and
-// its markers), and a general store (StoreZone, shop 1) that the player walks into behind the start.
+// gas station whose long forecourt is a FuelZone; from 435 m on, the yard of a repair workshop (the RepairWorkshop trigger
+// with its markers) in front of its building (a StaticTornadoObject across the road at 530 m), and a general store (StoreZone, shop 1) that the player walks into behind the start.
 using UnityEngine;
 
 namespace Host
@@ -14,9 +14,13 @@ namespace Host
 			Zone<FuelZone>(gasStation.transform, "FuelZone", new Vector3(16f, 4f, 60f));
 
 			GameObject workshop = Make.Go("RepairWorkshopBuilding");
-			workshop.transform.position = new Vector3(6f, 0f, 460f);
+			workshop.transform.position = new Vector3(6f, 0f, 530f);
 			workshop.AddComponent<StaticTornadoObject>().objectMassType = StaticTornadoObject.ObjectMass.EXTRA_HEAVY;
+			BoxCollider walls = workshop.AddComponent<BoxCollider>();
+			walls.center = new Vector3(0f, 4f, 0f);
+			walls.size = new Vector3(40f, 8f, 10f);
 			RepairWorkshop repair = Zone<RepairWorkshop>(workshop.transform, "RepairWorkshop", new Vector3(16f, 4f, 60f));
+			repair.transform.localPosition += new Vector3(0f, 0f, -65f);
 			MeshRenderer marker = Make.Go("RepairMarker", repair.transform).AddComponent<MeshRenderer>();
 			marker.transform.localPosition = new Vector3(0f, 6f, 0f);
 			marker.sharedMaterial = Make.Blank<Material>("RepairMarker");

@@ -214,4 +214,59 @@ public class CarTests
 		Assert.False(LocalCar.portableGasPositions[0].gameObject.activeSelf);
 		Assert.Equal(1000f, GlobalValues.Instance.currentMoney.GetValue());
 	}
+
+	[Fact]
+	public void ACrashIntoTheWorkshopDamagesTheCarWhichIsRepairedInTheYardAtTheHoodForMoney()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 25");
+		Assert.InRange(LocalCar.health, 550f, 700f);
+		// back into the workshop's yard, then get out and go round to the hood
+		Play.Do("axis Vertical -1", "wait 5", "axis Vertical 1", "wait 1.2", "axis Vertical 0", "wait 2");
+		Assert.True(LocalCar.insideRepairZone);
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5",
+			"press Interact", "wait 1.5", "axis Move Vertical 1", "wait 0.8", "axis Move Vertical 0", "axis Look Horizontal 2", "wait 1", "axis Look Horizontal 0", "wait 0.3");
+		Assert.False(LocalCar.isEngineStarted);
+		Assert.Equal("Repair the car", Text("PlayerInteractionLabel"));
+		int cost = LocalCar.getDamagesMoneyCost();
+		Assert.Equal((int)((LocalCar.maxHealth - LocalCar.health) / 4f), cost);
+		Assert.Equal(cost.ToString(), Text("MoneyCostLabel"));
+		Play.Do("press Interact", "wait 2");
+		Assert.Equal("Repairing the car...", Text("PlayerActionProgressLabel"));
+		Assert.Equal(1000 - cost, GlobalValues.Instance.currentMoney.GetValue());
+		Play.Do("wait 4");
+		Assert.Equal(LocalCar.maxHealth, LocalCar.health);
+		Assert.Null(Text("PlayerInteractionLabel"));
+	}
+
+	[Fact]
+	public void OnlyAHitOver600BreaksTheWindowsAndTheRepairMendsThemAll()
+	{
+		StartInTheDriverSeat();
+		LocalCar.damage(600f);
+		Assert.False(LocalCar.windowsAreBroken);
+		LocalCar.damage(601f);
+		Play.Do("wait 0.1");
+		Assert.True(LocalCar.windowsAreBroken);
+		Assert.All(LocalCar.carDestructibles, d => Assert.False(d.gameObject.activeSelf));
+		Assert.True(LocalCar.isWrecked());
+
+		LocalCar.setInsideRepairZone();
+		LocalCar.repairCar();
+		Play.Do("wait 6");
+		Assert.False(LocalCar.windowsAreBroken);
+		Assert.All(LocalCar.carDestructibles.Concat(LocalCar.windshieldDestructibles), d => Assert.True(d.gameObject.activeSelf));
+		Assert.Equal(LocalCar.maxHealth, LocalCar.health);
+	}
+
+	[Fact]
+	public void AHitOver1000SmashesTheCarAndItsDriverIsThrownOutAndDies()
+	{
+		StartInTheDriverSeat();
+		LocalCar.damage(1001f);
+		Play.Do("wait 0.5");
+		Assert.True(LocalCar == null);
+		Assert.False(LocalPlayer.isInsideCar);
+		Assert.True(LocalPlayer.GetComponent<vp_FPPlayerEventHandler>().Dead.Active);
+	}
 }
