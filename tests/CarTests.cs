@@ -269,4 +269,80 @@ public class CarTests
 		Assert.False(LocalPlayer.isInsideCar);
 		Assert.True(LocalPlayer.GetComponent<vp_FPPlayerEventHandler>().Dead.Active);
 	}
+
+	[Fact]
+	public void BrakingHardInATurnWearsATyreFlatWhichIsChangedWithTheSpare()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 10", "axis Horizontal 1", "axis Vertical -1", "wait 1", "axis Horizontal 0", "axis Vertical 0");
+		Assert.True(LocalCar.hasFlatTires);
+		Assert.True(LocalCar.flatTires[0]);
+		Assert.False(LocalCar.flatTires[1] || LocalCar.flatTires[2] || LocalCar.flatTires[3]);
+		Assert.False(LocalCar.GetComponent<EVP.VehicleController>().wheels[0].steer);
+
+		// stop with the handbrake, get out and go to the front left wheel
+		Play.Do("axis Jump 1", "wait 4", "axis Jump 0", "wait 0.5",
+			"axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5", "press Interact", "wait 1.5",
+			"axis Move Vertical 1", "wait 0.4", "axis Move Vertical 0", "axis Look Horizontal 1.5", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -0.5", "wait 0.5", "axis Look Vertical 0");
+		LocalCar.changeReplacementTire(-1);
+		Play.Do("wait 0.3");
+		Assert.Equal("No spare tire", Text("PlayerActionProgressLabel"));
+
+		LocalCar.changeReplacementTire(1);
+		Assert.True(LocalCar.replacementTirePositions[0].gameObject.activeSelf);
+		Play.Do("wait 0.1");
+		Assert.Equal("Change the flat tire", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 5");
+		Assert.Equal("Changing the tire...", Text("PlayerActionProgressLabel"));
+		Assert.True(LocalCar.hasFlatTires);
+		Play.Do("wait 6");
+		Assert.False(LocalCar.hasFlatTires);
+		Assert.True(LocalCar.GetComponent<EVP.VehicleController>().wheels[0].steer);
+		Assert.Equal(0, LocalCar.replacementTireCount);
+		Assert.False(LocalCar.replacementTirePositions[0].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void InHeavyRainTheCarStuckInTheMudIsPushedFreeFromBehind()
+	{
+		Play.Begin("Loading");
+		GlobalValues.Instance.weather = GlobalValues.Weather.HEAVY_RAIN;
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
+		Assert.True(LocalCar.isEngineStarted);
+		// on the terrain's earth, a gear engaged after 5 s in neutral sticks the car one time in four
+		for (int i = 0; i < 30 && !LocalCar.isStuckInMud(); i++)
+			Play.Do("wait 5.2", "axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.5");
+		Assert.True(LocalCar.isStuckInMud());
+		Play.Do("wait 1");
+		Assert.Equal("The car is stuck in the mud! I need to push it.", Text("PlayerThoughtLabel"));
+		Vector3 stuck = LocalCar.transform.position;
+		Play.Do("axis Vertical 1", "wait 2", "axis Vertical 0");
+		Assert.True(Vector3.Distance(stuck, LocalCar.transform.position) < 0.1f);
+
+		// get out, go behind the car and push it
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5", "press Interact", "wait 1.5",
+			"axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 1", "axis Move Vertical 0", "axis Look Horizontal -1.9", "wait 1", "axis Look Horizontal 0", "wait 0.2");
+		Assert.Equal("Push the car", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 4");
+		Assert.Equal("Pushing the car...", Text("PlayerActionProgressLabel"));
+		Play.Do("wait 5");
+		Assert.False(LocalCar.isStuckInMud());
+		Assert.Equal("Finally, the car is free!", Text("PlayerThoughtLabel"));
+		Assert.True(LocalCar.transform.position.z > stuck.z + 0.2f);
+	}
+
+	[Fact]
+	public void InClearWeatherTheCarNeverSticksInTheMud()
+	{
+		Play.Begin("Loading");
+		GlobalValues.Instance.weather = GlobalValues.Weather.CLEAR;
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
+		for (int i = 0; i < 8; i++)
+			Play.Do("wait 5.2", "axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.5");
+		Assert.False(LocalCar.isStuckInMud());
+	}
 }

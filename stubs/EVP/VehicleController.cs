@@ -1,4 +1,4 @@
-// Stand-in for EVP's VehicleController (with this project's additions): plain driving of the Rigidbody; wheels hold it on the ground (terrain height, or 0), throttle drives it along its forward, brakes slow it, steering turns it about up and the tires' grip stops sideways sliding, as far as the grip allows; collisions report impacts. Stand-in extra: groundMaterial, the surface under the wheels as the scene sets it.
+// Stand-in for EVP's VehicleController (with this project's additions): plain driving of the Rigidbody; wheels hold it on the ground (terrain height, or 0) and report the load each bears (more on the front wheels when braking, on the outer wheels when turning), throttle drives it along its forward (not when stuck in mud, which holds the wheels), brakes slow it, steering turns it about up and the tires' grip stops sideways sliding, as far as the grip allows; collisions report impacts. Stand-in extras: the ground under the wheels is hardGround on a collider of the "Road" layer, else softGround (the terrain's earth).
 using UnityEngine;
 
 namespace EVP
@@ -24,6 +24,11 @@ namespace EVP
 		private const float rollingResistance = 0.3f;
 		private const float suspensionTime = 0.2f;
 		private const float maxLateralAcceleration = 8f;
+		private const float track = 1.8f;
+		private const float centerOfMassHeight = 0.9f;
+
+		private float longitudinalAcceleration;
+		private float lateralAcceleration;
 
 		public Wheel[] wheels = new Wheel[0];
 		public float groundOffset = 0.5f;
@@ -34,7 +39,8 @@ namespace EVP
 		public float maxSteerAngle = 35f;
 		public UpdateRate wheelUpdateRate = UpdateRate.OnUpdate;
 		public PositionMode wheelPositionMode = PositionMode.Accurate;
-		public GroundMaterial groundMaterial = new GroundMaterial();
+		public GroundMaterial hardGround = new GroundMaterial();
+		public GroundMaterial softGround = new GroundMaterial { surfaceType = GroundMaterial.SurfaceType.Soft };
 
 		public float steerInput;
 		public float throttleInput;
@@ -77,7 +83,9 @@ namespace EVP
 
 		public GroundMaterial getGroundMaterial()
 		{
-			return isGrounded ? groundMaterial : null;
+			if (!isGrounded)
+				return null;
+			return Physics.Raycast(transform.position + Vector3.up, Vector3.down, groundOffset + 2f, LayerMask.GetMask("Road")) ? hardGround : softGround;
 		}
 
 		private float groundHeight(Vector3 position)
@@ -126,18 +134,10 @@ namespace EVP
 					velocity.y -= Physics.gravity.y * dt;
 			}
 
-			WheelData[] wd = wheelData;
-			for (int i = 0; i < wd.Length; i++)
-			{
-				wd[i].grounded = isGrounded;
-				WheelHit hit = new WheelHit();
-				hit.force = isGrounded ? load / wd.Length : 0f;
-				wd[i].hit = hit;
-			}
-
 			steerAngle = Mathf.Clamp(steerInput, -1f, 1f) * maxSteerAngle;
 			float forwardSpeed = Vector3.Dot(velocity, transform.forward);
 			float sidewaysSpeed = Vector3.Dot(velocity, transform.right);
+			float startSpeed = forwardSpeed;
 
 			if (isGrounded)
 			{
@@ -151,14 +151,19 @@ namespace EVP
 						forwardSpeed = Mathf.MoveTowards(forwardSpeed, target, Mathf.Abs(throttle) * maxDriveAcceleration * dt);
 				}
 
+				// the mud holds a stuck car's wheels
+				if (isStuckInMud)
+					forwardSpeed = 0f;
+
 				float braking = Mathf.Clamp01(handbrakeInput);
 				if (anyWheel(w => w.brake))
 					braking = Mathf.Max(braking, Mathf.Clamp01(brakeInput));
 				forwardSpeed = Mathf.MoveTowards(forwardSpeed, 0f, (braking * maxBrakeAcceleration + rollingResistance) * dt);
 
+				float yawRate = 0f;
 				if (steerAngle != 0f && anyWheel(w => w.steer))
 				{
-					float yawRate = forwardSpeed * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / wheelbase;
+					yawRate = forwardSpeed * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / wheelbase;
 					if (Mathf.Abs(forwardSpeed) > 0.01f)
 						yawRate = Mathf.Clamp(yawRate, -maxLateralAcceleration / Mathf.Abs(forwardSpeed), maxLateralAcceleration / Mathf.Abs(forwardSpeed));
 					float yaw = yawRate * Mathf.Rad2Deg * dt;
@@ -166,7 +171,29 @@ namespace EVP
 				}
 
 				sidewaysSpeed = Mathf.MoveTowards(sidewaysSpeed, 0f, maxLateralAcceleration * dt);
+				longitudinalAcceleration = (forwardSpeed - startSpeed) / dt;
+				lateralAcceleration = forwardSpeed * yawRate;
 				velocity = transform.forward * forwardSpeed + transform.right * sidewaysSpeed + Vector3.up * velocity.y;
+			}
+			else
+			{
+				longitudinalAcceleration = 0f;
+				lateralAcceleration = 0f;
+			}
+
+			// each wheel bears its share of the load, shifted to the front when braking and to the outside when turning
+			WheelData[] wd = wheelData;
+			for (int i = 0; i < wd.Length; i++)
+			{
+				wd[i].grounded = isGrounded;
+				WheelHit hit = new WheelHit();
+				if (isGrounded)
+				{
+					Vector3 local = wheels[i] != null && wheels[i].wheelCollider != null ? transform.InverseTransformPoint(wheels[i].wheelCollider.transform.position) : Vector3.zero;
+					float transfer = -Mathf.Sign(local.z) * longitudinalAcceleration / wheelbase - Mathf.Sign(local.x) * lateralAcceleration / track;
+					hit.force = Mathf.Max(0f, load / wd.Length + body.mass * centerOfMassHeight * transfer * 0.5f);
+				}
+				wd[i].hit = hit;
 			}
 
 			body.velocity = velocity;
