@@ -94,6 +94,7 @@ namespace Host
 			}
 			controller.spawnersOnlineVersus = Make.Go("SpawnersOnlineVersus", null, false);
 			controller.spawnersOnlineFreeRoaming = Make.Go("SpawnersOnlineFreeRoaming", null, false);
+			LevelTornadoes(controller);
 			controller.carRespawners1Root = Make.Go("CarRespawners1");
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");

@@ -96,7 +96,7 @@ public class Heatmap : MonoBehaviour {
 					j += 2;
 		}
 				
-			material.SetInt ("_Points_Length", count * 2);
+			material.SetInt ("_Points_Length", j);
 			material.SetVectorArray ("_Points", positions);
 			material.SetVectorArray ("_Properties", properties);
 	}

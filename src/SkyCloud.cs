@@ -86,6 +86,8 @@ public class SkyCloud : MonoBehaviour {
     }
 
     public void updateCloudScale () {
+        // A cloud made during the match is rescanned by its generator before its own Start.
+        gameController = GameController.Instance;
         if(gameController == null) {
             return;
         }

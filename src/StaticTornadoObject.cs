@@ -275,6 +275,8 @@ public class StaticTornadoObject : MonoBehaviour
         {
             rigidBody = gameObject.AddComponent<Rigidbody>();
         }
+        // The mass is set before the impulse below, which scales with it.
+        updateRigibodyMass();
 
         // One-time effects run only on the first activation; later calls only re-enable physics.
         if (!activated)

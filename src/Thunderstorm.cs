@@ -52,9 +52,8 @@ public class Thunderstorm : LightningBoltPrefabScriptBase
 		if (Camera != null && tornado.currentThunderstormAmount >= minThunderstormLightsValue)
 		{
 			int distance = UnityEngine.Random.Range (0, 600);
-			// Range(int,int) excludes the max, so each axis gives -1 or 0; (0,0) normalizes to
-			// zero and the strike lands on the tornado.
-			Vector2 horizontalPosition = (new Vector2 (tornado.transform.position.x, tornado.transform.position.z)) + (new Vector2 ((float) UnityEngine.Random.Range (-1, 1), (float) UnityEngine.Random.Range (-1, 1)).normalized * distance);
+			// A random direction on every side of the tornado.
+			Vector2 horizontalPosition = (new Vector2 (tornado.transform.position.x, tornado.transform.position.z)) + (new Vector2 (UnityEngine.Random.Range (-1f, 1f), UnityEngine.Random.Range (-1f, 1f)).normalized * distance);
 			float terrainHeight = Terrain.activeTerrain.SampleHeight (transform.position) + Terrain.activeTerrain.transform.position.y;
 
 			// Height ranges from 20 below ground to 50 under the Source's current height.

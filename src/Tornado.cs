@@ -35,6 +35,8 @@ public class Tornado : Photon.MonoBehaviour
     [HideInInspector]
     public float curveMultiplierZ;
     private bool curveGoingUp = true;
+    private bool curveKeyRemoved = false;
+    private string baseName;
 
     [HideInInspector]
     public Vector3 tornadoPolygonScale;
@@ -1269,9 +1271,17 @@ public class Tornado : Photon.MonoBehaviour
         thunderstorm.calculateLightningStrike(horizontalPosition, verticalPosition, true);
     }
 
+    /// <summary>
+    /// The player's team has seen this tornado: from now on it shows on the map while it is
+    /// enabled, and the player is told when its category changes.
+    /// </summary>
     public void discover()
     {
-
+        discovered = true;
+        if (state == TornadoState.ENABLED)
+        {
+            mapMarker.SetActive(true);
+        }
     }
 
     public void updateTornadoWarnings()
@@ -1386,11 +1396,15 @@ public class Tornado : Photon.MonoBehaviour
 
     public void updateTornadoSettings(TornadoCategory fromCategory, TornadoCategory tornadoCategory, float LerpValue)
     {
-        // The category and type suffixes are appended to the object name on every full settings
+        // The category and type suffixes follow the object's first name on every full settings
         // update.
         if (LerpValue == 1 && !isControlled)
         {
-            gameObject.name = gameObject.name + "_" + tornadoCategory.ToString();
+            if (baseName == null)
+            {
+                baseName = gameObject.name;
+            }
+            gameObject.name = baseName + "_" + tornadoCategory.ToString();
             if (tornadoType == TornadoType.FAKE)
             {
                 gameObject.name = gameObject.name + "_Fake";
@@ -1783,10 +1797,11 @@ public class Tornado : Photon.MonoBehaviour
         columnParticleVelocityModule.yMultiplier = curveMultiplierY * 2f;
         columnParticleVelocityModule.zMultiplier = curveMultiplierZ * 2f;
 
-        // A column curving down drops the second-to-last key of the X velocity curve. This only
-        // happens when the curve has at least three keys.
-        if (!curveGoingUp)
+        // A column curving down drops the second-to-last key of the X velocity curve, once. This
+        // only happens when the curve has at least three keys.
+        if (!curveGoingUp && !curveKeyRemoved)
         {
+            curveKeyRemoved = true;
             if (columnParticleVelocityModule.x.curve.keys.Length >= 3)
             {
                 ParticleSystem.MinMaxCurve m = columnParticleVelocityModule.x;

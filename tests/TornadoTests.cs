@@ -1,0 +1,336 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TornadoTests
+{
+	static string Text(string name)
+	{
+		string start = "text " + name + ": ";
+		foreach (string line in Play.Screen().Split('\n'))
+			if (line.StartsWith(start))
+				return line.Substring(start.Length);
+		return null;
+	}
+
+	/// <summary>Lets the game run a second at a time until the check passes (or the time is up).</summary>
+	static bool WaitFor(float seconds, System.Func<bool> check)
+	{
+		for (int i = 0; i < seconds; i++)
+		{
+			if (check())
+				return true;
+			Play.Do("wait 1");
+		}
+		return check();
+	}
+
+	/// <summary>Free roaming with the spawner's tornadoes; the first one is made to start at once and to come down fast.</summary>
+	static Tornado StartFreeRoamingWithATornado()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Tornado tornado = GameController.Instance.getTornados()[0];
+		foreach (Tornado other in GameController.Instance.getTornados().Skip(1))
+			other.startTime = 1000f;
+		tornado.startTime = 1f;
+		tornado.columnFormationSpeed = 60f;
+		return tornado;
+	}
+
+	[Fact]
+	public void ASpawnedTornadoFormsTouchesDownMovesChangesCategoryFinishesAndIsReplaced()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		TornadoSpawner spawner = Object.FindObjectOfType<TornadoSpawner>();
+		Assert.Equal(spawner.tornadoCount, GameController.Instance.getTornados().Count(t => t.spawnerId == spawner.GetInstanceID()));
+		Assert.Equal(Tornado.TornadoType.REAL, tornado.tornadoType);
+		Assert.InRange(tornado.durationTime, tornado.minDurationTime, tornado.maxDurationTime);
+		Assert.InRange(tornado.rainAmount, 0.3f, 1f);
+		Assert.Equal(Tornado.TornadoState.GROWING, tornado.state);
+		Vector3 start = tornado.transform.position;
+
+		// The radio in the car announces it, with the side it formed on.
+		Assert.True(WaitFor(20, () => Text("WalkieTalkieLabel") != null));
+		Vector3 away = tornado.transform.position - GameController.Instance.getLocalPlayer().transform.position;
+		string side = Mathf.Abs(away.x) > Mathf.Abs(away.z) ? (away.x > 0f ? "east" : "west") : (away.z > 0f ? "north" : "south");
+		Assert.Equal("A tornado has formed to the " + side + "!", Text("WalkieTalkieLabel"));
+		Assert.True(WaitFor(10, () => tornado.isTouchingGround()));
+		Assert.Equal(Tornado.TornadoState.ENABLED, tornado.state);
+		Assert.True(tornado.physicsRoot.activeSelf);
+
+		Tornado.TornadoCategory category = tornado.category;
+		int step = category == Tornado.TornadoCategory.EF5 ? -1 : 1;
+		tornado.changeCategoryRPC(step);
+		Play.Do("wait 11");
+		Assert.Equal((int)category + step, (int)tornado.category);
+		Assert.Equal("Tornado(Clone)_" + tornado.category, tornado.name);
+		Vector3 moved = tornado.transform.position - start;
+		Vector2 wind = GameController.Instance.windDirection;
+		Assert.True(moved.x * wind.x + moved.z * wind.y > 0f);
+
+		tornado.durationTime = tornado.timer + 2f;
+		tornado.deleteTime = 3f;
+		Assert.True(WaitFor(5, () => tornado.state == Tornado.TornadoState.DISABLED));
+		Assert.False(tornado.physicsRoot.activeSelf);
+		Assert.True(WaitFor(5, () => tornado == null));
+		Play.Do("wait 1");
+		Assert.Equal(spawner.tornadoCount, GameController.Instance.getTornados().Count(t => t.spawnerId == spawner.GetInstanceID()));
+	}
+
+	/// <summary>Puts the tornado this far ahead of the player's camera.</summary>
+	static void PutInFrontOfThePlayer(Tornado tornado, float distance)
+	{
+		Transform camera = GameController.Instance.getLocalPlayer().mainCamera.transform;
+		Vector3 ahead = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
+		tornado.transform.position = camera.position + ahead * distance;
+	}
+
+	[Fact]
+	public void LookingAtATouchingTornadoDiscoversItShowsItsMarkerAndTellsItsCategoryChanges()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		PutInFrontOfThePlayer(tornado, 300f);
+		Assert.False(tornado.discovered);
+		Assert.True(WaitFor(15, () => tornado.isTouchingGround()));
+		Play.Do("wait 2");
+		Assert.True(tornado.discovered);
+		Assert.True(tornado.mapMarker.activeSelf);
+
+		tornado.changeCategoryRPC(tornado.category == Tornado.TornadoCategory.EF5 ? -1 : 1);
+		Play.Do("wait 1");
+		Assert.Contains(Text("PlayerThoughtLabel"), new[] { "It's getting stronger!", "It's getting weaker." });
+	}
+
+	[Fact]
+	public void InVersusATornadoIsDiscoveredOnlyForTheTeamThatFoundIt()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		PutInFrontOfThePlayer(tornado, 600f);
+		GlobalValues.Instance.gameType = GlobalValues.GameType.ONLINE_VERSUS;
+		PhotonNetwork.player.SetTeam(PunTeams.Team.blue);
+		PhotonPlayer rival = new PhotonPlayer(2, "Rival");
+		rival.SetTeam(PunTeams.Team.red);
+		GameController.Instance.photonView.RPC("discoverTornado", PhotonTargets.All, tornado.photonView.viewID, rival);
+		Play.Do("wait 1");
+		Assert.False(tornado.discovered);
+
+		GameController.Instance.discoverTornado();
+		Play.Do("wait 1");
+		Assert.True(tornado.discovered);
+	}
+
+	/// <summary>An EF0 tornado standing on the farm.</summary>
+	static Tornado StartWithATornadoAtTheFarm()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.category = tornado.newCategory = Tornado.TornadoCategory.EF0;
+		tornado.updateTornadoSettings();
+		tornado.transform.position = Host.Scenes.FarmPosition;
+		return tornado;
+	}
+
+	[Fact]
+	public void ATouchingTornadoPicksUpTheFarmFlashesThePowerPoleBlowsUpTheFuelPumpStripsTheTreeAndSpinsTheTurbine()
+	{
+		Tornado tornado = StartWithATornadoAtTheFarm();
+		CircularGravityForce.RotateAround rotor = Object.FindObjectOfType<WindTurbine>().GetComponent<CircularGravityForce.RotateAround>();
+		float idle = rotor.Speed;
+		StaticTornadoObject[] barrels = Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.name.StartsWith("Barrel")).ToArray();
+		Assert.True(WaitFor(15, () => tornado.isTouchingGround()));
+
+		bool flashed = false;
+		float fastest = idle;
+		Assert.True(WaitFor(12, () => {
+			flashed |= Object.FindObjectOfType<PowerFlash>() != null;
+			fastest = Mathf.Max(fastest, rotor.Speed);
+			return flashed && barrels.All(b => b.isActivated());
+		}));
+		Assert.All(barrels, b => Assert.InRange(b.GetComponent<Rigidbody>().mass, 65f, 100f));
+		Assert.Equal(1, GameController.Instance.blownUpGasStations);
+		Assert.NotEmpty(Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.name.StartsWith("TreeBranch")));
+		Assert.True(fastest > idle + 50f);
+	}
+
+	[Fact]
+	public void APlayerInsideATouchingTornadoIsLiftedAndDiesWhenHeHitsTheGround()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		Player player = GameController.Instance.getLocalPlayer();
+		tornado.transform.position = player.transform.position + new Vector3(0f, 0f, -10f);
+		Assert.True(WaitFor(20, () => player.GetComponent<Rigidbody>() != null));
+		float highest = 0f;
+		Assert.True(WaitFor(20, () => {
+			highest = Mathf.Max(highest, player.transform.position.y);
+			return PhotonNetwork.player.GetDeathCount() == 1;
+		}));
+		Assert.True(highest > 2f);
+	}
+
+	[Fact]
+	public void AProbePlacedInFrontOfATornadoActivatesAndScoresPodPointsAndProbeMoneyEveryInterval()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		PutInFrontOfThePlayer(tornado, 150f);
+		Player player = GameController.Instance.getLocalPlayer();
+		player.photonView.RPC("changeTransportingState", PhotonTargets.All, true);
+		Assert.True(WaitFor(15, () => tornado.isTouchingGround()));
+
+		Play.Do("press Interact", "wait 6");
+		TornadoPod pod = Object.FindObjectsOfType<TornadoPod>().OrderBy(p => Vector3.Distance(p.transform.position, player.transform.position)).First();
+		Assert.True(pod.mapIcon.activeSelf);
+		Assert.True(pod.helix.GetComponent<CircularGravityForce.RotateAround>().enabled);
+		float distance = Vector3.Distance(pod.transform.position, tornado.tornadoColumn.transform.position);
+		int atLeast = (int)(20f * (500f - distance - 5f) / 500f);
+
+		Play.Do("wait 10");
+		int score = PhotonNetwork.player.GetPodScore();
+		Assert.InRange(score, atLeast, (int)((atLeast + 2) * 1.5f));
+		Assert.Equal(score.ToString(), Text("NeutralScoreLabel"));
+		Assert.Equal(score, (int)GlobalValues.Instance.savedProbeDataMoney.Sum(m => m.GetValue()));
+	}
+
+	static Vector3[] LightningStrikes()
+	{
+		return Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name == "LightningExplosion(Clone)").Select(p => p.transform.position).ToArray();
+	}
+
+	[Fact]
+	public void AStormStrikesTheGroundWithAFlashAndTheThunderFollowsBySecondsPerKilometre()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.thunderstormAmount = 1f;
+		PutInFrontOfThePlayer(tornado, 1500f);
+		Thunderstorm storm = tornado.thunderstorm;
+		for (int i = 0; i < 300 && LightningStrikes().Length == 0; i++)
+			Play.Do("wait 0.1");
+		Vector3 strike = Assert.Single(LightningStrikes());
+		Assert.InRange(Vector3.Distance(strike, storm.LastBolt.End), 0f, 0.1f);
+		Assert.True(storm.cloudLight.activeSelf);
+		Assert.False(storm.audioSource.isPlaying);
+
+		float delay = Vector3.Distance(strike, GameController.Instance.getLocalPlayer().transform.position) / 1000f;
+		Play.Do("wait " + (delay - 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+		Assert.False(storm.audioSource.isPlaying);
+		Play.Do("wait 0.4");
+		Assert.True(storm.audioSource.isPlaying);
+	}
+
+	[Fact]
+	public void LightningStrikesOnEverySideOfTheStorm()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.thunderstormAmount = 1f;
+		Play.Do("wait 2");
+		for (int i = 0; i < 200; i++)
+			tornado.thunderstorm.SendMessage("updateLightnings");
+		Vector3 centre = tornado.transform.position;
+		Assert.Contains(LightningStrikes(), s => s.x > centre.x + 1f);
+		Assert.Contains(LightningStrikes(), s => s.z > centre.z + 1f);
+	}
+
+	static int Coloured(HeatmapRender radar)
+	{
+		return radar.radarTexture.GetPixels().Count(c => c.a > 0f);
+	}
+
+	[Fact]
+	public void TheRadarDrawsTheStormsReflectivityWithTheFirstGpsUpgradeAndTheirVelocityWithTheSecond()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.category = tornado.newCategory = Tornado.TornadoCategory.EF5;
+		tornado.updateTornadoSettings();
+		HeatmapRender reflectivity = GameController.Instance.heatmapRenders.Single(r => r.radarType == HeatmapRender.RadarType.REFLECTIVITY);
+		HeatmapRender velocity = GameController.Instance.heatmapRenders.Single(r => r.radarType == HeatmapRender.RadarType.VELOCITY);
+		Assert.Equal(0, Coloured(reflectivity));
+		GlobalValues.Instance.currentGPSUpgrade = 1;
+		Play.Do("wait 10");
+		Assert.True(Coloured(reflectivity) > 0);
+		Assert.Equal(0, Coloured(velocity));
+		Assert.Same(reflectivity.radarTexture, GameController.Instance.RadarReflectivityMesh.material.mainTexture);
+
+		GlobalValues.Instance.currentGPSUpgrade = 2;
+		Play.Do("wait 10");
+		Color[] pixels = velocity.radarTexture.GetPixels();
+		Assert.Contains(pixels, c => c.r > 0f && c.g == 0f);
+		Assert.Contains(pixels, c => c.g > 0f && c.r == 0f);
+	}
+
+	[Fact]
+	public void RadarValuesFallInFiveStepColourBucketsAndARadarArrayIsWrittenAsAPng()
+	{
+		List<Color> colours = new List<Color>();
+		HeatmapCell.GetRadarArray(colours, new float[,] { { 0f, 0.27f }, { 0.63f, 1f } }, 2, 2);
+		Assert.Equal(new Color(60f / 255, 60f / 255, 90f / 255, 1f), colours[0]);
+		Assert.Equal(new Color(92f / 255, 214f / 255, 210f / 255, 1f), colours[1]);
+		Assert.Equal(new Color(239f / 255, 194f / 255, 57f / 255, 1f), colours[2]);
+		Assert.Equal(new Color(240f / 255, 238f / 255, 229f / 255, 1f), colours[3]);
+
+		string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "radar-" + System.Guid.NewGuid().ToString("N") + ".png");
+		HeatmapCell.outputRadar(new int[3, 2, 3] { { { 255, 0, 0 }, { 0, 255, 0 } }, { { 0, 0, 255 }, { 9, 9, 9 } }, { { 1, 2, 3 }, { 4, 5, 6 } } }, 3, 2, path);
+		byte[] png = System.IO.File.ReadAllBytes(path);
+		System.IO.File.Delete(path);
+		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
+		Assert.Equal(new byte[] { 0, 0, 0, 3, 0, 0, 0, 2 }, png.Skip(16).Take(8));
+	}
+
+	static int Health()
+	{
+		return int.Parse(Text("HealthLabel").TrimEnd('%'));
+	}
+
+	[Fact]
+	public void HailAroundATornadoHurtsThePlayerInTheOpenButNotUnderARoof()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.emitHail = true;
+		tornado.rainAmount = 1f;
+		PutInFrontOfThePlayer(tornado, 400f);
+		Player player = GameController.Instance.getLocalPlayer();
+		Assert.True(WaitFor(10, () => Health() < 100));
+		Assert.True(player.isInsideHail);
+
+		GameObject roof = new GameObject("Roof");
+		roof.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+		roof.transform.position = player.transform.position + Vector3.up * 5f;
+		Play.Do("wait 1");
+		int health = Health();
+		Play.Do("wait 6");
+		Assert.True(player.isInsideHail);
+		Assert.True(Health() >= health);
+	}
+
+	[Fact]
+	public void SkyCloudsDriftWithTheWindAndANewCloudGrowsFromNothing()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		SkyCloud[] clouds = Object.FindObjectsOfType<SkyCloud>();
+		Vector3 start = clouds[0].transform.position;
+		Object.Destroy(clouds[1].gameObject);
+		Play.Do("wait 3");
+		Vector3 moved = clouds[0].transform.position - start;
+		Vector2 wind = GameController.Instance.windDirection;
+		Assert.True(moved.x * wind.x + moved.z * wind.y > 0f);
+		SkyCloud grown = Object.FindObjectsOfType<SkyCloud>().Except(clouds).OrderBy(c => c.transform.localScale.x).First();
+		Vector3 size = grown.transform.localScale;
+		Assert.InRange(size.x, 0.1f, 500f * 0.2f);
+		Play.Do("wait 3");
+		Assert.True(grown.transform.localScale.x > size.x);
+	}
+
+	[Fact]
+	public void NightLightsSwitchOnAtNightAndOffByDay()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Light lamp = GameObject.Find("StreetLamp").GetComponent<Light>();
+		GameController.Instance.unistorm.SetTime(23, 0);
+		Play.Do("wait 2.5");
+		Assert.True(lamp.enabled);
+		GameController.Instance.unistorm.SetTime(12, 0);
+		Play.Do("wait 2.5");
+		Assert.False(lamp.enabled);
+	}
+}
