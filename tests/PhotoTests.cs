@@ -67,6 +67,7 @@ public class PhotoTests
 		int score = int.Parse(Text("PhotoScoreLabel"));
 		Assert.True(score > 0);
 		Assert.Equal("19/20", Text("ExposuresLabel"));
+		Assert.Equal(99, GameController.Instance.cameraBattery.Value);
 		Assert.Equal(score, PhotonNetwork.player.GetPhotoScore());
 		Play.Do("wait 2");
 		Assert.Equal(score.ToString(), Text("NeutralScoreLabel"));
@@ -82,6 +83,14 @@ public class PhotoTests
 		Play.Do("press ToggleCamera");
 		Assert.False(snapshot.isCameraUp());
 		Assert.Null(Text("ExposuresLabel"));
+
+		// Without its battery (taken out to charge it) the camera comes down and stays down.
+		Play.Do("press ToggleCamera");
+		GameController.Instance.startCameraOperation(GameController.CameraInventoryOperation.REMOVING_BATTERY, 0);
+		Play.Do("wait 0.1");
+		Assert.False(snapshot.isCameraUp());
+		Play.Do("wait 5", "press ToggleCamera");
+		Assert.False(snapshot.isCameraUp());
 	}
 
 	/// <summary>The photo's score with the given tornadoes placed, which are taken away again.</summary>
