@@ -39,7 +39,8 @@ public class Snapshot : MonoBehaviour
 
 	void Update()
 	{
-		if (player == null || GameController.Instance.isPause || GameController.Instance.isGameOver)
+		// No camera input while paused, typing in the chat or at the laptop.
+		if (player == null || GameController.Instance.isGameOver || !player.GetComponent<PlayerInput>().AllowGameplayInput)
 		{
 			return;
 		}
