@@ -185,7 +185,8 @@ public class Snapshot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each real tornado scores tornadoPhotoScore per category step (EF0 counts 1, EF5 counts 6),
+	/// Each real tornado that has formed (not before it starts, not once it is over) scores
+	/// tornadoPhotoScore per category step (EF0 counts 1, EF5 counts 6),
 	/// times the share of its bottom, centre and top targets in the frame and unhidden, times its
 	/// nearness (full at the camera, none from maxPhotoDistance on). Each object flying in a
 	/// tornado of the photo adds flyingObjectPhotoScore when it is in the frame too.
@@ -197,7 +198,7 @@ public class Snapshot : MonoBehaviour
 		flyingCows = 0;
 		foreach (Tornado tornado in GameController.Instance.getTornados())
 		{
-			if (tornado == null || tornado.tornadoType != Tornado.TornadoType.REAL || tornado.state == Tornado.TornadoState.DISABLED)
+			if (tornado == null || tornado.tornadoType != Tornado.TornadoType.REAL || tornado.state != Tornado.TornadoState.ENABLED)
 			{
 				continue;
 			}

@@ -126,6 +126,9 @@ public class PhotoTests
 		Tornado fake = PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF5);
 		fake.tornadoType = Tornado.TornadoType.FAKE;
 		Assert.Equal(0, Score(snapshot, fake));
+		Tornado growing = PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF5);
+		growing.state = Tornado.TornadoState.GROWING;
+		Assert.Equal(0, Score(snapshot, growing));
 
 		// Two tornadoes in one photo, one with a cow flying around it.
 		Tornado first = PlaceTornado(snapshot, 400f, -10f, Tornado.TornadoCategory.EF2);
