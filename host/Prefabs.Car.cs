@@ -222,6 +222,7 @@ namespace Host
 			car.gearBoxHandPosition.localPosition = new Vector3(0f, 1.2f, 0.6f);
 
 			car.carLaptopMeshRoot = Make.Go("Laptop", root);
+			car.carLaptopMeshRoot.transform.localPosition = new Vector3(0.5f, 2f, 0.8f);
 			car.carLaptopScreen = Make.Go("LaptopScreen", car.carLaptopMeshRoot.transform);
 			car.carWalkieTalkieMeshObject = Make.Go("WalkieTalkie", root);
 			car.carWalkieTalkieUIObject = Make.Go("WalkieTalkieUI", root, false, true);

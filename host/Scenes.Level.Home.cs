@@ -56,12 +56,12 @@ namespace Host
 			return Make.Text(button.transform, name + "Hours");
 		}
 
-		/// <summary>The houses around the start, with the zone at the door where the player knocks.</summary>
+		/// <summary>The houses left of the start, beside the player's home, with the zone at the door where the player knocks.</summary>
 		static void Houses()
 		{
 			Transform houses = Make.Go("Houses").transform;
-			HouseAt(houses, "HouseWithPeople", new Vector3(20f, 0f, -15f), true);
-			HouseAt(houses, "EmptyHouse", new Vector3(-20f, 0f, -15f), false);
+			HouseAt(houses, "HouseWithPeople", new Vector3(-14f, 0f, -6f), true);
+			HouseAt(houses, "EmptyHouse", new Vector3(-14f, 0f, -12f), false);
 			HouseAt(houses, "FarmHouse", new Vector3(400f, 0f, -250f), true);
 		}
 
@@ -74,7 +74,7 @@ namespace Host
 			House house = houseObject.AddComponent<House>();
 			house.peopleAtHome = peopleAtHome;
 			house.speakAudioClips = Make.Blanks<AudioClip>(2);
-			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Alert, new Vector3(0f, 0f, 5f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Alert, new Vector3(6f, 0f, 0f));
 		}
 
 		static void HomeZoneAt(Transform house, Home.HomeInteraction interaction, Vector3 localPosition)

@@ -171,8 +171,8 @@ namespace Host
 			home.combinedHouse = houseObject.AddComponent<House>();
 			home.combinedHouse.peopleAtHome = false;
 			home.combinedHouse.repairPrice = 500;
-			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(-2f, 0f, -5f));
-			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(2f, 0f, -5f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(7f, 0f, -10f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(7f, 0f, -6f));
 
 			EntitySpawner cows = Make.Go("CowSpawner", root.transform).AddComponent<EntitySpawner>();
 			cows.transform.localPosition = new Vector3(300f, 0f, -200f);

@@ -8,21 +8,27 @@ public class HomeTests
 		return MatchTests.Text(name);
 	}
 
-	// The player stands in the zone (the zone's trigger hands itself to the local player) and presses Interact.
-	static void Interact(string house, string zone)
+	// From the free roaming start, step left to the door of the home (its rest zone), then walk on along the houses.
+	static void Walk(string axis, float seconds)
 	{
-		GameController.Instance.getLocalPlayer().interactHomeZone = GameObject.Find(house).transform.Find(zone).GetComponent<HomeZone>();
-		Play.Do("press Interact", "wait 0.1");
+		Play.Do("axis " + axis + " " + (seconds > 0 ? 1 : -1), "wait " + System.Math.Abs(seconds).ToString(System.Globalization.CultureInfo.InvariantCulture), "axis " + axis + " 0", "wait 0.2");
+	}
+
+	static void WalkHome()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Walk("Move Horizontal", -2f);
 	}
 
 	[Fact]
 	public void RestingAtHomeLetsTheHoursPassAndGivesHealthBack()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
+		WalkHome();
 		Player player = GameController.Instance.getLocalPlayer();
 		player.damage(5f);
-		Interact("House", "HomeZoneRest");
+		Assert.Equal("Rest", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 0.1");
 		Assert.Equal("1 h", Text("SitDownHours"));
 		Assert.Equal("3 h", Text("TakeANapHours"));
 		Assert.Equal("7 h", Text("SleepHours"));
@@ -46,9 +52,10 @@ public class HomeTests
 	[Fact]
 	public void TheHomeIsRepairedForItsPriceAndNotWithoutTheMoney()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
-		Interact("House", "HomeZoneRepair");
+		WalkHome();
+		Walk("Move Vertical", 1f);
+		Assert.Equal("Repair the house", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 0.1");
 		Assert.Equal("$500", Text("RepairHomePrice"));
 		Play.Do("click RepairHomeButton", "wait 5");
 		Assert.Equal("500", Text("MoneyLabel"));
@@ -65,20 +72,19 @@ public class HomeTests
 	[Fact]
 	public void AlertingAHouseEvacuatesItsPeopleForScoreOrFindsNobodyAtHome()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
-		Interact("HouseWithPeople", "HomeZoneAlert");
-		Play.Do("wait 4.5");
+		WalkHome();
+		Walk("Move Vertical", -1.5f);
+		Assert.Equal("Warn the residents", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 4.5");
 		Assert.Equal(200, PhotonNetwork.player.GetScore());
 		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("EvacuatePeople"));
 
-		Interact("HouseWithPeople", "HomeZoneAlert");
-		Play.Do("wait 4.5");
+		Play.Do("press Interact", "wait 4.5");
 		Assert.Equal(200, PhotonNetwork.player.GetScore());
 		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("NobodyAtHome"));
 
-		Interact("EmptyHouse", "HomeZoneAlert");
-		Play.Do("wait 4.5");
+		Walk("Move Vertical", -1.5f);
+		Play.Do("press Interact", "wait 4.5");
 		Assert.Equal(200, PhotonNetwork.player.GetScore());
 		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("NobodyAtHome"));
 	}

@@ -13,17 +13,21 @@ public class LaptopTests
 		return Play.Screen().Contains("button " + button + "\n");
 	}
 
+	// From the driver's seat, look down to the right at the laptop on the dashboard and use it.
+	static void UseTheLaptop()
+	{
+		Play.Do("axis Look Horizontal 1", "wait 0.8", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 0.6", "axis Look Vertical 0", "wait 0.2", "press Interact", "wait 0.1");
+	}
+
 	static void OpenLaptop()
 	{
-		GameController.Instance.toggleLaptopMenu();
-		Play.Do("wait 0.1");
+		CarTests.StartInTheDriverSeat();
+		UseTheLaptop();
 	}
 
 	[Fact]
 	public void TheLaptopOpensOnTheMapSwitchesTabsAndClosesWithCancel()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
 		OpenLaptop();
 		Assert.NotNull(Text("SwitchRadarTypeButtonText"));
 		Assert.Equal("1000", Text("LaptopMoneyText"));
@@ -41,11 +45,16 @@ public class LaptopTests
 		Play.Do("press Cancel");
 		Assert.Null(Text("LaptopMoneyText"));
 		Assert.False(GameController.Instance.isPause);
-		OpenLaptop();
-		Play.Do("click InventoryTabButton");
+		Play.Do("press Interact", "wait 0.1", "click InventoryTabButton");
 		Assert.NotNull(Text("BandwidthSpeed"));
 		Play.Do("click ShopTabButton");
 		Assert.NotNull(Text("UpgradeGPS_DISTANCEPrice"));
+
+		Play.Do("press Cancel", "axis Vertical 1", "wait 5");
+		Assert.True(CarTests.LocalCar.getSpeed() > 5f, "speed " + CarTests.LocalCar.getSpeed());
+		Assert.Null(Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 0.1");
+		Assert.Null(Text("LaptopMoneyText"));
 	}
 
 	[Fact]
@@ -53,8 +62,11 @@ public class LaptopTests
 	{
 		Play.Begin("Main Menu");
 		SteamManager.Initialized = true;
+		PlayerPrefs.SetInt(PlayerPrefsManager.AVAILABLE_MISSION_INDEX, 1);
 		Play.Do("press Cancel", "click SinglePlayerButton", "click MissionButton", "click StartMissionButton", "wait 8", "click TutorialButton");
-		OpenLaptop();
+		CarTests.WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5");
+		UseTheLaptop();
 		Assert.NotNull(Text("SwitchRadarTypeButtonText"));
 		Play.Do("click ShopTabButton");
 		Assert.NotNull(Text("UnavailableText"));
@@ -70,40 +82,41 @@ public class LaptopTests
 	{
 		Play.Begin("Loading");
 		Play.Do("wait 5");
-		Player player = GameController.Instance.getLocalPlayer();
-		GameController.Instance.snapshotScript.exposuresRemaining -= 2;
-		player.photoTaken(100);
-		player.photoTaken(50);
-		player.podDataCapture(40);
-		OpenLaptop();
+		Snapshot snapshot = GameController.Instance.snapshotScript;
+		PhotoTests.PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF2);
+		Play.Do("press ToggleCamera", "press Snap", "wait 3", "press Snap", "wait 1", "press ToggleCamera");
+		int first = (int)GlobalValues.Instance.savedPhotosMoney[0].GetValue();
+		int photos = (int)GlobalValues.Instance.getTotalSavedPhotosMoney();
+		GameController.Instance.getLocalPlayer().podDataCapture(40);
+		CarTests.WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5");
+		UseTheLaptop();
 		Play.Do("click InventoryTabButton");
-		Assert.Equal("2 to upload: $150", Text("UploadPhotosPrice"));
+		Assert.Equal("2 to upload: $" + photos, Text("UploadPhotosPrice"));
 		Assert.Equal("1 to upload: $40", Text("UploadProbeDataPrice"));
 		Assert.Equal("18/20", Text("LaptopPhotoStorageText"));
 
 		Play.Do("click UploadPhotosButton", "click UploadProbeDataButton", "wait 1.5");
-		Assert.Equal("1 uploaded: $100 earned", Text("UploadPhotosPrice"));
+		Assert.Equal("1 uploaded: $" + first + " earned", Text("UploadPhotosPrice"));
 		Assert.Equal("50%", Text("UploadPhotosProgressPercent"));
-		Assert.Equal("1140", Text("LaptopMoneyText"));
+		Assert.Equal((1040 + first).ToString(), Text("LaptopMoneyText"));
 		Assert.Equal("19/20", Text("LaptopPhotoStorageText"));
 		Assert.False(Offered("UploadPhotosButton"));
 
 		Play.Do("wait 1");
 		Assert.Equal("0 to upload: $0", Text("UploadPhotosPrice"));
 		Assert.Equal("0 to upload: $0", Text("UploadProbeDataPrice"));
-		Assert.Equal("1190", Text("LaptopMoneyText"));
+		Assert.Equal((1040 + photos).ToString(), Text("LaptopMoneyText"));
 		Assert.Equal("20/20", Text("LaptopPhotoStorageText"));
 	}
 
 	[Fact]
 	public void EachBandwidthUpgradeDoublesTheUploadSpeedUpToTwo()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
+		OpenLaptop();
 		Player player = GameController.Instance.getLocalPlayer();
 		for (int i = 0; i < 8; i++)
 			player.photoTaken(10);
-		OpenLaptop();
 		Play.Do("click ShopTabButton", "click UpgradeBANDWITHButton", "click UpgradeBANDWITHButton");
 		Assert.False(Offered("UpgradeBANDWITHButton"));
 		Assert.Equal("500", Text("LaptopMoneyText"));
@@ -116,8 +129,6 @@ public class LaptopTests
 	[Fact]
 	public void TheCameraBatteryComesOutToChargeAndTheChargedOneGoesIn()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
 		OpenLaptop();
 		Play.Do("click InventoryTabButton");
 		Assert.Equal("Battery 1 in use", Text("CameraBatteryText"));
@@ -140,13 +151,11 @@ public class LaptopTests
 	[Fact]
 	public void EachUpgradeIsBoughtForItsPriceAndTakesEffect()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
+		OpenLaptop();
 		GameController game = GameController.Instance;
 		Player player = game.getLocalPlayer();
 		player.podDataCapture(300);
 		player.damage(5f);
-		OpenLaptop();
 		Play.Do("click ShopTabButton");
 		Assert.Equal("$15", Text("UpgradeHEALTHPrice"));
 		Assert.False(Offered("UpgradeREPLACEMENT_TIREButton"));
@@ -183,8 +192,6 @@ public class LaptopTests
 	[Fact]
 	public void AnUpgradeIsRefusedWithoutMoneyAndNoLongerOfferedAtItsCap()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
 		OpenLaptop();
 		Play.Do("click ShopTabButton", "click UpgradePROBEButton", "click UpgradePROBEButton", "click UpgradePROBEButton");
 		Assert.Equal("100", Text("LaptopMoneyText"));
@@ -209,10 +216,8 @@ public class LaptopTests
 	[Fact]
 	public void TheMapPansZoomsByButtonAndWheelAndSwitchesTheRadarTypeWithAGPS()
 	{
-		Play.Begin("Loading");
-		Play.Do("wait 5");
-		GameController game = GameController.Instance;
 		OpenLaptop();
+		GameController game = GameController.Instance;
 		Assert.Equal(2000f, game.GPSCameras[0].orthographicSize);
 		Assert.Null(Text("RadarTypeText"));
 
@@ -238,11 +243,11 @@ public class LaptopTests
 	public void TheGeneralStoreSellsTheUpgradesAndBringsTheCarBackToItsRespawner()
 	{
 		Play.Begin("Loading");
-		Play.Do("wait 5");
+		Play.Do("wait 5", "axis Move Vertical -1", "wait 2.5", "axis Move Vertical 0", "wait 0.2");
+		Assert.Equal("Shop", Text("PlayerInteractionLabel"));
 		GameController game = GameController.Instance;
 		GameObject car = game.getLocalCar().gameObject;
-		game.toggleGeneralStoreMenu(1);
-		Play.Do("wait 0.1", "click UpgradeBANDWITHButton");
+		Play.Do("press Interact", "wait 0.1", "click UpgradeBANDWITHButton");
 		Assert.Equal("750", Text("LaptopMoneyText"));
 		Assert.Equal(1, GlobalValues.Instance.currentBandwithUpgrade);
 

@@ -23,7 +23,7 @@ public class PhotoTests
 	}
 
 	/// <summary>A tornado at distance in front of the camera (turned by angle degrees), registered as the game does.</summary>
-	static Tornado PlaceTornado(Snapshot snapshot, float distance, float angle, Tornado.TornadoCategory category)
+	internal static Tornado PlaceTornado(Snapshot snapshot, float distance, float angle, Tornado.TornadoCategory category)
 	{
 		Transform camera = snapshot.snapshotCamera.transform;
 		Vector3 forward = Quaternion.Euler(0f, angle, 0f) * new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
