@@ -112,7 +112,7 @@ namespace Host
 			canvas.gameObject.AddComponent<Canvas>();
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
-			OnlineScoreTabs(controller);
+			OnlineParts(canvas, controller);
 			Messages(canvas, controllerObject, controller);
 			SnapshotCamera(canvas, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);

@@ -6,14 +6,19 @@ using Xunit;
 
 public class PhotoTests
 {
-	static string Text(string name)
+	internal static string Text(string name)
 	{
-		Match line = Regex.Match(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline);
-		return line.Success ? line.Groups[1].Value : null;
+		string[] texts = Texts(name);
+		return texts.Length > 0 ? texts[0] : null;
+	}
+
+	internal static string[] Texts(string name)
+	{
+		return Regex.Matches(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	/// <summary>The game in free roaming with the player standing; the snapshot folder starts empty.</summary>
-	static Snapshot BeginWithCamera()
+	internal static Snapshot BeginWithCamera()
 	{
 		if (Directory.Exists(GlobalValues.getSnapshotPath()))
 			Directory.Delete(GlobalValues.getSnapshotPath(), true);
