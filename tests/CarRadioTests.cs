@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text.RegularExpressions;
 using SmartLocalization;
 using UnityEngine;
 using Xunit;
@@ -10,8 +9,7 @@ public class CarRadioTests
 {
 	static string Text(string name)
 	{
-		Match line = Regex.Match(Play.Screen(), "^text " + name + ": (.*)$", RegexOptions.Multiline);
-		return line.Success ? line.Groups[1].Value : null;
+		return CarTests.Text(name);
 	}
 
 	static string Lang(string key)
@@ -70,12 +68,12 @@ public class CarRadioTests
 		Play.Do("press Pause", "click SettingsButton", "type RadioDirectoryInputField " + folder, "click BackButton", "click ResumeButton");
 	}
 
-	/// <summary>Sits the player at the wheel and starts the engine with the throttle.</summary>
+	/// <summary>Walks the player to the wheel and starts the engine with the throttle.</summary>
 	static CarTornado DriveCar()
 	{
-		CarTornado car = GameController.Instance.getLocalCar();
-		GameController.Instance.getLocalPlayer().photonView.RPC("enterCar", PhotonTargets.All, car.photonView.viewID, true);
-		Play.Do("wait 1", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 2");
+		CarTornado car = CarTests.LocalCar;
+		CarTests.WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 2");
 		Assert.True(car.isEngineStarted);
 		return car;
 	}
@@ -237,12 +235,11 @@ public class CarRadioTests
 		Assert.Equal("EMERGENCY ALERT", Text("EASWarningInfoText"));
 		Assert.Null(Text("FMRadioInfoText"));
 
-		// Leaving and taking the seat again during the alert leaves the radio at its own volume afterwards.
-		Player player = GameController.Instance.getLocalPlayer();
-		player.photonView.RPC("exitCar", PhotonTargets.All, car.photonView.viewID, true);
-		Play.Do("wait 1");
-		player.photonView.RPC("enterCar", PhotonTargets.All, car.photonView.viewID, true);
-		Play.Do("wait 12");
+		// Changing seats during the alert (leaving one and taking the other) leaves the radio at its own volume afterwards.
+		Play.Do("axis Look Horizontal 2", "wait 0.97", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1.13", "axis Look Vertical 0", "wait 0.5");
+		Assert.Equal("Change seat", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 12");
+		Assert.False(CarTests.LocalPlayer.isCarDriver);
 		Assert.False(radio.EASWarningAudioSource.isPlaying);
 		Assert.Equal(0.4f, radio.radioAudioSource.volume, 3);
 		Assert.Equal("1 - Storm Chaser FM", Text("FMRadioInfoText"));
