@@ -50,10 +50,12 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void AWonMissionShowsItsTutorialOnceUnlocksTheNextAndSendsItsScoreToTheLeaderboard()
+	public void AWonMissionShowsItsTutorialOnceEndsWithTheLastExposureAwardsXPUnlocksTheNextAndRanksTheScore()
 	{
-		OpenMissionsMenu(0);
-		Play.Do("click StartMissionButton", "wait 8");
+		Play.Begin("Main Menu");
+		SteamManager.Initialized = true;
+		// Signed in first (the online menu's first try), so that the mission's XP counts.
+		Play.Do("press Cancel", "click NetworkButton", "click ErrorDialogButton", "wait 0.5", "click SinglePlayerButton", "click MissionButton", "click StartMissionButton", "wait 8");
 		Assert.Equal(Localized("UI.Ingame.Tutorial.Photo.Title"), Text("TutorialTitle"));
 		Assert.Equal(0f, Time.timeScale);
 		Play.Do("click TutorialButton", "wait 1");
@@ -61,9 +63,12 @@ public class MissionTests
 		Assert.Null(Text("TutorialTitle"));
 		Assert.Equal("Reach a score of 100", Text("IngamePrimaryObjective"));
 
-		// The crew's photos bring 120 points; the mission ends when its ten minutes are over.
+		// The crew has 120 points and one exposure left; the mission has no probes, so the last photo ends it.
 		ScoreExtensions.AddScore(PhotonNetwork.player, 120, GameController.ScoreEvent.PHOTO);
-		Play.Do("wait 604");
+		GameController.Instance.snapshotScript.exposuresRemaining = 1;
+		Play.Do("press ToggleCamera", "wait 1");
+		Assert.StartsWith("scene: test\n", Play.Screen());
+		Play.Do("press Snap", "wait 5");
 		Assert.StartsWith("scene: GameOver\n", Play.Screen());
 		Assert.Equal("120", Text("ScoreText"));
 		Assert.NotNull(Text("MissionWonTitle"));
@@ -76,7 +81,11 @@ public class MissionTests
 		Assert.Equal("Mission 02", Text("MissionTitle"));
 		Play.Do("click MissionButton1", "wait 0.1");
 		Assert.Equal("120", Text("Global1Score"));
-		Play.Do("click StartMissionButton", "wait 8");
+		// A won mission's XP: the score times the title's multiplier (1.5), doubled.
+		Play.Do("press Cancel", "wait 1");
+		Assert.Equal("+ 360 pts", Text("PlayerXPText"));
+
+		Play.Do("click SinglePlayerButton", "click MissionButton", "click MissionButton1", "click StartMissionButton", "wait 8");
 		Assert.StartsWith("scene: test\n", Play.Screen());
 		Assert.Null(Text("TutorialTitle"));
 		Assert.Equal(1f, Time.timeScale);
