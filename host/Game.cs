@@ -1,5 +1,5 @@
 // The host's side of the engine: starts a scene through the builders, steps the frame loop and carries out the typed
-// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, look, quit).
+// commands of the device and the screen (click, press, hold, release, axis, select, type, wait, screen, look, find, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -108,6 +108,8 @@ namespace Host
 					return Screen();
 				case "look":
 					return Look(argument);
+				case "find":
+					return Find(argument);
 				case "quit":
 					Application.Quit();
 					return "";
@@ -168,6 +170,15 @@ namespace Host
 		static string Hex(float channel)
 		{
 			return Mathf.RoundToInt(Mathf.Clamp01(channel) * 255f).ToString("X2");
+		}
+
+		/// <summary>Every object in the scene with that name, where it is and whether it is shown.</summary>
+		public static string Find(string name)
+		{
+			StringBuilder found = new StringBuilder();
+			foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name && g.scene.IsValid()))
+				found.Append("object ").Append(name).Append(" at ").Append(go.transform.position).Append(go.activeInHierarchy ? "\n" : " (inactive)\n");
+			return found.Length > 0 ? found.ToString() : "no object " + name + "\n";
 		}
 
 		/// <summary>The device that a typed input name belongs to becomes Rewired's last active controller.</summary>
