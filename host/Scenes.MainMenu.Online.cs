@@ -34,7 +34,7 @@ namespace Host
 			network.namePasswordDialogSelectedObject = network.roomNameText.gameObject;
 
 			GameObject playersCount = Make.Go("OnlinePlayersCount", t, false, true);
-			network.onlinePlayersCountText = Make.Text(playersCount.transform, "OnlinePlayersCountText");
+			network.onlinePlayersCountText = Make.Text(playersCount.transform, "LobbyStatisticsText");
 			return networkObject;
 		}
 

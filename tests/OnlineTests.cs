@@ -89,7 +89,9 @@ public class OnlineTests
 		PhotonPlayer host = PhotonNetwork.CreateRemoteRoom("ONLINE_FREE_ROAMING_PHOTO_1.0_12:00_Host", new RoomOptions { MaxPlayers = 10 }, "Host", "test");
 		Play.Do("click TutorialButton", "press Pause", "click ExitButton", "wait 3");
 		GlobalValues.Instance.moddedGame = false;
-		Play.Do("click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 8");
+		Play.Do("click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 0.2");
+		Assert.Equal(string.Format(Localized("UI.Menu.Network.PlayersCount"), 1) + " | " + string.Format(Localized("UI.Menu.Network.RoomsCount"), 1), Text("LobbyStatisticsText"));
+		Play.Do("wait 8");
 		Assert.StartsWith("scene: test\n", Play.Screen());
 		Assert.Equal("ONLINE_FREE_ROAMING_PHOTO_1.0_12:00_Host", PhotonNetwork.room.Name);
 		Assert.False(PhotonNetwork.isMasterClient);
