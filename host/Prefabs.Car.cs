@@ -142,6 +142,7 @@ namespace Host
 			car.handBrownSkinMaterial = Make.Blank<Material>("HandBrownSkin");
 			car.enabledIconColor = Color.white;
 			car.disabledIconColor = new Color(0.3f, 0.3f, 0.3f, 1f);
+			CarLooks(root.transform, car);
 			return root;
 		}
 

@@ -1,6 +1,7 @@
 // The level's ground and map: the terrain in 5 x 5 tiles of 1024 m ("Test Terrain_x{-2..2}_z{-2..2}", each with its
 // TerrainBackup) that the TerrainStreamer shows around the map camera, which follows the local player; the glowing
-// walls of the map limits; a place name on the map; and a farm whose barn is one of its variants, set on the ground.
+// walls of the map limits; a place name on the map; a farm whose barn is one of its variants, set on the ground, with
+// a lamp lit at night and dust tinted by the fog and blown by the wind; the sky clouds; the power line flash.
 using UnityEngine;
 
 namespace Host
@@ -60,6 +61,43 @@ namespace Host
 			for (int i = 0; i < 3; i++)
 				Make.Go("BarnVariant" + i, barn.transform, false).AddComponent<MeshRenderer>().sharedMaterial = Make.Blank<Material>("Barn" + i);
 			barn.AddComponent<RandomChildActivation>();
+			Light lamp = Make.Go("FarmLamp", barn.transform.parent).AddComponent<Light>();
+			lamp.transform.position = new Vector3(306f, 4f, -200f);
+			lamp.type = LightType.Point;
+			lamp.gameObject.AddComponent<NightLight>();
+			ParticleSystem dust = Make.Go("FarmDust", barn.transform.parent).AddComponent<ParticleSystem>();
+			dust.transform.position = new Vector3(300f, 1f, -220f);
+			dust.gameObject.AddComponent<ParticleSystemRenderer>().sharedMaterial = Make.Blank<Material>("Dust");
+			dust.gameObject.AddComponent<ParticleFogColor>();
+			dust.gameObject.AddComponent<ParticleWindDirection>();
+
+			SkyClouds(controller);
+		}
+
+		/// <summary>The clouds drifting over the map, and the flash of a power line that a tornado enters.</summary>
+		static void SkyClouds(GameController controller)
+		{
+			SkyCloudsGenerator clouds = Make.Go("SkyClouds").AddComponent<SkyCloudsGenerator>();
+			clouds.transform.position = new Vector3(0f, 1200f, 0f);
+			clouds.mapSize = new Vector3(2048f, 100f, 2048f);
+			clouds.cloudCount = 20;
+			GameObject cloud = Make.Go("SkyCloud");
+			EngineLoop.MakeTemplate(cloud);
+			cloud.AddComponent<MeshRenderer>().sharedMaterial = Make.Blank<Material>("Cloud");
+			Make.Go("CloudCollider", cloud.transform).AddComponent<BoxCollider>().isTrigger = true;
+			clouds.cloudPrefabs = new[] { cloud };
+
+			GameObject flash = Make.Go("PowerFlash");
+			EngineLoop.MakeTemplate(flash);
+			flash.AddComponent<Light>().color = new Color(0.6f, 0.8f, 1f);
+			PowerFlash power = flash.AddComponent<PowerFlash>();
+			power.minIntensity = 0f;
+			power.maxIntensity = 8f;
+			power.minColor = new Color(0.5f, 0.7f, 1f);
+			power.maxColor = new Color(0.8f, 0.9f, 1f);
+			power.minDurationTime = 0.5f;
+			power.maxDurationTime = 1.5f;
+			controller.enterTornadoPowerFlash = flash;
 		}
 
 		static void MapLimitWall(GameController controller, GameObject limit, MapLimit.Direction direction)

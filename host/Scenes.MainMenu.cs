@@ -112,6 +112,7 @@ namespace Host
 			menu.MissionsMenu = MissionsMenu(canvas, menu);
 			menu.FreeRoamingMenu = FreeRoamingMenu(canvas, menu);
 			menu.NetworkMenu = Make.Go("NetworkMenu", canvas, false, true);
+			MenuScenery();
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
 		}
