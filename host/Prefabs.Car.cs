@@ -143,6 +143,7 @@ namespace Host
 			car.enabledIconColor = Color.white;
 			car.disabledIconColor = new Color(0.3f, 0.3f, 0.3f, 1f);
 			CarParts(root.transform, car);
+			CarLooks(root.transform, car);
 			return root;
 		}
 
