@@ -1,8 +1,8 @@
 // The tornado part of the game level: the radar meshes' materials and the GPS storm overlay, the "Ground Material
-// Manager" that holds the tornadoes' ground marks, the tornado spawners of the free-roaming (and debug) spawner roots,
-// what GameController hands to the scenery that a tornado picks up (enter sounds and effects, the power flash, tree
-// branches), a farm by the road (barrels, a power pole, a tree, a wind turbine, a gas station's fuel pump and a
-// street lamp that lights at night) and the clouds in the sky.
+// Manager" that holds the tornadoes' ground marks, the tornado spawners of the free-roaming (and debug) spawner roots
+// (real tornadoes, and a fake one with a surround tornado), what GameController hands to the scenery that a tornado
+// picks up (enter sounds and effects, the power flash, tree branches), a farm by the road (barrels, a power pole, a
+// tree, a wind turbine, a gas station's fuel pump and a street lamp that lights at night) and the clouds in the sky.
 using CircularGravityForce;
 using UnityEngine;
 
@@ -16,8 +16,13 @@ namespace Host
 		static void LevelTornadoes(GameController controller)
 		{
 			Make.Go("Ground Material Manager");
-			TornadoSpawnerAt(controller.spawnersFreeRoaming.transform, "TornadoSpawner", new Vector3(700f, 0f, 500f), 2, 300f);
-			TornadoSpawnerAt(controller.spawnersDebug.transform, "TornadoSpawner", new Vector3(700f, 0f, 500f), 2, 300f);
+			foreach (GameObject root in new[] { controller.spawnersFreeRoaming, controller.spawnersDebug })
+			{
+				TornadoSpawnerAt(root.transform, "TornadoSpawner", new Vector3(700f, 0f, 500f), 2, 300f);
+				TornadoSpawner fakes = TornadoSpawnerAt(root.transform, "FakeTornadoSpawner", new Vector3(-800f, 0f, 600f), 1, 300f);
+				fakes.tornadoType = global::Tornado.TornadoType.FAKE;
+				fakes.surroundTornadoCount = 1;
+			}
 
 			// The GPS radar: the images of the heatmap renders on the radar meshes, and the storm overlay.
 			controller.RadarReflectivityMesh.sharedMaterial = Make.Blank<Material>("RadarReflectivity");

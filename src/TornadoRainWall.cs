@@ -95,7 +95,7 @@ public class TornadoRainWall : MonoBehaviour
             }
 
         // The 10% margin keeps the curtain of the closest tornado itself from hiding.
-        if(gameController.closerActiveTornado != null && distance > gameController.closerRealTornadoDistance * 1.1f)
+        if(gameController.closerActiveTornado != null && distance > gameController.closerActiveTornadoDistance * 1.1f)
         {
             Vector3 direction = Vector3.zero;
 

@@ -31,8 +31,8 @@ public class TornadoTests
 	{
 		Play.Begin("Loading");
 		Play.Do("wait 5");
-		Tornado tornado = GameController.Instance.getTornados()[0];
-		foreach (Tornado other in GameController.Instance.getTornados().Skip(1))
+		Tornado tornado = GameController.Instance.getTornados().First(t => t.tornadoType == Tornado.TornadoType.REAL);
+		foreach (Tornado other in GameController.Instance.getTornados())
 			other.startTime = 1000f;
 		tornado.startTime = 1f;
 		tornado.columnFormationSpeed = 60f;
@@ -43,11 +43,14 @@ public class TornadoTests
 	public void ASpawnedTornadoFormsTouchesDownMovesChangesCategoryFinishesAndIsReplaced()
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
-		TornadoSpawner spawner = Object.FindObjectOfType<TornadoSpawner>();
+		TornadoSpawner spawner = Object.FindObjectsOfType<TornadoSpawner>().Single(s => s.tornadoType == Tornado.TornadoType.REAL);
 		Assert.Equal(spawner.tornadoCount, GameController.Instance.getTornados().Count(t => t.spawnerId == spawner.GetInstanceID()));
 		Assert.Equal(Tornado.TornadoType.REAL, tornado.tornadoType);
 		Assert.InRange(tornado.durationTime, tornado.minDurationTime, tornado.maxDurationTime);
 		Assert.InRange(tornado.rainAmount, 0.3f, 1f);
+		int rolled = (int)tornado.category;
+		Assert.InRange(tornado.thunderstormAmount, new[] { 0f, 0f, 0.1f, 0.1f, 0.15f, 0.2f }[rolled], new[] { 0.6f, 0.65f, 0.7f, 0.8f, 0.9f, 1f }[rolled]);
+		Assert.True(!tornado.emitHail || tornado.rainAmount == 1f);
 		Assert.Equal(Tornado.TornadoState.GROWING, tornado.state);
 		Vector3 start = tornado.transform.position;
 
@@ -187,8 +190,9 @@ public class TornadoTests
 		Play.Do("wait 10");
 		int score = PhotonNetwork.player.GetPodScore();
 		Assert.InRange(score, atLeast, (int)((atLeast + 2) * 1.5f));
-		Assert.Equal(score.ToString(), Text("NeutralScoreLabel"));
 		Assert.Equal(score, (int)GlobalValues.Instance.savedProbeDataMoney.Sum(m => m.GetValue()));
+		Play.Do("wait 2");
+		Assert.Equal(PhotonNetwork.player.GetScore().ToString(), Text("NeutralScoreLabel"));
 	}
 
 	static Vector3[] LightningStrikes()
@@ -332,5 +336,27 @@ public class TornadoTests
 		GameController.Instance.unistorm.SetTime(12, 0);
 		Play.Do("wait 2.5");
 		Assert.False(lamp.enabled);
+	}
+
+	[Fact]
+	public void AFakeTornadoStopsInTheAirAndEndsWithTheSurroundTornadoesAttachedToIt()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Tornado fake = GameController.Instance.getTornados().Single(t => t.tornadoType == Tornado.TornadoType.FAKE);
+		Tornado surround = GameController.Instance.getTornados().Single(t => t.tornadoType == Tornado.TornadoType.SURROUND);
+		Assert.Equal(fake.photonView.viewID, surround.attachedTornadoPhotonId);
+		Assert.InRange(surround.fullFormationTime, fake.fullFormationTime * 0.5f, fake.fullFormationTime);
+		Assert.True(surround.cloudUp.activeSelf && !surround.cloudAnvil.activeSelf);
+		Assert.True(fake.cloudAnvil.activeSelf && !fake.cloudUp.activeSelf);
+		Assert.True(fake.groundMarksRenderer == null);
+
+		fake.startTime = 1f;
+		fake.columnFormationSpeed = 60f;
+		Assert.True(WaitFor(15, () => fake.state == Tornado.TornadoState.DISABLED));
+		Assert.False(fake.isTouchingGround());
+		Assert.True(fake.tornadoColumn.transform.localPosition.z > fake.groundHeight);
+		Play.Do("wait 1");
+		Assert.Equal(Tornado.TornadoState.DISABLED, surround.state);
 	}
 }
