@@ -24,7 +24,15 @@ public class PhotoTests
 			Directory.Delete(GlobalValues.getSnapshotPath(), true);
 		Play.Begin("Loading");
 		Play.Do("wait 5");
+		KeepTornadoesUnformed();
 		return GameController.Instance.snapshotScript;
+	}
+
+	/// <summary>The level's own tornadoes stay unformed, out of the photos.</summary>
+	internal static void KeepTornadoesUnformed()
+	{
+		foreach (Tornado tornado in GameController.Instance.getTornados())
+			tornado.startTime = 1000f;
 	}
 
 	/// <summary>A tornado at distance in front of the camera (turned by angle degrees), registered as the game does.</summary>

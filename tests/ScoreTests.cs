@@ -21,6 +21,7 @@ public class ScoreTests
 		Assert.Equal("0", PhotoTests.Text("NeutralScoreLabel"));
 		Assert.Equal("CheckOff", Check("IngameSecondaryObjectiveCheck"));
 
+		PhotoTests.KeepTornadoesUnformed();
 		Snapshot snapshot = GameController.Instance.snapshotScript;
 		PhotoTests.PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF2);
 		Play.Do("press ToggleCamera", "press Snap");
