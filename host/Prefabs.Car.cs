@@ -116,7 +116,6 @@ namespace Host
 			car.changingTireUI = new GameObject[4];
 			for (int i = 0; i < 4; i++)
 				car.changingTireUI[i] = Prompt(root.transform, "ChangingTireUI" + i);
-			CarTriggers(root.transform, car);
 
 			// Name tags and chat bubbles over the seats, for other players.
 			SeatCanvas(root.transform, "Driver", -0.4f, out car.driverInfoCanvas, out car.driverNameBackground, out car.driverNameLabelText, out car.driverChatBubbleUIObject, out car.driverChatBubbleLabelText);
@@ -143,6 +142,8 @@ namespace Host
 			car.handBrownSkinMaterial = Make.Blank<Material>("HandBrownSkin");
 			car.enabledIconColor = Color.white;
 			car.disabledIconColor = new Color(0.3f, 0.3f, 0.3f, 1f);
+			CarParts(root.transform, car);
+			CarLooks(root.transform, car);
 			return root;
 		}
 
@@ -222,6 +223,7 @@ namespace Host
 			car.gearBoxHandPosition.localPosition = new Vector3(0f, 1.2f, 0.6f);
 
 			car.carLaptopMeshRoot = Make.Go("Laptop", root);
+			car.carLaptopMeshRoot.transform.localPosition = new Vector3(0.5f, 2f, 0.8f);
 			car.carLaptopScreen = Make.Go("LaptopScreen", car.carLaptopMeshRoot.transform);
 			car.carWalkieTalkieMeshObject = Make.Go("WalkieTalkie", root);
 			car.carWalkieTalkieUIObject = Make.Go("WalkieTalkieUI", root, false, true);

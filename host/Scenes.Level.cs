@@ -95,6 +95,7 @@ namespace Host
 			controller.spawnersOnlineVersus = OnlineVersusSpawners();
 			controller.spawnersOnlineFreeRoaming = FreeRoamingSpawners("SpawnersOnlineFreeRoaming", cow);
 			OnlineFreeRoamingPlaces(controller.spawnersOnlineFreeRoaming);
+			LevelTornadoes(controller);
 			controller.carRespawners1Root = Make.Go("CarRespawners1");
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");
@@ -112,7 +113,7 @@ namespace Host
 			canvas.gameObject.AddComponent<Canvas>();
 			Hud(canvas, controller);
 			ScoreViews(canvas, controllerObject, controller);
-			OnlineScoreTabs(controller);
+			OnlineParts(canvas, controller);
 			Messages(canvas, controllerObject, controller);
 			SnapshotCamera(canvas, controller);
 			controller.laptopUIObject = Make.Go("Laptop", canvas, false, true);
@@ -171,8 +172,8 @@ namespace Host
 			home.combinedHouse = houseObject.AddComponent<House>();
 			home.combinedHouse.peopleAtHome = false;
 			home.combinedHouse.repairPrice = 500;
-			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(-2f, 0f, -5f));
-			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(2f, 0f, -5f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Rest, new Vector3(7f, 0f, -10f));
+			HomeZoneAt(houseObject.transform, Home.HomeInteraction.Repair, new Vector3(7f, 0f, -6f));
 
 			EntitySpawner cows = Make.Go("CowSpawner", root.transform).AddComponent<EntitySpawner>();
 			cows.transform.localPosition = new Vector3(300f, 0f, -200f);

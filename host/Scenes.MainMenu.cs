@@ -112,6 +112,7 @@ namespace Host
 			menu.MissionsMenu = MissionsMenu(canvas, menu);
 			menu.FreeRoamingMenu = FreeRoamingMenu(canvas, menu);
 			menu.NetworkMenu = NetworkMenu(canvas, menu);
+			MenuScenery();
 
 			Make.Go("EventSystem").AddComponent<EventSystem>();
 		}

@@ -113,8 +113,10 @@ public class CarTests
 	[Fact]
 	public void LightsSirenOnPoliceCarsLockTurnSignalsAndHazards()
 	{
-		Play.Begin("Loading");
-		GlobalValues.Instance.vehicleType = CarTornado.VehicleType.PICKUP_POLICE_RED_BLUE;
+		Play.Begin("Main Menu");
+		PlayerPrefs.SetInt(PlayerPrefsManager.PLAYER_XP, OnlineLevel.getXPNeededForLevel(15));
+		PlayerPrefs.SetInt(PlayerPrefsManager.CAR_TYPE, (int)CarTornado.VehicleType.PICKUP_POLICE_RED_BLUE);
+		Play.Begin("Loading", true);
 		Play.Do("wait 5");
 		WalkToTheDriverDoor();
 		Play.Do("press Interact", "wait 1.5");
@@ -144,5 +146,205 @@ public class CarTests
 		StartInTheDriverSeat();
 		Play.Do("press ToggleSirenLight", "wait 0.1");
 		Assert.False(LocalCar.sirenLight.activeSelf);
+	}
+
+	// From the driver seat of a stopped car: get out by the driver door, step back to the fuel cap and look at it.
+	internal static void GetOutAndGoToTheFuelCap()
+	{
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5");
+		Assert.Equal("Get out", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 1.5");
+		Play.Do("axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 0.3", "axis Move Vertical 0",
+			"axis Look Horizontal -1.5", "wait 1", "axis Look Horizontal 0", "wait 0.3");
+		Assert.Equal(CarPlayerTrigger.TriggerType.CAR_FUEL, LocalPlayer.carInteractionType);
+	}
+
+	[Fact]
+	public void FuelBurnsWhileDrivingAndAnEmptyTankStopsTheCar()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 6");
+		float fuel = LocalCar.fuel;
+		Play.Do("wait 4");
+		Assert.InRange(fuel - LocalCar.fuel, 1.5f, 2.5f);
+		Assert.Null(Text("PlayerThoughtLabel"));
+
+		LocalCar.fuel = 1f;
+		Play.Do("wait 3");
+		Assert.Equal(0f, LocalCar.fuel);
+		Assert.Equal("We are running low on fuel.", Text("PlayerThoughtLabel"));
+		float speed = LocalCar.getSpeed();
+		Play.Do("wait 1");
+		Assert.True(LocalCar.getSpeed() < speed);
+		Play.Do("axis Vertical -1", "wait 5", "axis Vertical 1", "wait 2");
+		Assert.InRange(LocalCar.getSpeed(), -0.1f, 0.1f);
+	}
+
+	[Fact]
+	public void TheCarIsRefuelledForMoneyAtTheGasStation()
+	{
+		StartInTheDriverSeat();
+		// 340 m down the road, braking into the forecourt
+		Play.Do("axis Vertical 1", "wait 17", "axis Vertical -1", "wait 3.4", "axis Vertical 0", "wait 1");
+		Assert.True(LocalCar.insideFuelZone);
+		Assert.InRange(LocalCar.fuel, 90f, 95f);
+		GetOutAndGoToTheFuelCap();
+		Assert.False(LocalCar.isEngineStarted);
+		Assert.Equal("Refuel", Text("PlayerInteractionLabel"));
+		Assert.Equal("3/G", Text("MoneyCostLabel"));
+		float fuel = LocalCar.fuel;
+		Play.Do("press Interact", "wait 0.3");
+		Assert.Equal("Refuelling...", Text("PlayerActionProgressLabel"));
+		Play.Do("wait 2");
+		Assert.Equal(100f, LocalCar.fuel);
+		Assert.Equal(1000 - 3 * (int)((100f - fuel) / 5f), GlobalValues.Instance.currentMoney.GetValue());
+	}
+
+	[Fact]
+	public void AGasCanGivesAtMostAQuarterTankAndIsUsedUp()
+	{
+		StartInTheDriverSeat();
+		LocalCar.changePortableGas(1);
+		LocalCar.fuel = 40f;
+		Assert.True(LocalCar.portableGasPositions[0].gameObject.activeSelf);
+		GetOutAndGoToTheFuelCap();
+		Assert.Equal("Use the gas can", Text("PlayerInteractionLabel"));
+		Assert.Null(Text("MoneyCostLabel"));
+		Play.Do("press Interact", "wait 4");
+		Assert.Equal(65f, LocalCar.fuel);
+		Assert.Equal(0, LocalCar.portableGasCount);
+		Assert.False(LocalCar.portableGasPositions[0].gameObject.activeSelf);
+		Assert.Equal(1000f, GlobalValues.Instance.currentMoney.GetValue());
+	}
+
+	[Fact]
+	public void ACrashIntoTheWorkshopDamagesTheCarWhichIsRepairedInTheYardAtTheHoodForMoney()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 25");
+		Assert.InRange(LocalCar.health, 550f, 700f);
+		// back into the workshop's yard, then get out and go round to the hood
+		Play.Do("axis Vertical -1", "wait 5", "axis Vertical 1", "wait 1.2", "axis Vertical 0", "wait 2");
+		Assert.True(LocalCar.insideRepairZone);
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5",
+			"press Interact", "wait 1.5", "axis Move Vertical 1", "wait 0.8", "axis Move Vertical 0", "axis Look Horizontal 2", "wait 1", "axis Look Horizontal 0", "wait 0.3");
+		Assert.False(LocalCar.isEngineStarted);
+		Assert.Equal("Repair the car", Text("PlayerInteractionLabel"));
+		int cost = LocalCar.getDamagesMoneyCost();
+		Assert.Equal((int)((LocalCar.maxHealth - LocalCar.health) / 4f), cost);
+		Assert.Equal(cost.ToString(), Text("MoneyCostLabel"));
+		Play.Do("press Interact", "wait 2");
+		Assert.Equal("Repairing the car...", Text("PlayerActionProgressLabel"));
+		Assert.Equal(1000 - cost, GlobalValues.Instance.currentMoney.GetValue());
+		Play.Do("wait 4");
+		Assert.Equal(LocalCar.maxHealth, LocalCar.health);
+		Assert.Null(Text("PlayerInteractionLabel"));
+	}
+
+	[Fact]
+	public void OnlyAHitOver600BreaksTheWindowsAndTheRepairMendsThemAll()
+	{
+		StartInTheDriverSeat();
+		LocalCar.damage(600f);
+		Assert.False(LocalCar.windowsAreBroken);
+		LocalCar.damage(601f);
+		Play.Do("wait 0.1");
+		Assert.True(LocalCar.windowsAreBroken);
+		Assert.All(LocalCar.carDestructibles, d => Assert.False(d.gameObject.activeSelf));
+		Assert.True(LocalCar.isWrecked());
+
+		LocalCar.setInsideRepairZone();
+		LocalCar.repairCar();
+		Play.Do("wait 6");
+		Assert.False(LocalCar.windowsAreBroken);
+		Assert.All(LocalCar.carDestructibles.Concat(LocalCar.windshieldDestructibles), d => Assert.True(d.gameObject.activeSelf));
+		Assert.Equal(LocalCar.maxHealth, LocalCar.health);
+	}
+
+	[Fact]
+	public void AHitOver1000SmashesTheCarAndItsDriverIsThrownOutAndDies()
+	{
+		StartInTheDriverSeat();
+		LocalCar.damage(1001f);
+		Play.Do("wait 0.5");
+		Assert.True(LocalCar == null);
+		Assert.False(LocalPlayer.isInsideCar);
+		Assert.True(LocalPlayer.GetComponent<vp_FPPlayerEventHandler>().Dead.Active);
+	}
+
+	[Fact]
+	public void BrakingHardInATurnWearsATyreFlatWhichIsChangedWithTheSpare()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 10", "axis Horizontal 1", "axis Vertical -1", "wait 1", "axis Horizontal 0", "axis Vertical 0");
+		Assert.True(LocalCar.hasFlatTires);
+		Assert.True(LocalCar.flatTires[0]);
+		Assert.False(LocalCar.flatTires[1] || LocalCar.flatTires[2] || LocalCar.flatTires[3]);
+		Assert.False(LocalCar.GetComponent<EVP.VehicleController>().wheels[0].steer);
+
+		// stop with the handbrake, get out and go to the front left wheel
+		Play.Do("axis Jump 1", "wait 4", "axis Jump 0", "wait 0.5",
+			"axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5", "press Interact", "wait 1.5",
+			"axis Move Vertical 1", "wait 0.4", "axis Move Vertical 0", "axis Look Horizontal 1.5", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -0.5", "wait 0.5", "axis Look Vertical 0");
+		LocalCar.changeReplacementTire(-1);
+		Play.Do("wait 0.3");
+		Assert.Equal("No spare tire", Text("PlayerActionProgressLabel"));
+
+		LocalCar.changeReplacementTire(1);
+		Assert.True(LocalCar.replacementTirePositions[0].gameObject.activeSelf);
+		Play.Do("wait 0.1");
+		Assert.Equal("Change the flat tire", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 5");
+		Assert.Equal("Changing the tire...", Text("PlayerActionProgressLabel"));
+		Assert.True(LocalCar.hasFlatTires);
+		Play.Do("wait 6");
+		Assert.False(LocalCar.hasFlatTires);
+		Assert.True(LocalCar.GetComponent<EVP.VehicleController>().wheels[0].steer);
+		Assert.Equal(0, LocalCar.replacementTireCount);
+		Assert.False(LocalCar.replacementTirePositions[0].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void InHeavyRainTheCarStuckInTheMudIsPushedFreeFromBehind()
+	{
+		Play.Begin("Loading");
+		GlobalValues.Instance.weather = GlobalValues.Weather.HEAVY_RAIN;
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
+		Assert.True(LocalCar.isEngineStarted);
+		// on the terrain's earth, a gear engaged after 5 s in neutral sticks the car one time in four
+		for (int i = 0; i < 30 && !LocalCar.isStuckInMud(); i++)
+			Play.Do("wait 5.2", "axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.5");
+		Assert.True(LocalCar.isStuckInMud());
+		Play.Do("wait 1");
+		Assert.Equal("The car is stuck in the mud! I need to push it.", Text("PlayerThoughtLabel"));
+		Vector3 stuck = LocalCar.transform.position;
+		Play.Do("axis Vertical 1", "wait 2", "axis Vertical 0");
+		Assert.True(Vector3.Distance(stuck, LocalCar.transform.position) < 0.1f);
+
+		// get out, go behind the car and push it
+		Play.Do("axis Look Horizontal -2", "wait 1", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 1", "axis Look Vertical 0", "wait 0.5", "press Interact", "wait 1.5",
+			"axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 1", "axis Move Vertical 0", "axis Look Horizontal -1.9", "wait 1", "axis Look Horizontal 0", "wait 0.2");
+		Assert.Equal("Push the car", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 4");
+		Assert.Equal("Pushing the car...", Text("PlayerActionProgressLabel"));
+		Play.Do("wait 5");
+		Assert.False(LocalCar.isStuckInMud());
+		Assert.Equal("Finally, the car is free!", Text("PlayerThoughtLabel"));
+		Assert.True(LocalCar.transform.position.z > stuck.z + 0.2f);
+	}
+
+	[Fact]
+	public void InClearWeatherTheCarNeverSticksInTheMud()
+	{
+		Play.Begin("Loading");
+		GlobalValues.Instance.weather = GlobalValues.Weather.CLEAR;
+		Play.Do("wait 5");
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
+		for (int i = 0; i < 8; i++)
+			Play.Do("wait 5.2", "axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.5");
+		Assert.False(LocalCar.isStuckInMud());
 	}
 }

@@ -89,7 +89,9 @@ public class OnlineTests
 		PhotonPlayer host = PhotonNetwork.CreateRemoteRoom("ONLINE_FREE_ROAMING_PHOTO_1.0_12:00_Host", new RoomOptions { MaxPlayers = 10 }, "Host", "test");
 		Play.Do("click TutorialButton", "press Pause", "click ExitButton", "wait 3");
 		GlobalValues.Instance.moddedGame = false;
-		Play.Do("click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 8");
+		Play.Do("click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 0.2");
+		Assert.Equal(string.Format(Localized("UI.Menu.Network.PlayersCount"), 1) + " | " + string.Format(Localized("UI.Menu.Network.RoomsCount"), 1), Text("LobbyStatisticsText"));
+		Play.Do("wait 8");
 		Assert.StartsWith("scene: test\n", Play.Screen());
 		Assert.Equal("ONLINE_FREE_ROAMING_PHOTO_1.0_12:00_Host", PhotonNetwork.room.Name);
 		Assert.False(PhotonNetwork.isMasterClient);
@@ -238,5 +240,33 @@ public class OnlineTests
 
 		Play.Do("click ErrorDialogButton", "click NetworkButton");
 		Assert.Equal(Localized("UI.Menu.Network.NewVersion"), Text("ErrorText"));
+	}
+
+	[Fact]
+	public void PublicFreeRoamingGivesXPAtTheRestHourAndTheServerRestartsOnDaySeven()
+	{
+		SignIn();
+		GlobalValues.Instance.moddedGame = false;
+		Play.Do("click NetworkButton", "click OnlineFreeRoamingButton", "click PublicOnlineGameButton", "wait 8", "click TutorialButton");
+		Assert.Matches("^ONLINE_FREE_ROAMING_PHOTO_1\\.0_.+_" + Environment.UserName + "$", PhotonNetwork.room.Name);
+		Assert.Equal(10, PhotonNetwork.room.MaxPlayers);
+		GameController game = GameController.Instance;
+
+		PhotonNetwork.player.AddScore(200);
+		game.unistorm.SetDateAndTime(23, 59, 6, 6, 2017);
+		Play.Do("wait 2.5");
+		Assert.Equal("+ 150 pts", Text("PlayerXPText"));
+		Assert.Equal(0, PhotonNetwork.player.GetScore());
+		Assert.Contains("text ChatMessage: " + string.Format(Localized("UI.Ingame.Network.ResetServerAlert"), 2) + "\n", Play.Screen());
+		Play.Do("wait 6");
+		Assert.Equal(150, GlobalValues.Instance.playerXP);
+		Assert.Null(Text("PlayerXPText"));
+
+		game.unistorm.SetTime(1, 59);
+		Play.Do("wait 2.5");
+		Assert.Contains("text ChatMessage: " + Localized("UI.Ingame.Network.ResettingServer") + "\n", Play.Screen());
+		Play.Do("wait 8");
+		Assert.StartsWith("scene: test\n", Play.Screen());
+		Assert.NotSame(game, GameController.Instance);
 	}
 }
