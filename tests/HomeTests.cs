@@ -89,6 +89,33 @@ public class HomeTests
 		Assert.Contains(Text("PlayerThoughtLabel"), Thoughts("NobodyAtHome"));
 	}
 
+	[Fact]
+	public void OnlineTheHomeHealsAndShowsTheVotesEachNeeds()
+	{
+		OnlineTests.CreatePrivateFreeRoaming();
+		PhotonPlayer first = PhotonNetwork.AddRemotePlayer("First");
+		PhotonPlayer second = PhotonNetwork.AddRemotePlayer("Second");
+		int firstAvatar = PhotonNetwork.InstantiateRemote(first, "PlayerTornado", new Vector3(0f, 0f, -16f), Quaternion.identity).GetComponent<PhotonView>().viewID;
+		PhotonNetwork.InstantiateRemote(second, "PlayerTornado", new Vector3(0f, 0f, -24f), Quaternion.identity);
+		GameController.Instance.getLocalPlayer().damage(5f);
+		Play.Do("click TutorialButton");
+		Walk("Move Horizontal", -2f);
+		Play.Do("press Interact", "wait 0.1");
+		Assert.Equal("Heal", Text("HealButtonText"));
+		Play.Do("click HealButton", "wait 0.1");
+		Assert.Equal("100%", Text("HealthLabel"));
+		Assert.Null(Text("HealButtonText"));
+		Assert.Null(Text("SitDownHours"));
+
+		GameController.Instance.photonView.RpcFrom(first, "receiveVote", PhotonTargets.All, firstAvatar, GameController.VotationType.RESET);
+		Play.Do("wait 0.1");
+		Assert.Equal("Reset votes: 1/3", Text("VoteStarted"));
+		Assert.Null(Text("OnlineSleepButtonText"));
+		Play.Do("click OnlineResetButton", "wait 0.1");
+		Assert.Equal("Reset votes: 2/3", Text("TimeLapseText"));
+		Assert.Null(Text("OnlineResetButtonText"));
+	}
+
 	static string[] Thoughts(string name)
 	{
 		return System.Array.ConvertAll(new[] { 1, 2, 3 }, i => SmartLocalization.LanguageManager.Instance.GetTextValue("Player.Speak." + name + "." + i));

@@ -47,7 +47,7 @@ public class OnlineTests
 		Assert.Null(Text("RewardText"));
 	}
 
-	static void CreatePrivateFreeRoaming()
+	internal static void CreatePrivateFreeRoaming()
 	{
 		SignIn();
 		Play.Do("click NetworkButton", "click OnlineFreeRoamingButton", "click CreatePrivateGameButton", "wait 0.1");
