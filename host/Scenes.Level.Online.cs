@@ -1,4 +1,4 @@
-// The online parts of the game level: the player's XP panel in online games (OnlineAuthentication in game), the spawners of online versus (a player and a car spawner for each place of
+// The online parts of the game level: the player's XP panel (OnlineAuthentication in game), the spawners of online versus (a player and a car spawner for each place of
 // the red and the blue team), the places of online free roaming beyond the first, and the rows of the three online
 // score tabs (PlayerScoreTabWindow: total, name, photo, pod, deaths and ping on a background coloured by the
 // player's connection state).
@@ -43,13 +43,10 @@ namespace Host
 			}
 		}
 
-		/// <summary>The online score tabs and, in an online game, the player's XP panel, shown while XP is gained. (Its
-		/// start signs in again and reapplies the saved looks, which the single player levels leave as they are.)</summary>
+		/// <summary>The online score tabs and the player's XP panel, shown in the game while XP is gained.</summary>
 		static void OnlineParts(Transform canvas, GameController controller)
 		{
-			GlobalValues.GameType gameType = GlobalValues.Instance.gameType;
-			if (gameType == GlobalValues.GameType.ONLINE_FREE_ROAMING || gameType == GlobalValues.GameType.ONLINE_VERSUS)
-				PlayerProperties(canvas).GetComponent<OnlineAuthentication>().isIngame = true;
+			PlayerProperties(canvas).GetComponent<OnlineAuthentication>().isIngame = true;
 
 			controller.blueTeamScoreTabWindow = ScoreTabWindow(controller.blueTeamScoreTabUIView, "BlueTab");
 			controller.redTeamScoreTabWindow = ScoreTabWindow(controller.redTeamScoreTabUIView, "RedTab");
