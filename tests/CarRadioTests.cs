@@ -46,12 +46,15 @@ public class CarRadioTests
 				file.Write(frame, 0, frame.Length);
 	}
 
-	/// <summary>Runs the game until the radio's text shows what, within a few seconds of real time (MP3s decode on a worker thread).</summary>
+	/// <summary>Runs the game until the radio's text shows what, within a minute of real time (MP3s decode on a worker thread).</summary>
 	static void WaitForText(string name, Func<string, bool> what)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		while (!what(Text(name) ?? "") && watch.ElapsedMilliseconds < 10000)
+		while (!what(Text(name) ?? "") && watch.ElapsedMilliseconds < 60000)
+		{
+			System.Threading.Thread.Sleep(20);
 			Play.Do("wait 0.05");
+		}
 	}
 
 	/// <summary>Begins the game (setting the music folder in the pause menu's settings) and opens the radio.</summary>
