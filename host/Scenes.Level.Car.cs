@@ -1,6 +1,8 @@
-// The places of the level where the car is looked after, on the road ahead of the free roaming start (340 m on, a
-// gas station whose long forecourt is a FuelZone; from 435 m on, the yard of a repair workshop (the RepairWorkshop trigger
-// with its markers) in front of its building (a StaticTornadoObject across the road at 530 m), and a general store (StoreZone, shop 1) that the player walks into behind the start.
+// The places of the level where the car is looked after, on the road ahead of the free roaming start: 340 m on, a gas
+// station whose long forecourt is a FuelZone; from 435 m on, the yard of a repair workshop (the RepairWorkshop trigger
+// with its markers) before its building (a StaticTornadoObject across the road at 530 m). Behind the start, a general
+// store (StoreZone, shop 1) that the player walks into, and behind the car a field where cars may not stop in online
+// games (CarForbiddenZone, its fence shown while a car stops there).
 using UnityEngine;
 
 namespace Host
@@ -25,6 +27,13 @@ namespace Host
 			marker.transform.localPosition = new Vector3(0f, 6f, 0f);
 			marker.sharedMaterial = Make.Blank<Material>("RepairMarker");
 			repair.renderers = new Renderer[] { marker };
+
+			GameObject forbidden = Make.Go("ForbiddenField");
+			forbidden.transform.position = new Vector3(6f, 0f, -45f);
+			CarForbiddenZone field = Zone<CarForbiddenZone>(forbidden.transform, "CarForbiddenZone", new Vector3(30f, 4f, 50f));
+			MeshRenderer fence = field.gameObject.AddComponent<MeshRenderer>();
+			fence.sharedMaterial = Make.Blank<Material>("ForbiddenZone");
+			fence.enabled = false;
 
 			GameObject store = Make.Go("GeneralStoreBuilding");
 			store.transform.position = new Vector3(0f, 0f, -12f);

@@ -347,4 +347,88 @@ public class CarTests
 			Play.Do("wait 5.2", "axis Vertical 1", "wait 0.1", "axis Vertical 0", "wait 0.5");
 		Assert.False(LocalCar.isStuckInMud());
 	}
+
+	static int PodsInTheTrunk()
+	{
+		return LocalCar.tornadoPodsPositions.Count(mount => mount.GetComponentInChildren<TornadoPod>() != null);
+	}
+
+	[Fact]
+	public void APodIsTakenFromTheOpenTrunkAndPutBackAndTheTrunkShowsWhatItHolds()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		int pods = LocalCar.tornadoPodsCount;
+		Assert.True(pods > 0);
+		Assert.Equal(pods, PodsInTheTrunk());
+		// round the back of the car to the right side of the truck bed
+		Play.Do("axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 1", "axis Move Vertical 0",
+			"axis Look Horizontal -1.5", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 2", "axis Move Vertical 0",
+			"axis Look Horizontal -1.5", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 0.75", "axis Move Vertical 0",
+			"axis Look Horizontal -1.87", "wait 1", "axis Look Horizontal 0", "wait 0.2");
+		Assert.Equal("Open/close the trunk", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 0.5");
+		Assert.True(LocalCar.isTrunkOpen());
+		Assert.Equal("Take a probe", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 2.5");
+		Assert.True(LocalPlayer.isTransportingPod());
+		Assert.Equal(pods - 1, LocalCar.tornadoPodsCount);
+		Assert.Equal(pods - 1, PodsInTheTrunk());
+		Assert.Equal("Put the probe in the car", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact", "wait 2.5");
+		Assert.False(LocalPlayer.isTransportingPod());
+		Assert.Equal(pods, PodsInTheTrunk());
+
+		// more than one pod at once leaves no pod behind; gas cans and spare tyres show as many as there are mounts for
+		LocalCar.changePod(-2);
+		Play.Do("wait 0.1");
+		Assert.Equal(pods - 2, PodsInTheTrunk());
+		LocalCar.changePortableGas(5);
+		Assert.Equal(LocalCar.portableGasPositions.Length, LocalCar.portableGasCount);
+		Assert.All(LocalCar.portableGasPositions, mount => Assert.True(mount.gameObject.activeSelf));
+		LocalCar.changePortableGas(-1);
+		Assert.Equal(1, LocalCar.portableGasPositions.Count(mount => mount.gameObject.activeSelf));
+		Assert.Equal(1, GlobalValues.Instance.currentPortableGasUpgrade);
+	}
+
+	[Fact]
+	public void TheStoreZoneOffersItsShopWhenMoneyIsOn()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5", "axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 2.5", "axis Move Vertical 0", "wait 0.2");
+		Assert.Equal("Shop", Text("PlayerInteractionLabel"));
+		Play.Do("press Interact");
+		Assert.True(GameController.Instance.generalStoreUIObject.activeSelf);
+		Assert.Equal(1, GameController.Instance.generalStoreUIObject.GetComponent<LaptopUIMenu>().shopIndex);
+		Assert.True(Object.FindObjectOfType<CarForbiddenZone>() == null);
+
+		Play.Begin("Loading");
+		GlobalValues.Instance.useMoney = false;
+		Play.Do("wait 5", "axis Look Horizontal 3", "wait 1", "axis Look Horizontal 0", "axis Move Vertical 1", "wait 2.5", "axis Move Vertical 0", "wait 0.2");
+		Assert.Null(Text("PlayerInteractionLabel"));
+		Assert.True(Object.FindObjectOfType<StoreZone>() == null);
+	}
+
+	[Fact]
+	public void OnlineACarStoppedInTheForbiddenFieldIsTowedOnceForMoney()
+	{
+		Play.Begin("Main Menu");
+		SteamManager.Initialized = true;
+		Play.Do("press Cancel", "click NetworkButton", "click ErrorDialogButton", "wait 0.5", "click NetworkButton", "click OnlineFreeRoamingButton", "click CreatePrivateGameButton", "wait 0.1",
+			"type RoomNameInputField storm", "type RoomPasswordInputField secret", "click ConnectButton", "wait 8", "click TutorialButton", "wait 0.5");
+		Assert.Equal(GlobalValues.GameType.ONLINE_FREE_ROAMING, GlobalValues.Instance.gameType);
+		WalkToTheDriverDoor();
+		Play.Do("press Interact", "wait 1.5", "axis Vertical -1", "wait 4.5");
+		Assert.True(LocalCar.getSpeed() < -5f);
+		Assert.False(LocalPlayer.isCarInForbiddenZone);
+		Play.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 1");
+		Assert.True(LocalPlayer.isCarInForbiddenZone);
+		Assert.Equal("Out of bounds: the car will be towed", Text("PlayerActionProgressLabel"));
+		float money = GlobalValues.Instance.currentMoney.GetValue();
+		Play.Do("wait 31");
+		Assert.Equal(money - 500, GlobalValues.Instance.currentMoney.GetValue());
+		Assert.False(LocalPlayer.isCarInForbiddenZone);
+		Play.Do("wait 2");
+		Assert.Equal(money - 500, GlobalValues.Instance.currentMoney.GetValue());
+	}
 }
