@@ -54,6 +54,20 @@ public class PhotoTests
 		return tornado;
 	}
 
+	/// <summary>The first tornado of the level's spawner, started at once, moved to distance ahead of the camera, and come down.</summary>
+	static Tornado FormedTornadoAhead(Snapshot snapshot, float distance)
+	{
+		Tornado tornado = GameController.Instance.getTornados()[0];
+		tornado.startTime = 1f;
+		tornado.columnFormationSpeed = 60f;
+		Transform camera = snapshot.snapshotCamera.transform;
+		tornado.transform.position = new Vector3(camera.position.x, 0f, camera.position.z) + new Vector3(camera.forward.x, 0f, camera.forward.z).normalized * distance;
+		for (int i = 0; i < 20 && !tornado.isTouchingGround(); i++)
+			Play.Do("wait 1");
+		Assert.Equal(Tornado.TornadoState.ENABLED, tornado.state);
+		return tornado;
+	}
+
 	static GameObject Target(GameObject tornado, float height)
 	{
 		GameObject target = new GameObject("CameraTarget");
@@ -66,7 +80,7 @@ public class PhotoTests
 	public void ThePhotoOfATornadoScoresIsSavedAndUsesAnExposureUntilNoneAreLeft()
 	{
 		Snapshot snapshot = BeginWithCamera();
-		PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF2);
+		FormedTornadoAhead(snapshot, 400f);
 		Play.Do("press ToggleCamera");
 		Assert.True(snapshot.isCameraUp());
 		Assert.Equal("20/20", Text("ExposuresLabel"));
@@ -124,7 +138,7 @@ public class PhotoTests
 		Assert.Equal(54, Score(snapshot, out tornadoes, out cows, PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF2)));
 		Assert.Equal(1, tornadoes);
 		Assert.Equal(108, Score(snapshot, PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF5)));
-		Assert.Equal(36, Score(snapshot, PlaceTornado(snapshot, 700f, 0f, Tornado.TornadoCategory.EF3)));
+		Assert.Equal(60, Score(snapshot, PlaceTornado(snapshot, 250f, 0f, Tornado.TornadoCategory.EF3)));
 		Assert.Equal(0, Score(snapshot, PlaceTornado(snapshot, 1000f, 0f, Tornado.TornadoCategory.EF5)));
 		Assert.Equal(0, Score(snapshot, PlaceTornado(snapshot, 400f, 180f, Tornado.TornadoCategory.EF5)));
 
