@@ -96,6 +96,7 @@ namespace Host
 			controller.spawnersOnlineFreeRoaming = FreeRoamingSpawners("SpawnersOnlineFreeRoaming", cow);
 			OnlineFreeRoamingPlaces(controller.spawnersOnlineFreeRoaming);
 			LevelTornadoes(controller);
+			MissionTornadoes(controller);
 			controller.carRespawners1Root = Make.Go("CarRespawners1");
 			CarSpawnerAt(controller.carRespawners1Root.transform, "CarRespawner", 1, new Vector3(20f, 0f, 10f), true);
 			controller.carRespawners2Root = Make.Go("CarRespawners2");

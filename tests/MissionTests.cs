@@ -62,6 +62,9 @@ public class MissionTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(Text("TutorialTitle"));
 		Assert.Equal("Reach a score of 100", Text("IngamePrimaryObjective"));
+		// The mission's tornado, in sight ahead of the player.
+		Tornado tornado = Assert.Single(GameController.Instance.getTornados());
+		Assert.InRange(tornado.transform.position.z - GameController.Instance.getLocalPlayer().transform.position.z, 350f, 450f);
 
 		// The crew has 120 points and one exposure left; the mission has no probes, so the last photo ends it.
 		ScoreExtensions.AddScore(PhotonNetwork.player, 120, GameController.ScoreEvent.PHOTO);
