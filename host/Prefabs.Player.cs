@@ -34,6 +34,8 @@ namespace Host
 			player.characterMalePrefab = CharacterBody(PlayerBody.Gender.MALE);
 			player.characterFemalePrefab = CharacterBody(PlayerBody.Gender.FEMALE);
 			player.tornadoPodPrefab = TornadoPodTemplate();
+			// Health is 10 (the HUD shows a tenth as 10%): a hailstone takes a tenth every hailDamageTime in the open.
+			player.hailDamage = 1f;
 
 			// The first-person camera, with the effects that Player and the settings change.
 			GameObject cameraObject = Make.Go("FPSCamera", root.transform);

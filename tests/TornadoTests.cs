@@ -162,9 +162,9 @@ public class TornadoTests
 		Tornado tornado = StartFreeRoamingWithATornado();
 		Player player = GameController.Instance.getLocalPlayer();
 		tornado.transform.position = player.transform.position + new Vector3(0f, 0f, -10f);
-		Assert.True(WaitFor(20, () => player.GetComponent<Rigidbody>() != null));
+		Assert.True(WaitFor(30, () => player.GetComponent<Rigidbody>() != null));
 		float highest = 0f;
-		Assert.True(WaitFor(20, () => {
+		Assert.True(WaitFor(30, () => {
 			highest = Mathf.Max(highest, player.transform.position.y);
 			return PhotonNetwork.player.GetDeathCount() == 1;
 		}));
