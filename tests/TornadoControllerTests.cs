@@ -101,4 +101,18 @@ public class TornadoControllerTests
 		Assert.True(controller.gameUI[0].activeSelf);
 		Assert.NotNull(MatchTests.Text("GameTimerLabel"));
 	}
+
+	[Fact]
+	public void AroundTheTornadoTheMatchRunsItPicksUpTheFarmAndTheTimerCountsDown()
+	{
+		TornadoController controller = StartAsTheTornado();
+		string time = MatchTests.Text("GameTimerLabel");
+		StaticTornadoObject[] barrels = Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.name.StartsWith("Barrel")).ToArray();
+		Assert.DoesNotContain(barrels, b => b.isActivated());
+		controller.transform.position = Host.Scenes.FarmPosition;
+		controller.tornado.columnFormationSpeed = 60f;
+		Play.Do("press Interact");
+		Assert.True(WaitFor(30, () => barrels.All(b => b.isActivated())));
+		Assert.NotEqual(time, MatchTests.Text("GameTimerLabel"));
+	}
 }
