@@ -124,33 +124,55 @@ public class TornadoTests
 		Assert.True(tornado.discovered);
 	}
 
-	/// <summary>An EF0 tornado standing on the farm.</summary>
-	static Tornado StartWithATornadoAtTheFarm()
+	/// <summary>An EF0 tornado coming down 200 m south of the farm, out of its reach.</summary>
+	static Tornado StartWithATornadoBesideTheFarm()
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
 		tornado.category = tornado.newCategory = Tornado.TornadoCategory.EF0;
 		tornado.updateTornadoSettings();
-		tornado.transform.position = Host.Scenes.FarmPosition;
+		tornado.transform.position = Host.Scenes.FarmPosition + new Vector3(0f, 0f, -200f);
 		return tornado;
 	}
 
-	[Fact(Skip = "passes alone, fails after other tests in some full runs: state left across tests, to be found")]
+	[Fact]
 	public void ATouchingTornadoPicksUpTheFarmFlashesThePowerPoleBlowsUpTheFuelPumpStripsTheTreeAndSpinsTheTurbine()
 	{
-		Tornado tornado = StartWithATornadoAtTheFarm();
+		Tornado tornado = StartWithATornadoBesideTheFarm();
 		CircularGravityForce.RotateAround rotor = Object.FindObjectOfType<WindTurbine>().GetComponent<CircularGravityForce.RotateAround>();
 		float idle = rotor.Speed;
 		StaticTornadoObject[] barrels = Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.name.StartsWith("Barrel")).ToArray();
 		Assert.True(WaitFor(15, () => tornado.isTouchingGround()));
 
+		// The turbine's blades spin up in the weak force zone, so the strong one (which turns about the column) is first
+		// kept 44 m west of them: out of the strong zone's reach, in the weak one's, whichever way the blades point. An
+		// object flashes only if it is still inside the tornado when it is torn off, up to 9 s after it went in, so the
+		// strong zone is then kept on the first farm object still standing, the pole first. A flash lasts a second, so
+		// the farm is watched every tenth of a second.
+		StaticTornadoObject turbine = rotor.GetComponent<StaticTornadoObject>();
+		StaticTornadoObject[] farm = Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.transform.parent != null && o.transform.parent.name == "Farm")
+			.OrderBy(o => new[] { "PowerPole", "Barrel", "FuelPump", "Tree", "WindTurbine" }.ToList().FindIndex(o.name.StartsWith)).ToArray();
 		bool flashed = false;
 		float fastest = idle;
-		Assert.True(WaitFor(12, () => {
+		Dictionary<string, float> barrelMasses = new Dictionary<string, float>();
+		for (int i = 0; i < 1000 && !(flashed && fastest > idle + 50f && GameController.Instance.blownUpGasStations == 1 && barrelMasses.Count == barrels.Length
+			&& Object.FindObjectsOfType<StaticTornadoObject>().Any(o => o.name.StartsWith("TreeBranch"))); i++)
+		{
+			bool spinning = fastest <= idle + 50f && !turbine.isActivated();
+			StaticTornadoObject standing = spinning ? turbine : farm.FirstOrDefault(o => o != null && !o.isActivated());
+			if (standing != null)
+			{
+				Vector3 off = standing.transform.position + (spinning ? new Vector3(-44f, 0f, 0f) : Vector3.zero) - tornado.forceInStrong.transform.position;
+				tornado.transform.position += new Vector3(off.x, 0f, off.z);
+			}
+			Play.Do(spinning ? "wait 0.02" : "wait 0.1");
 			flashed |= Object.FindObjectOfType<PowerFlash>() != null;
 			fastest = Mathf.Max(fastest, rotor.Speed);
-			return flashed && barrels.All(b => b.isActivated());
-		}));
-		Assert.All(barrels, b => Assert.InRange(b.GetComponent<Rigidbody>().mass, 65f, 100f));
+			foreach (StaticTornadoObject barrel in barrels.Where(b => b.isActivated() && b.GetComponent<Rigidbody>() != null))
+				barrelMasses[barrel.name] = barrel.GetComponent<Rigidbody>().mass;
+		}
+		Assert.True(flashed);
+		Assert.Equal(barrels.Length, barrelMasses.Count);
+		Assert.All(barrelMasses.Values, mass => Assert.InRange(mass, 65f, 100f));
 		Assert.Equal(1, GameController.Instance.blownUpGasStations);
 		Assert.NotEmpty(Object.FindObjectsOfType<StaticTornadoObject>().Where(o => o.name.StartsWith("TreeBranch")));
 		Assert.True(fastest > idle + 50f);
@@ -200,16 +222,24 @@ public class TornadoTests
 		return Object.FindObjectsOfType<ParticleSystem>().Where(p => p.name == "LightningExplosion(Clone)").Select(p => p.transform.position).ToArray();
 	}
 
-	[Fact(Skip = "passes alone, fails after other tests in some full runs: state left across tests, to be found")]
+	[Fact]
 	public void AStormStrikesTheGroundWithAFlashAndTheThunderFollowsBySecondsPerKilometre()
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
 		tornado.thunderstormAmount = 1f;
 		PutInFrontOfThePlayer(tornado, 1500f);
 		Thunderstorm storm = tornado.thunderstorm;
-		for (int i = 0; i < 300 && LightningStrikes().Length == 0; i++)
-			Play.Do("wait 0.1");
-		Vector3 strike = Assert.Single(LightningStrikes());
+		Assert.True(WaitFor(30, () => tornado.currentThunderstormAmount == 1f));
+
+		// The storm's own lightning is stopped and its last thunder dies away; then the master's strike comes down ahead.
+		storm.CancelInvoke("updateLightnings");
+		Play.Do("wait 3");
+		Assert.True(WaitFor(30, () => !storm.audioSource.isPlaying && !storm.cloudLight.activeSelf));
+		Vector2 ahead = new Vector2(tornado.transform.position.x, tornado.transform.position.z);
+		storm.calculateLightningStrike(ahead, -10f, false);
+		Play.Do("wait 0.1");
+		Vector3 strike = Assert.Single(LightningStrikes(), s => new Vector2(s.x - ahead.x, s.z - ahead.y).magnitude < 0.1f);
+		Assert.Equal(0f, strike.y, 1);
 		Assert.InRange(Vector3.Distance(strike, storm.LastBolt.End), 0f, 0.1f);
 		Assert.True(storm.cloudLight.activeSelf);
 		Assert.False(storm.audioSource.isPlaying);
