@@ -190,6 +190,7 @@ namespace Host
 			spawner.transform.localPosition = position;
 			spawner.playerIndex = playerIndex;
 			spawner.team = PunTeams.Team.none;
+			spawner.tornadoControllerPrefab = Prefabs.TornadoControllerTemplate();
 		}
 
 		static void CarSpawnerAt(Transform root, string name, int playerIndex, Vector3 position, bool isRespawner)
