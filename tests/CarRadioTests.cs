@@ -57,11 +57,14 @@ public class CarRadioTests
 		}
 	}
 
-	/// <summary>Begins the game (setting the music folder in the pause menu's settings) and opens the radio.</summary>
+	/// <summary>Begins the game (setting the music folder in the pause menu's settings) and opens the radio. The
+	/// spawned tornadoes are held back, so that no town siren's alert breaks in.</summary>
 	static void Begin(string musicDirectory = null)
 	{
 		Play.Begin("Loading");
 		Play.Do("wait 5");
+		foreach (Tornado tornado in GameController.Instance.getTornados())
+			tornado.startTime = 1000f;
 		if (musicDirectory != null)
 			SetMusicFolder(musicDirectory);
 	}

@@ -183,8 +183,14 @@ public class TornadoTests
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
 		Player player = GameController.Instance.getLocalPlayer();
-		tornado.transform.position = player.transform.position + new Vector3(0f, 0f, -10f);
-		Assert.True(WaitFor(30, () => player.GetComponent<Rigidbody>() != null));
+		// The strong force zone (which turns about the column) is kept on the player until he is lifted.
+		for (int i = 0; i < 300 && player.GetComponent<Rigidbody>() == null; i++)
+		{
+			Vector3 off = player.transform.position - tornado.forceInStrong.transform.position;
+			tornado.transform.position += new Vector3(off.x, 0f, off.z);
+			Play.Do("wait 0.1");
+		}
+		Assert.NotNull(player.GetComponent<Rigidbody>());
 		float highest = 0f;
 		Assert.True(WaitFor(30, () => {
 			highest = Mathf.Max(highest, player.transform.position.y);
