@@ -4,12 +4,14 @@ using Xunit;
 
 public class TornadoControllerTests
 {
-	/// <summary>Free roaming as the tornado (the mode FreeRoamingMenu sets); the local player is the tornado controller.</summary>
+	/// <summary>Free roaming as the tornado, picked in the free roaming menu; the local player is the tornado controller.</summary>
 	static TornadoController StartAsTheTornado()
 	{
-		Play.Begin("Loading");
-		GlobalValues.Instance.gameMode = GlobalValues.GameMode.TORNADO_CONTROLLER;
-		Play.Do("wait 5");
+		Play.Begin("Main Menu");
+		SteamManager.Initialized = true;
+		Play.Do("press Cancel", "click SinglePlayerButton", "click FreeRoamingButton", "select GameModeDropdown 1", "click StartFreeRoamingButton", "wait 8",
+			"click TutorialButton", "wait 1");
+		Assert.Equal(GlobalValues.GameMode.TORNADO_CONTROLLER, GlobalValues.Instance.getGameMode());
 		Assert.Null(GameController.Instance.getLocalPlayer());
 		return GameController.Instance.getLocalTornadoController();
 	}
