@@ -16,13 +16,6 @@ public class TornadoControllerTests
 		return GameController.Instance.getLocalTornadoController();
 	}
 
-	static bool WaitFor(float seconds, System.Func<bool> check)
-	{
-		for (int i = 0; i < seconds && !check(); i++)
-			Play.Do("wait 1");
-		return check();
-	}
-
 	static Vector3 Flat(Vector3 v)
 	{
 		return new Vector3(v.x, 0f, v.z);
@@ -84,16 +77,16 @@ public class TornadoControllerTests
 		tornado.columnFormationSpeed = 60f;
 		Play.Do("press Interact");
 		Assert.Equal(Tornado.TornadoState.ENABLED, tornado.state);
-		Assert.True(WaitFor(30, () => tornado.isTouchingGround()));
+		Assert.True(TornadoTests.WaitFor(30, () => tornado.isTouchingGround()));
 
 		Play.Do("press Snap", "press Snap", "press Snap");
 		Assert.Equal(Tornado.TornadoCategory.EF3, tornado.newCategory);
 		Play.Do("press ToggleCamera");
 		Assert.Equal(Tornado.TornadoCategory.EF2, tornado.newCategory);
-		Assert.True(WaitFor(30, () => tornado.category == Tornado.TornadoCategory.EF2));
+		Assert.True(TornadoTests.WaitFor(30, () => tornado.category == Tornado.TornadoCategory.EF2));
 
 		Play.Do("press Interact");
-		Assert.True(WaitFor(60, () => tornado.state == Tornado.TornadoState.DISABLED));
+		Assert.True(TornadoTests.WaitFor(60, () => tornado.state == Tornado.TornadoState.DISABLED));
 		Assert.Same(controller.transform, tornado.transform.parent);
 
 		Play.Do("press ToggleUI");
@@ -114,7 +107,7 @@ public class TornadoControllerTests
 		controller.transform.position = Host.Scenes.FarmPosition;
 		controller.tornado.columnFormationSpeed = 60f;
 		Play.Do("press Interact");
-		Assert.True(WaitFor(30, () => barrels.All(b => b.isActivated())));
+		Assert.True(TornadoTests.WaitFor(30, () => barrels.All(b => b.isActivated())));
 		Assert.NotEqual(time, MatchTests.Text("GameTimerLabel"));
 	}
 }

@@ -15,7 +15,7 @@ public class TornadoTests
 	}
 
 	/// <summary>Lets the game run a second at a time until the check passes (or the time is up).</summary>
-	static bool WaitFor(float seconds, System.Func<bool> check)
+	internal static bool WaitFor(float seconds, System.Func<bool> check)
 	{
 		for (int i = 0; i < seconds; i++)
 		{
@@ -124,6 +124,13 @@ public class TornadoTests
 		Assert.True(tornado.discovered);
 	}
 
+	/// <summary>Moves the tornado so that its strong force zone stands over the point.</summary>
+	static void PutTheStrongZoneOver(Tornado tornado, Vector3 point)
+	{
+		Vector3 off = point - tornado.forceInStrong.transform.position;
+		tornado.transform.position += new Vector3(off.x, 0f, off.z);
+	}
+
 	/// <summary>An EF0 tornado coming down 200 m south of the farm, out of its reach.</summary>
 	static Tornado StartWithATornadoBesideTheFarm()
 	{
@@ -160,10 +167,7 @@ public class TornadoTests
 			bool spinning = fastest <= idle + 50f && !turbine.isActivated();
 			StaticTornadoObject standing = spinning ? turbine : farm.FirstOrDefault(o => o != null && !o.isActivated());
 			if (standing != null)
-			{
-				Vector3 off = standing.transform.position + (spinning ? new Vector3(-44f, 0f, 0f) : Vector3.zero) - tornado.forceInStrong.transform.position;
-				tornado.transform.position += new Vector3(off.x, 0f, off.z);
-			}
+				PutTheStrongZoneOver(tornado, standing.transform.position + (spinning ? new Vector3(-44f, 0f, 0f) : Vector3.zero));
 			Play.Do(spinning ? "wait 0.02" : "wait 0.1");
 			flashed |= Object.FindObjectOfType<PowerFlash>() != null;
 			fastest = Mathf.Max(fastest, rotor.Speed);
@@ -186,8 +190,7 @@ public class TornadoTests
 		// The strong force zone (which turns about the column) is kept on the player until he is lifted.
 		for (int i = 0; i < 300 && player.GetComponent<Rigidbody>() == null; i++)
 		{
-			Vector3 off = player.transform.position - tornado.forceInStrong.transform.position;
-			tornado.transform.position += new Vector3(off.x, 0f, off.z);
+			PutTheStrongZoneOver(tornado, player.transform.position);
 			Play.Do("wait 0.1");
 		}
 		Assert.NotNull(player.GetComponent<Rigidbody>());
