@@ -14,6 +14,11 @@ public static class Fader
 	public static void Fade(string scene, Color color, float duration)
 	{
 		FaderOverlay o = getOverlay();
+		// A fade to the scene already under way goes on: callers may ask for it each frame.
+		if (o.scene == scene)
+		{
+			return;
+		}
 		o.startFade(fadeStart(o, color), color, duration, scene);
 	}
 
@@ -52,10 +57,12 @@ public static class Fader
 	private class FaderOverlay : MonoBehaviour
 	{
 		public Color color = new Color(0f, 0f, 0f, 0f);
+		public string scene;
 
 		public void startFade(Color from, Color to, float duration, string scene)
 		{
 			StopAllCoroutines();
+			this.scene = scene;
 			StartCoroutine(fade(from, to, duration, scene));
 		}
 
@@ -71,6 +78,7 @@ public static class Fader
 			color = to;
 			if (scene != null)
 			{
+				this.scene = null;
 				SceneManager.LoadScene(scene);
 			}
 		}

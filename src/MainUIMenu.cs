@@ -99,6 +99,7 @@ public class MainUIMenu : MonoBehaviour {
 		debugText.SetActive(GlobalValues.Instance.isDebug);
 
 		SettingsMenu.GetComponentInChildren<SettingsUIMenu>().LoadAndApply();
+		SettingsMenu.SetActive(false);
 
 		Fader.UnFade(Color.black, 3f);
 

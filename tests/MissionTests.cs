@@ -82,6 +82,7 @@ public class MissionTests
 
 		Play.Do("click MainMenuButton", "wait 2");
 		Assert.Equal("Mission 02", Text("MissionTitle"));
+		Assert.Null(Text("SettingsTitle"));
 		Play.Do("click MissionButton1", "wait 0.1");
 		Assert.Equal("120", Text("Global1Score"));
 		// A won mission's XP: the score times the title's multiplier (1.5), doubled.

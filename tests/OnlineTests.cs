@@ -98,6 +98,34 @@ public class OnlineTests
 		Assert.Contains("retrieveGameValues", host.ReceivedRpcs);
 	}
 
+	[Fact]
+	public void LeavingAnOnlineRoomReturnsToTheOnlineMenuWithoutTheSettingsPanel()
+	{
+		CreatePrivateFreeRoaming();
+		Play.Do("click TutorialButton", "press Pause", "click ExitButton", "wait 3");
+		Assert.StartsWith("scene: Main Menu\n", Play.Screen());
+		Assert.Contains("button OnlineFreeRoamingButton\n", Play.Screen());
+		Assert.Null(Text("SettingsTitle"));
+		Play.Do("press Cancel", "press Cancel", "click SettingsButton");
+		Assert.NotNull(Text("SettingsTitle"));
+	}
+
+	[Fact]
+	public void AServerThatGoesAwayMidMatchSendsThePlayerBackToTheMainMenuWithTheConnectError()
+	{
+		CreatePrivateFreeRoaming();
+		Play.Do("click TutorialButton", "wait 1");
+		PhotonNetwork.serverRunning = false;
+		Play.Do("wait 3");
+		Assert.StartsWith("scene: Main Menu\n", Play.Screen());
+		Assert.Equal(Localized("UI.Menu.Network.Error.Connect"), Text("ErrorText"));
+		PhotonNetwork.serverRunning = true;
+		Play.Do("click ErrorDialogButton", "wait 1");
+		Assert.Null(Text("ErrorText"));
+		Play.Do("click NetworkButton");
+		Assert.Contains("button OnlineFreeRoamingButton\n", Play.Screen());
+	}
+
 	/// <summary>A public photo versus for two that the local player creates; a remote player joins, and the teams are balanced.</summary>
 	static PhotonPlayer StartVersus()
 	{

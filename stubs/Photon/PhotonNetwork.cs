@@ -1,4 +1,4 @@
-// Stand-in for PUN classic's PhotonNetwork: offline mode runs fully in this process; online, the "server" is also inside this process (rooms made here; other players are remote players a test adds, see PhotonNetwork.Remote.cs).
+// Stand-in for PUN classic's PhotonNetwork: offline mode runs fully in this process; online, the "server" is also inside this process (rooms made here; other players are remote players a test adds, see PhotonNetwork.Remote.cs). Leaving the room or the connection destroys the objects instantiated in it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -23,6 +23,7 @@ public static partial class PhotonNetwork
 	private static readonly List<Room> serverRooms = new List<Room>();
 	private static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
 	private static int lastUsedViewId;
+	private static readonly List<GameObject> instantiatedObjects = new List<GameObject>();
 
 	public static bool offlineMode
 	{
@@ -380,6 +381,7 @@ public static partial class PhotonNetwork
 				view.viewID = AllocateViewID();
 			}
 		});
+		instantiatedObjects.Add(go);
 		return go;
 	}
 
@@ -413,6 +415,13 @@ public static partial class PhotonNetwork
 		}
 		currentRoom = null;
 		localPlayer.ID = -1;
+		// Leaving the room (or losing the connection) destroys, on this client, every object instantiated in it.
+		foreach (GameObject go in instantiatedObjects) {
+			if (go != null) {
+				UnityEngine.Object.Destroy(go);
+			}
+		}
+		instantiatedObjects.Clear();
 	}
 
 	internal static void SendMonoMessage(string methodName)
