@@ -63,19 +63,20 @@ namespace Host
 		static void CarTriggers(Transform root, CarTornado car)
 		{
 			Transform triggers = Make.Go("PlayerTriggers", root).transform;
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.DRIVER_SEAT, new Vector3(-1.9f, 1f, 0.5f), new Vector3(1.4f, 2f, 1.2f), new Vector3(-1f, 1.4f, 0.4f));
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.COPILOT_SEAT, new Vector3(1.9f, 1f, 0.5f), new Vector3(1.4f, 2f, 1.2f), new Vector3(1f, 1.4f, 0.4f));
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_HOOD, new Vector3(0f, 1f, 3.6f), new Vector3(4.4f, 2f, 1.4f), car.enginePosition.localPosition);
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_TRUNK, new Vector3(0f, 1f, -3.6f), new Vector3(4.4f, 2f, 1.4f), new Vector3(0f, 1.1f, -2.7f));
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_PODS, new Vector3(1.9f, 1f, -1.2f), new Vector3(1.4f, 2f, 0.8f), new Vector3(0f, 1f, -1.8f));
-			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_FUEL, new Vector3(-1.9f, 1f, -1.2f), new Vector3(1.4f, 2f, 0.8f), car.fuelPosition.localPosition);
+			// Neighbouring zones round the car lie a metre apart, the player's width, so that he stands in one at a time.
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.DRIVER_SEAT, new Vector3(-1.9f, 1f, 0.2f), new Vector3(1.4f, 2f, 1f), new Vector3(-1f, 1.4f, 0.4f));
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.COPILOT_SEAT, new Vector3(1.9f, 1f, 0.2f), new Vector3(1.4f, 2f, 1f), new Vector3(1f, 1.4f, 0.4f));
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_HOOD, new Vector3(0f, 1f, 3.8f), new Vector3(4.4f, 2f, 1f), car.enginePosition.localPosition);
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_TRUNK, new Vector3(0f, 1f, -4.2f), new Vector3(4.4f, 2f, 1f), new Vector3(0f, 1.1f, -2.7f));
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_PODS, new Vector3(1.9f, 1f, -1.4f), new Vector3(1.4f, 2f, 0.2f), new Vector3(0f, 1f, -1.8f));
+			CarTrigger(triggers, car, CarPlayerTrigger.TriggerType.CAR_FUEL, new Vector3(-1.9f, 1f, -1.4f), new Vector3(1.4f, 2f, 0.2f), car.fuelPosition.localPosition);
 			CarPlayerTrigger.TriggerType[] wheels = { CarPlayerTrigger.TriggerType.CAR_WHEEL_FL, CarPlayerTrigger.TriggerType.CAR_WHEEL_FR, CarPlayerTrigger.TriggerType.CAR_WHEEL_RL, CarPlayerTrigger.TriggerType.CAR_WHEEL_RR };
 			for (int i = 0; i < wheels.Length; i++)
 			{
 				// wide enough that the player still stands in it after stepping back to change the wheel
 				float x = i % 2 == 0 ? -2.1f : 2.1f;
 				Vector3 wheel = car.truckController.Wheels[i].transform.parent.localPosition;
-				CarTrigger(triggers, car, wheels[i], new Vector3(x, 1f, i < 2 ? 2f : -2.3f), new Vector3(2.4f, 2f, 0.8f), wheel);
+				CarTrigger(triggers, car, wheels[i], new Vector3(x, 1f, i < 2 ? 2f : -2.6f), new Vector3(2.4f, 2f, i < 2 ? 0.6f : 0.2f), wheel);
 			}
 		}
 

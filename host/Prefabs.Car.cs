@@ -226,6 +226,8 @@ namespace Host
 			car.carLaptopMeshRoot.transform.localPosition = new Vector3(0.5f, 2f, 0.8f);
 			car.carLaptopScreen = Make.Go("LaptopScreen", car.carLaptopMeshRoot.transform);
 			car.carWalkieTalkieMeshObject = Make.Go("WalkieTalkie", root);
+			car.carWalkieTalkieMeshObject.transform.localPosition = new Vector3(-0.5f, 2f, 0.8f);
+			car.carWalkieTalkieMeshObject.AddComponent<MeshRenderer>().sharedMaterial = Make.Blank<Material>("WalkieTalkie");
 			car.carWalkieTalkieUIObject = Make.Go("WalkieTalkieUI", root, false, true);
 			car.carWalkieTalkieUIObject.AddComponent<AudioSource>();
 			car.carWalkieTalkieLabelText = Make.Text(car.carWalkieTalkieUIObject.transform, "WalkieTalkieLabel");

@@ -1,7 +1,8 @@
 // The "Demo" scene: the leftovers of the assets' demo scenes that nothing in the game loads, each where its code says
 // it runs: the showroom camera easing between viewpoints with its UI buttons (next, previous, re-render the reflection
 // probe), the camera swap of the car demo (Space), the car asset's CarController running its Inputs and exhaust Smoke,
-// and PUN's jump-and-run demo that spawns the "Physics Box" scene objects when the master client joins a room.
+// and PUN's jump-and-run demo that spawns the "Physics Box" scene objects when the master client joins the room that
+// PUN's ConnectAndJoinRandom joins at the start.
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -44,7 +45,9 @@ namespace Host
 			smoke.exhaust = Make.Go("Exhaust", car.transform).AddComponent<ParticleSystem>();
 			controller.parts = new object[] { new Inputs(), smoke };
 
-			Make.Go("Demo2DJumpAndRun").AddComponent<Demo2DJumpAndRun>();
+			GameObject jumpAndRun = Make.Go("Demo2DJumpAndRun");
+			jumpAndRun.AddComponent<Demo2DJumpAndRun>();
+			jumpAndRun.AddComponent<ConnectAndJoinRandom>();
 			Make.Go("Ground").AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
 			Make.Go("EventSystem").AddComponent<EventSystem>();
 		}

@@ -343,7 +343,7 @@ public class CarRadioPlayer : MonoBehaviour {
     public void changeTrack(SeekDirection direction)
     {
        
-        if ( radioMode== RadioMode.OFF || isEmittingWarning)
+        if ( radioMode== RadioMode.OFF || isEmittingWarning || !isCarOn)
         {
             // Nothing to do :(
             return;

@@ -635,6 +635,7 @@ public class Tornado : Photon.MonoBehaviour
                 GameController.Instance.notifyNewEnabledTornado(this);
             }
         }
+        updateTornadoWarnings();
         // The parent may not exist yet when a SURROUND tornado starts, so the lookup is retried
         // every frame until it is found.
         if (tornadoType == TornadoType.SURROUND && parentTornado == null)
@@ -692,6 +693,11 @@ public class Tornado : Photon.MonoBehaviour
                             tornadoColumn.transform.localPosition = new Vector3(tornadoColumn.transform.localPosition.x,
                                                                     tornadoColumn.transform.localPosition.y, 0.2f);
                             touchingGround = true;
+                            if (firstTake)
+                            {
+                                firstTake = false;
+                                gameController.notifyNewTouchingGroundTornado(this);
+                            }
                             if (groundDebris != null)
                             {
                                 groundDebris.gameObject.SetActive(true);

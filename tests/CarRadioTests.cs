@@ -125,6 +125,24 @@ public class CarRadioTests
 	}
 
 	[Fact]
+	public void WithTheEngineOffNextAndPreviousChangeNothingAndTheRadioPlaysOnceItStarts()
+	{
+		Begin();
+		CarTornado car = DriveCar();
+		Play.Do("hold ShowCarCommands", "press QuickChat1", "release ShowCarCommands", "wait 2");
+		Assert.False(car.isEngineStarted);
+		Play.Do("press ChangeStation+", "wait 0.1", "press ChangeStation-", "press ChangeStation-", "wait 0.5");
+		Assert.False(car.radioPlayer.FMRadioPlayer.isAudioPlaying);
+		Assert.Equal(Lang("UI.Menu.OFF"), Text("FMRadioInfoText"));
+
+		Play.Do("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 2");
+		Assert.True(car.radioPlayer.FMRadioPlayer.isAudioPlaying);
+		Assert.Equal("1 - Storm Chaser FM", Text("FMRadioInfoText"));
+		Play.Do("press ToggleFMRadioMode");
+		Assert.Equal(Lang("UI.Ingame.FM.OffMode"), Text("FMRadioInfoTitle"));
+	}
+
+	[Fact]
 	public void LocalMusicPlaysTheFolderInOrderMovesOnAndShowsAnErrorForAnUnreadableFolder()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), "no-such-music-" + Guid.NewGuid().ToString("N"));

@@ -38,12 +38,25 @@ public class CarTests
 	{
 		Play.Begin("Loading");
 		Play.Do("wait 5");
-		foreach (CarPlayerTrigger trigger in LocalCar.GetComponentsInChildren<CarPlayerTrigger>())
+		// Walked round the car (along each side, across the front and the back), the player stands in one zone at a
+		// time and is offered that one.
+		CarPlayerTrigger[] triggers = LocalCar.GetComponentsInChildren<CarPlayerTrigger>();
+		Collider body = LocalPlayer.GetComponent<Collider>();
+		int offered = 0;
+		foreach (Vector3 side in new[] { new Vector3(-1.9f, 0f, 0f), new Vector3(1.9f, 0f, 0f), new Vector3(0f, 0f, 3.6f), new Vector3(0f, 0f, -3.6f) })
 		{
-			LocalPlayer.transform.position = trigger.transform.position - Vector3.up;
-			Play.Do("wait 0.1");
-			Assert.Equal(trigger.triggerType, LocalPlayer.carInteractionType);
+			for (float along = -4.45f; along <= 4.45f; along += 0.1f)
+			{
+				Vector3 place = side.x != 0f ? new Vector3(side.x, 0f, along) : new Vector3(along, 0f, side.z);
+				LocalPlayer.transform.position = LocalCar.transform.TransformPoint(place / LocalCar.transform.localScale.x);
+				Play.Do("wait 0.05");
+				CarPlayerTrigger[] inside = triggers.Where(t => t.GetComponent<Collider>().bounds.Intersects(body.bounds)).ToArray();
+				Assert.True(inside.Length <= 1, "at " + place + ": " + string.Join(", ", inside.Select(t => t.triggerType)));
+				Assert.Equal(inside.Length == 1 ? inside[0].triggerType : CarPlayerTrigger.TriggerType.NONE, LocalPlayer.carInteractionType);
+				offered |= 1 << (int)LocalPlayer.carInteractionType;
+			}
 		}
+		Assert.Equal((1 << 11) - 1, offered);
 		LocalPlayer.transform.position = Vector3.zero;
 		Play.Do("wait 0.1");
 		Assert.Equal(CarPlayerTrigger.TriggerType.NONE, LocalPlayer.carInteractionType);

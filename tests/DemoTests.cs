@@ -30,9 +30,10 @@ public class DemoTests
 		Play.Do("release space", "wait 0.1");
 		Assert.False(car.brake);
 
-		PhotonNetwork.offlineMode = true;
-		PhotonNetwork.CreateRoom("Demo");
-		Play.Do("wait 1");
-		Assert.Equal(6, Object.FindObjectsOfType<PhotonView>().Count(view => view.name.StartsWith("Physics Box")));
+		// The scene joined a room at its start: the master client's boxes have fallen onto the ground.
+		Assert.True(PhotonNetwork.inRoom);
+		PhotonView[] boxes = Object.FindObjectsOfType<PhotonView>().Where(view => view.name.StartsWith("Physics Box")).ToArray();
+		Assert.Equal(6, boxes.Length);
+		Assert.All(boxes, box => Assert.InRange(box.transform.position.y, 0.5f, 3.4f));
 	}
 }

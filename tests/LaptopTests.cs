@@ -26,6 +26,29 @@ public class LaptopTests
 	}
 
 	[Fact]
+	public void InTheCarTheWalkieTalkieAndTheLaptopAreAimedAtAndUsedWithoutAnError()
+	{
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.Console.SetError(errors);
+		try
+		{
+			CarTests.StartInTheDriverSeat();
+			CarTests.LocalCar.walkieTalkieSpeak("A tornado has touched down to the east!");
+			// once the message has gone, look down to the left at the walkie-talkie, then across at the laptop
+			Play.Do("wait 4.5", "axis Look Horizontal -1", "wait 0.8", "axis Look Horizontal 0", "axis Look Vertical -1", "wait 0.6", "axis Look Vertical 0", "wait 0.2");
+			Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("UI.Ingame.InteractCarWalkieTalkie.Repeat"), Text("PlayerInteractionLabel"));
+			Play.Do("axis Look Horizontal 1", "wait 1.6", "axis Look Horizontal 0", "wait 0.2", "press Interact", "wait 0.1");
+			Assert.Equal("1000", Text("LaptopMoneyText"));
+		}
+		finally
+		{
+			System.Console.SetError(stderr);
+		}
+		Assert.DoesNotContain("Exception", errors.ToString());
+	}
+
+	[Fact]
 	public void TheLaptopOpensOnTheMapSwitchesTabsAndClosesWithCancel()
 	{
 		OpenLaptop();

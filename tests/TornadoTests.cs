@@ -82,6 +82,24 @@ public class TornadoTests
 		Assert.Equal(spawner.tornadoCount, GameController.Instance.getTornados().Count(t => t.spawnerId == spawner.GetInstanceID()));
 	}
 
+	[Fact]
+	public void AFarTornadoTellsTheWalkieTalkieWhereItTouchedDownAndShowsItsWarningsOnTheMap()
+	{
+		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.thunderstormAmount = 1f;
+		tornado.transform.position = GameController.Instance.getLocalPlayer().transform.position + new Vector3(900f, 0f, 0f);
+		Play.Do("wait 0.1");
+		Assert.Same(GameController.Instance.tornadoWarningsParent, tornado.tornadoMapPolygon.transform.parent);
+		Assert.False(tornado.tornadoMapPolygon.activeSelf);
+		Assert.True(WaitFor(20, () => tornado.isTouchingGround()));
+		Play.Do("wait 0.1");
+		Assert.Equal("A tornado has touched down to the east!", Text("WalkieTalkieLabel"));
+		Assert.True(tornado.tornadoMapPolygon.activeSelf);
+		Assert.True(tornado.thunderstormMapPolygon.activeSelf);
+		Assert.Equal(tornado.transform.position.x, tornado.tornadoMapPolygon.transform.position.x, 1);
+		Assert.Equal(tornado.transform.position.z, tornado.thunderstormMapPolygon.transform.position.z, 1);
+	}
+
 	/// <summary>Puts the tornado this far ahead of the player's camera.</summary>
 	static void PutInFrontOfThePlayer(Tornado tornado, float distance)
 	{
