@@ -234,6 +234,9 @@ public class CarTests
 	public void ACrashIntoTheWorkshopDamagesTheCarWhichIsRepairedInTheYardAtTheHoodForMoney()
 	{
 		StartInTheDriverSeat();
+		// no spawned tornado's hail comes to dent the mended car
+		foreach (Tornado tornado in GameController.Instance.getTornados())
+			tornado.startTime = 1000f;
 		Play.Do("axis Vertical 1", "wait 25");
 		Assert.InRange(LocalCar.health, 550f, 700f);
 		// back into the workshop's yard, then get out and go round to the hood
