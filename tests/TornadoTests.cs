@@ -86,11 +86,13 @@ public class TornadoTests
 	public void AFarTornadoTellsTheWalkieTalkieWhereItTouchedDownAndShowsItsWarningsOnTheMap()
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
+		tornado.startTime = 1000f;
 		tornado.thunderstormAmount = 1f;
 		tornado.transform.position = GameController.Instance.getLocalPlayer().transform.position + new Vector3(900f, 0f, 0f);
 		Play.Do("wait 0.1");
 		Assert.Same(GameController.Instance.tornadoWarningsParent, tornado.tornadoMapPolygon.transform.parent);
 		Assert.False(tornado.tornadoMapPolygon.activeSelf);
+		tornado.startTime = 1f;
 		Assert.True(WaitFor(20, () => tornado.isTouchingGround()));
 		Play.Do("wait 0.1");
 		Assert.Equal("A tornado has touched down to the east!", Text("WalkieTalkieLabel"));
