@@ -54,8 +54,10 @@ public class TornadoTests
 		Assert.Equal(Tornado.TornadoState.GROWING, tornado.state);
 		Vector3 start = tornado.transform.position;
 
-		// The radio in the car announces it, with the side it formed on.
-		Assert.True(WaitFor(20, () => Text("WalkieTalkieLabel") != null));
+		// The radio in the car announces it, with the side it formed on. The tornado's random warning threshold may fall
+		// just before its touchdown, which is told right after, so the radio is heard every frame.
+		for (int i = 0; i < 1200 && Text("WalkieTalkieLabel") == null; i++)
+			Play.Do("wait 0.02");
 		Vector3 away = tornado.transform.position - GameController.Instance.getLocalPlayer().transform.position;
 		string side = Mathf.Abs(away.x) > Mathf.Abs(away.z) ? (away.x > 0f ? "east" : "west") : (away.z > 0f ? "north" : "south");
 		Assert.Equal("A tornado has formed to the " + side + "!", Text("WalkieTalkieLabel"));
