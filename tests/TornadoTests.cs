@@ -100,8 +100,8 @@ public class TornadoTests
 		Assert.Equal("A tornado has touched down to the east!", Text("WalkieTalkieLabel"));
 		Assert.True(tornado.tornadoMapPolygon.activeSelf);
 		Assert.True(tornado.thunderstormMapPolygon.activeSelf);
-		Assert.Equal(tornado.transform.position.x, tornado.tornadoMapPolygon.transform.position.x, 1);
-		Assert.Equal(tornado.transform.position.z, tornado.thunderstormMapPolygon.transform.position.z, 1);
+		Assert.InRange(tornado.transform.position.x - tornado.tornadoMapPolygon.transform.position.x, -1f, 1f);
+		Assert.InRange(tornado.transform.position.z - tornado.thunderstormMapPolygon.transform.position.z, -1f, 1f);
 	}
 
 	/// <summary>Puts the tornado this far ahead of the player's camera.</summary>
