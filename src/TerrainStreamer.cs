@@ -27,8 +27,10 @@ public class TerrainStreamer : MonoBehaviour
 		{
 			for (int z = -maxAxisValue; z <= maxAxisValue; z++)
 			{
-				// Keys are "x_z"; a tile GameObject.Find cannot locate is stored as null.
-				terrainDictionary[x + "_" + z] = GameObject.Find (terrainNamePrefix + "x" + x + "_z" + z);
+				// Keys are "x_z"; a tile GameObject.Find cannot locate is left out.
+				GameObject terrain = GameObject.Find (terrainNamePrefix + "x" + x + "_z" + z);
+				if (terrain != null)
+					terrainDictionary[x + "_" + z] = terrain;
 			}
 		}
 

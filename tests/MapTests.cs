@@ -117,6 +117,22 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TilesMissingFromTheSceneLeaveTheOthersShownAndHiddenAsThePlayerMoves()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		Object.Destroy(Object.FindObjectOfType<TerrainStreamer>().gameObject);
+		TerrainStreamer streamer = new GameObject("Streamer").AddComponent<TerrainStreamer>();
+		streamer.player = GameController.Instance.getLocalPlayer().transform;
+		streamer.maxAxisValue = 3;
+		Play.Do("wait 3");
+		streamer.player.position = new Vector3(1800f, 0f, -600f);
+		Play.Do("wait 3");
+		Assert.True(Shown(1, 0) && Shown(1, -1));
+		Assert.False(Shown(0, 0) || Shown(-1, -1));
+	}
+
+	[Fact]
 	public void TheMapShowsThePlayersMarkerNamesFadingWithZoomAndTheLimitGlowingNearTheEdge()
 	{
 		Play.Begin("Loading");
