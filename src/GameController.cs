@@ -1548,7 +1548,7 @@ public class GameController : Photon.MonoBehaviour {
 		} else {
 			distanceWindSpeed = Mathf.Min(1, Mathf.Max(minGrassWindSpeed, 1.0f - ((closerFakeOrRealTornadoDistance - closerFakeOrRealTornado.minHailDistance) / (closerFakeOrRealTornado.maxHailDistance - closerFakeOrRealTornado.minHailDistance))));
 		}
-		terrain.terrainData.wavingGrassStrength = distanceWindSpeed;
+		terrain.terrainData.wavingGrassSpeed = distanceWindSpeed;
 		terrain.terrainData.wavingGrassAmount = Mathf.Min(maxGrassWindBending, Mathf.Max(minGrassWindBending, distanceWindSpeed));
 	}
 
@@ -1593,9 +1593,11 @@ public class GameController : Photon.MonoBehaviour {
 		if(ambientSound.GetComponent<AudioFadeIn>() == null) {
 			if(ambientSoundRefresh) {
 				ambientSound.volume = volume;
+				ambientSound.pitch = pitch;
 				ambientSoundRefresh = false;
 			} else {
 				ambientSound.volume = Mathf.Lerp(ambientSound.volume, volume, Time.deltaTime * 0.2f);
+				ambientSound.pitch = Mathf.Lerp(ambientSound.pitch, pitch, Time.deltaTime * 0.2f);
 			}
 		}
 	}
@@ -2238,9 +2240,9 @@ public class GameController : Photon.MonoBehaviour {
 				Text text = quickChatTexts[i].GetComponentInChildren<Text>();
 				if(i < controlsCount) {
 					text.text = "\"" + SmartLocalization.LanguageManager.Instance.GetTextValue("UI.Ingame.QuickChat." + selectedQuickChatPanel + "." + (i+1)) + "\"";
-					text.gameObject.SetActive(true);
+					quickChatTexts[i].gameObject.SetActive(true);
 				} else {
-					text.gameObject.SetActive(false);
+					quickChatTexts[i].gameObject.SetActive(false);
 				}
 			}
 		}

@@ -116,8 +116,12 @@ public class LeaderboardMission : MonoBehaviour {
 
     private void OnLeaderboardScoreUploaded(LeaderboardScoreUploaded_t pCallback, bool bIOFailure) {
         // The global download follows whether or not m_bSuccess is set, so a failed upload still
-        // shows the current standings.
+        // shows the current standings; a call that never reached Steam shows the error.
         Debug.Log("[" + LeaderboardScoreUploaded_t.k_iCallback + " - LeaderboardScoreUploaded] - " + pCallback.m_bSuccess + " -- " + pCallback.m_hSteamLeaderboard + " -- " + pCallback.m_nScore + " -- " + pCallback.m_bScoreChanged + " -- " + pCallback.m_nGlobalRankNew + " -- " + pCallback.m_nGlobalRankPrevious);
+        if(bIOFailure) {
+            error();
+            return;
+        }
 
         //global
         getGlobalLeaderboardEntries(pCallback.m_hSteamLeaderboard);
@@ -132,6 +136,10 @@ public class LeaderboardMission : MonoBehaviour {
 
     private void OnGlobalLeaderboardScoresDownloaded(LeaderboardScoresDownloaded_t pCallback, bool bIOFailure) {
         Debug.Log("[" + LeaderboardScoresDownloaded_t.k_iCallback + " - GlobalLeaderboardScoresDownloaded] - " + pCallback.m_hSteamLeaderboard + " -- " + pCallback.m_hSteamLeaderboardEntries + " -- " + pCallback.m_cEntryCount);
+        if(bIOFailure) {
+            error();
+            return;
+        }
 
         // Every row is cleared first so a board with fewer than ten entries does not keep names
         // from a previously viewed mission.

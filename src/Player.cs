@@ -1638,7 +1638,7 @@ public class Player : Photon.MonoBehaviour
 	   if (transportPod) {
 	       placePodOnGround();
 	   }
-	   if (localCar != null) {
+	   if (localCar != null && isInsideCar) {
 			exitCarRPC(isCarDriver, false);
 	   }
 	   gameController.vibrate(1f, 1f);
@@ -1934,7 +1934,7 @@ public class Player : Photon.MonoBehaviour
 		else if (GlobalValues.Instance.gameType == GlobalValues.GameType.ONLINE_FREE_ROAMING) {
 			playerColor = GlobalValues.Instance.neutralTeamColor;
 			if (!photonView.isMine) {
-				mapMarker.GetComponent<MeshRenderer>().material.color = GlobalValues.Instance.blueTeamColor;
+				mapMarker.GetComponent<MeshRenderer>().material.color = GlobalValues.Instance.neutralTeamColor;
 			}
 		}
 

@@ -85,12 +85,8 @@ public class StoreZone : MonoBehaviour
     {
         if (other.gameObject.layer == LayerMask.NameToLayer("Player") && other.gameObject.GetComponent<Player>() != null && other.gameObject.GetComponent<PhotonView>().isMine)
         {
-            // Leaving clears interactStoreZone even when it points at another zone; only the flag
-            // is guarded.
-            if (other.gameObject.GetComponent<Player>().interactStoreZone == this)
-            {
-                isInsideThisZone = false;
-            }
+            // Leaving clears interactStoreZone even when it points at another zone.
+            isInsideThisZone = false;
 
             other.gameObject.GetComponent<Player>().interactStoreZone = null;
 
