@@ -108,13 +108,6 @@ public class MainUIMenu : MonoBehaviour {
 		creditVersionText.text = String.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("UI.Menu.About.Version"), Application.version);
 		welcomeVersionText.text = String.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("UI.Menu.About.Version"), Application.version);
 
-		// Errors handed over from another scene are shown once here and then cleared, so reloading
-		// the menu does not show them again.
-		if(GlobalValues.Instance.mainMenuError != null && GlobalValues.Instance.mainMenuError.Length > 0) {
-			showErrorDialog(GlobalValues.Instance.mainMenuError);
-			GlobalValues.Instance.mainMenuError = String.Empty;
-		}
-
 		// Reopen the submenu that matches the last game type, so leaving a game returns to the
 		// screen it was started from.
 		if(GlobalValues.Instance.gameType == GlobalValues.GameType.SINGLEPLAYER_MISSION) {
@@ -125,6 +118,14 @@ public class MainUIMenu : MonoBehaviour {
 			showNetworkMenu();
 		} else {
 			showMainMenu();
+		}
+
+		// Errors handed over from another scene are shown once here and then cleared, so reloading
+		// the menu does not show them again. This comes after the submenu is restored, as showMainMenu
+		// closes the error dialog.
+		if(GlobalValues.Instance.mainMenuError != null && GlobalValues.Instance.mainMenuError.Length > 0) {
+			showErrorDialog(GlobalValues.Instance.mainMenuError);
+			GlobalValues.Instance.mainMenuError = String.Empty;
 		}
 
 		// This runs after the submenu is restored because it does not reset gameType, only the

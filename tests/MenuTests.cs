@@ -2,6 +2,7 @@ using System.Linq;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -54,6 +55,19 @@ public class MenuTests
 
 		Play.Do("click ExitButton", "click ExitYesDialogButton");
 		Assert.True(Host.Game.HasQuit);
+	}
+
+	[Fact]
+	public void AnErrorHandedOverByTheLevelIsShownWhenNoGameTypeWasChosen()
+	{
+		Play.Begin("Main Menu");
+		string error = LanguageManager.Instance.GetTextValue("UI.Menu.Network.Error.Connect");
+		GlobalValues.Instance.mainMenuError = error;
+		SceneManager.LoadScene("Main Menu");
+		Play.Do("wait 0.1");
+		Assert.Contains("text ErrorText: " + error + "\n", Play.Screen());
+		Play.Do("click ErrorDialogButton");
+		Assert.Contains("button SinglePlayerButton\n", Play.Screen());
 	}
 
 	[Fact]
