@@ -67,4 +67,20 @@ public class ScoreTests
 		Assert.Equal("3", PhotoTests.Text("RedScoreLabel"));
 		Assert.Equal("0", PhotoTests.Text("BlueScoreLabel"));
 	}
+
+	[Fact]
+	public void ANullFullListEmptiesTheScoreFeedWhichGoesOnShowingNewEventsAndTheTabsWithoutAnError()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		PhotonNetwork.player.AddScore(30, GameController.ScoreEvent.PHOTO);
+		UIWidgetsSamples.ScoreEventWindow feed = GameController.Instance.GetComponent<UIWidgetsSamples.ScoreEventWindow>();
+		feed.FullDataSource = null;
+		Assert.Empty(PhotoTests.Texts("ScoreEventScore"));
+		PhotonNetwork.player.AddScore(7, GameController.ScoreEvent.PHOTO);
+		Assert.Equal(new[] { "+7" }, PhotoTests.Texts("ScoreEventScore"));
+
+		GameController.Instance.neutralOnlineTeamScoreTabWindow.FullDataSource = null;
+		new GameObject("ScoreEventView").AddComponent<UIWidgetsSamples.ScoreEventView>().FullDataSource = null;
+	}
 }

@@ -60,12 +60,12 @@ namespace UIWidgetsSamples
         {
             DataSource.BeginUpdate();
             DataSource.Clear();
-            if (filter != null)
+            // A null FullDataSource leaves the view empty.
+            if (filter != null && FullDataSource != null)
             {
-                // Assumes FullDataSource is set; Start creates it when none was assigned.
                 DataSource.AddRange(FullDataSource.Where(Filter));
             }
-            else
+            else if (FullDataSource != null)
             {
                 DataSource.AddRange(FullDataSource);
             }

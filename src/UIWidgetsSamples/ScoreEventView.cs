@@ -60,11 +60,12 @@ namespace UIWidgetsSamples
         {
             DataSource.BeginUpdate();
             DataSource.Clear();
-            if (filter != null)
+            // A null FullDataSource leaves the view empty.
+            if (filter != null && FullDataSource != null)
             {
                 DataSource.AddRange(FullDataSource.Where(Filter));
             }
-            else
+            else if (FullDataSource != null)
             {
                 DataSource.AddRange(FullDataSource);
             }
