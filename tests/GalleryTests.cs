@@ -50,6 +50,12 @@ public class GalleryTests
 		Play.Do("select OrderByDropdown 2");
 		Assert.Equal(new[] { "108", "54", "20", "5", "0" }, Scores());
 
+		// Each open loads its image anew; closing releases it.
+		Play.Do("select ImageGalleryTiles 1");
+		Sprite shown = UnityEngine.Object.FindObjectOfType<UIWidgetsSamples.ImageGallery>().fullScreenImage.sprite;
+		Texture2D shownTexture = shown.texture;
+		Play.Do("press Cancel", "wait 0.1");
+		Assert.True(shown == null && shownTexture == null);
 		Play.Do("select ImageGalleryTiles 0");
 		Assert.Equal(new[] { "Score: 108" }, PhotoTests.Texts("FullScreenScore"));
 		Assert.Empty(PhotoTests.Texts("ImageTileScore"));

@@ -67,6 +67,9 @@ namespace UIWidgetsSamples
         {
             selectedImageIndex = -1;
             fullScreenImageUICanvas.SetActive(false);
+            // Each open loads its own texture and sprite, so the one shown is released here.
+            Destroy(fullScreenImage.sprite.texture);
+            Destroy(fullScreenImage.sprite);
             tileViewUICanvas.SetActive(true);
             Camera.main.GetComponent<UnityStandardAssets.ImageEffects.ContrastStretch>().enabled = true;
             Camera.main.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>().enabled = true;

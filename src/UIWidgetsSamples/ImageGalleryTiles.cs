@@ -22,8 +22,8 @@ namespace UIWidgetsSamples
             // Start runs here so customItems is filled before the base class uses it. The flag
             // makes Unity's later Start call only re-read customItems.
             Start();
+            // OnSelect alone: the view raises OnSelectObject for the same selection as well.
             OnSelect.AddListener(ItemSelected);
-            OnSelectObject.AddListener(ItemSelected);
         }
 
         private void ItemSelected(int index, ListViewItem component)
