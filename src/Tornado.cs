@@ -1941,9 +1941,11 @@ public class Tornado : Photon.MonoBehaviour
 
                         // The world position becomes detail-map cell indices, with the patch
                         // centred on the column.
-                        int terrainXPos = (int)(relativeTerrainPosition.x * terrainSize);
-                        int terrainYPos = (int)(relativeTerrainPosition.z * terrainHeight);
                         int terrainHalf = terrainGrassTornadoSize / 2;
+                        // The patch is kept inside the detail map, so near the terrain's edge it
+                        // stops at the edge instead of reaching out of the map.
+                        int terrainXPos = Mathf.Clamp((int)(relativeTerrainPosition.x * terrainSize), terrainHalf, terrainSize - terrainGrassTornadoSize + terrainHalf);
+                        int terrainYPos = Mathf.Clamp((int)(relativeTerrainPosition.z * terrainHeight), terrainHalf, terrainHeight - terrainGrassTornadoSize + terrainHalf);
                         int size = gameController.terrain.terrainData.detailPrototypes.Length;
                         List<int[,]> terrainGrassMaps = new List<int[,]>();
                         for (int i = 0; i < size; i++)
