@@ -54,7 +54,7 @@ public class Thunderstorm : LightningBoltPrefabScriptBase
 			int distance = UnityEngine.Random.Range (0, 600);
 			// A random direction on every side of the tornado.
 			Vector2 horizontalPosition = (new Vector2 (tornado.transform.position.x, tornado.transform.position.z)) + (new Vector2 (UnityEngine.Random.Range (-1f, 1f), UnityEngine.Random.Range (-1f, 1f)).normalized * distance);
-			float terrainHeight = Terrain.activeTerrain.SampleHeight (transform.position) + Terrain.activeTerrain.transform.position.y;
+			float terrainHeight = Terrain.activeTerrain.SampleHeight (new Vector3 (horizontalPosition.x, 0f, horizontalPosition.y)) + Terrain.activeTerrain.transform.position.y;
 
 			// Height ranges from 20 below ground to 50 under the Source's current height.
 			float verticalPosition = UnityEngine.Random.Range (terrainHeight - 20.0f, Source.transform.position.y - 50);
@@ -83,9 +83,10 @@ public class Thunderstorm : LightningBoltPrefabScriptBase
 
 		bool foundHit = false;
 
-		// Ground strikes need a strong storm, pass a random roll against the amount, and lie
-		// within 2000 units of the camera unless sent by the master.
-		if (tornado.currentThunderstormAmount >= minThunderstormLightningsValue && UnityEngine.Random.value < tornado.currentThunderstormAmount && (sendByMaster || (Destination.transform.position - Camera.transform.position).magnitude < 2000.0f))
+		// A strike sent by the master was decided there and comes down on every client; others
+		// need a strong storm, pass a random roll against the amount, and lie within 2000 units
+		// of the camera.
+		if (sendByMaster || (tornado.currentThunderstormAmount >= minThunderstormLightningsValue && UnityEngine.Random.value < tornado.currentThunderstormAmount && (Destination.transform.position - Camera.transform.position).magnitude < 2000.0f))
 		{
 			foundHit = true;
 

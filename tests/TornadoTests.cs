@@ -280,6 +280,13 @@ public class TornadoTests
 		Assert.False(storm.audioSource.isPlaying);
 		Play.Do("wait 0.4");
 		Assert.True(storm.audioSource.isPlaying);
+
+		// A strike the master decided comes down on every client, however weak the storm is there.
+		tornado.currentThunderstormAmount = 0.5f;
+		Vector2 aside = ahead + new Vector2(50f, 0f);
+		storm.calculateLightningStrike(aside, -10f, true);
+		Play.Do("wait 0.1");
+		Assert.Contains(LightningStrikes(), s => new Vector2(s.x - aside.x, s.z - aside.y).magnitude < 0.1f);
 	}
 
 	[Fact]
