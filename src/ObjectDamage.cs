@@ -90,8 +90,6 @@ public class ObjectDamage : MonoBehaviour {
             return;
         }
         
-        Vector3 sumVelocity = Vector3.zero;
-        
         foreach (ContactPoint cp in col.contacts)
         {
             // Names are swapped: thisCol is the other collider and hitCol ours.
@@ -107,9 +105,8 @@ public class ObjectDamage : MonoBehaviour {
                 }
                 else
                 {
-                    sumVelocity += col.relativeVelocity;
-                    // The running sum is added per contact, so later contacts weigh more.
-                    sumImpactVelocity += transform.InverseTransformDirection(sumVelocity);
+                    // Each contact adds the collision's velocity once.
+                    sumImpactVelocity += transform.InverseTransformDirection(col.relativeVelocity);
                     processSound();
                 }
             }
@@ -156,7 +153,7 @@ public class ObjectDamage : MonoBehaviour {
             colAudio.Play();
         }
 
-        if(GameController.Instance.getLocalPlayer() != null && GameController.Instance.getLocalPlayer().isReducedVolume()) {
+        if(GameController.Instance != null && GameController.Instance.getLocalPlayer() != null && GameController.Instance.getLocalPlayer().isReducedVolume()) {
             // Halving happens after Play, so it affects the clip already started.
             colAudio.volume = colAudio.volume * 0.5f;
         }

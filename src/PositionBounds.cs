@@ -5,7 +5,8 @@ public class PositionBounds : MonoBehaviour {
 	/// Removes objects whose position has become exactly infinite on every axis.
 	/// </summary>
 	void Update () {
-		if(transform.position == Vector3.positiveInfinity || transform.position == Vector3.negativeInfinity) {
+		// Exact comparison: the approximate == subtracts the infinities and never matches.
+		if(transform.position.Equals(Vector3.positiveInfinity) || transform.position.Equals(Vector3.negativeInfinity)) {
 			Destroy (gameObject);
 		}
 	}

@@ -189,14 +189,12 @@ public class StaticTornadoObject : MonoBehaviour
 
                 if (collider.attachedRigidbody != null && collider.attachedRigidbody != GetComponent<Rigidbody>() && collider.GetType() != typeof(WheelCollider) && thisCollider.GetType() != typeof(WheelCollider))
                 {
-                    // totalForce accumulates, so every counted contact re-adds the running total:
-                    // with three counted contacts of velocity v, totalForceCar is the local-space
-                    // sum of v, 2v and 3v, giving a magnitude of 6|v|.
+                    // Each counted contact adds the collision's velocity once: with three counted
+                    // contacts of velocity v, totalForceCar has a magnitude of 3|v|.
                     totalForce += col.relativeVelocity;
-
-                    totalForceCar += transform.InverseTransformDirection(totalForce);
                 }
             }
+            totalForceCar = transform.InverseTransformDirection(totalForce);
 
             col.gameObject.GetComponent<Player>().damage(totalForceCar.magnitude);
         }
@@ -253,6 +251,7 @@ public class StaticTornadoObject : MonoBehaviour
             }
             else if(go.GetComponent<StaticTornadoObject>() != null) {
                 go.GetComponent<StaticTornadoObject>().isInstanciatedPrefab = true;
+                go.GetComponent<StaticTornadoObject>().attachedTornado = attachedTornado;
                 go.GetComponent<StaticTornadoObject>().assignMass();
                 go.GetComponent<StaticTornadoObject>().activatePhysic();
             }
@@ -266,7 +265,7 @@ public class StaticTornadoObject : MonoBehaviour
         // invoke.
         isShaking = false;
         deleteTimer = 0;
-        StopCoroutine(deletingRigidbody());
+        StopCoroutine("deletingRigidbody");
         CancelInvoke();
 
         rigidBody = GetComponent<Rigidbody>();
@@ -424,7 +423,7 @@ public class StaticTornadoObject : MonoBehaviour
         }
         else
         {
-            StartCoroutine(deletingRigidbody());
+            StartCoroutine("deletingRigidbody");
         }
     }
 
@@ -518,11 +517,12 @@ public class StaticTornadoObject : MonoBehaviour
     }
 
     /// <summary>
-    /// The stored staticMass is not redrawn here, so the Rigidbody keeps its old mass value.
+    /// The stored staticMass is redrawn from the new mass class and given to the Rigidbody.
     /// </summary>
     public void changeMassType(ObjectMass newMassType)
     {
         objectMassType = newMassType;
+        assignMass();
         updateRigibodyMass();
     }
 

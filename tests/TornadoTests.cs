@@ -290,6 +290,32 @@ public class TornadoTests
 	}
 
 	[Fact]
+	public void DebrisActivatedAgainLosesItsRigidbodyTenSecondsAfterComingToRest()
+	{
+		Play.Begin("Loading");
+		Play.Do("wait 5");
+		StaticTornadoObject barrel = Object.FindObjectsOfType<StaticTornadoObject>().First(o => o.name.StartsWith("Barrel"));
+		barrel.activatePhysic();
+		Play.Do("wait 2");
+		barrel.activatePhysic();
+		Play.Do("wait 7");
+		Assert.True(barrel.GetComponent<Rigidbody>() != null);
+		Play.Do("wait 5");
+		Assert.True(barrel.GetComponent<Rigidbody>() == null);
+	}
+
+	[Fact]
+	public void DebrisFlungToInfinityIsRemoved()
+	{
+		Play.Begin("Main Menu");
+		GameObject debris = new GameObject("Debris");
+		debris.AddComponent<PositionBounds>();
+		debris.transform.position = Vector3.positiveInfinity;
+		Play.Do("wait 0.1");
+		Assert.True(debris == null);
+	}
+
+	[Fact]
 	public void LightningStrikesOnEverySideOfTheStorm()
 	{
 		Tornado tornado = StartFreeRoamingWithATornado();
