@@ -74,10 +74,10 @@ public class TornadoInput : MonoBehaviour
     private void InputMove()
     {
         // Camera right and forward are flattened onto the ground plane, so the stick moves the
-        // tornado relative to the view. The sum is not normalized, so a diagonal has a magnitude
-        // above 1.
+        // tornado relative to the view; forward is brought back to unit length, however steeply
+        // the camera looks down. The sum is not normalized, so a diagonal has a magnitude above 1.
         tornadoInputMove.inputDirection(new Vector2(tornadoController.mainCamera.transform.right.x, tornadoController.mainCamera.transform.right.z) * rewiredPlayer.GetAxisRaw("Move Horizontal") +
-                                        new Vector2(tornadoController.mainCamera.transform.forward.x, tornadoController.mainCamera.transform.forward.z) * rewiredPlayer.GetAxisRaw("Move Vertical"));
+                                        new Vector2(tornadoController.mainCamera.transform.forward.x, tornadoController.mainCamera.transform.forward.z).normalized * rewiredPlayer.GetAxisRaw("Move Vertical"));
         if(rewiredPlayer.GetButtonDown("ToggleUI"))
         {
             GameController.Instance.toggleDebugGameUI(!GameController.Instance.isShowingUI);

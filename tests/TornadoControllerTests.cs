@@ -66,6 +66,12 @@ public class TornadoControllerTests
 		Assert.InRange(controller.mainCamera.transform.position.y - controller.transform.position.y, 79f, 81f);
 		Vector3 toTornado = (controller.transform.position - controller.mainCamera.transform.position).normalized;
 		Assert.True(Vector3.Dot(toTornado, controller.mainCamera.transform.forward) > 0.999f);
+
+		// Raised to the top and zoomed in to the closest, the camera looks steeply down; forward still moves the tornado.
+		Play.Do("axis Look Vertical 1", "hold Zoom In", "wait 5", "release Zoom In", "axis Look Vertical 0");
+		Vector3 before = controller.transform.position;
+		Play.Do("axis Move Vertical 1", "wait 3", "axis Move Vertical 0");
+		Assert.True(Flat(controller.transform.position - before).magnitude > 2f);
 	}
 
 	[Fact]
