@@ -57,9 +57,8 @@ public class StaticTornadoTree : MonoBehaviour
             windyLeavesEM.enabled = true;
             particleWindDirection.enabled = true;
 
-            // Time.deltaTime is one frame, yet the loop waits 0.1 s, so the fade takes far longer
-            // than fadeTime in real time.
-            fadeTimer += Time.deltaTime / fadeTime;
+            // The loop waits 0.1 s, so each pass advances the fade by 0.1 s of fadeTime.
+            fadeTimer += 0.1f / fadeTime;
 
             foreach (MeshRenderer mr in leavesRenderers)
             {
@@ -107,15 +106,15 @@ public class StaticTornadoTree : MonoBehaviour
 
     IEnumerator InstantiateBranches ()
     {
-        // Loops while the count is at most maxBranches, so up to 11 branches spawn, one every 3–5
+        // Loops while the count is below maxBranches, so up to 10 branches spawn, one every 3–5
         // seconds.
-        while (isInsideTornado && windyLeaves != null && currentBranches <= maxBranches)
+        while (isInsideTornado && windyLeaves != null && currentBranches < maxBranches)
         {
             GameObject branch = Instantiate(GameController.Instance.treeBranchPrefabs[Random.Range(0, GameController.Instance.treeBranchPrefabs.Length)], this.transform.position, Quaternion.identity);
             branch.GetComponent<StaticTornadoObject>().assignMass();
             branch.GetComponent<StaticTornadoObject>().activatePhysic();
-            // The integer Range excludes 2, so the scale is always (1,1,1).
-            branch.transform.localScale = new Vector3(Random.Range(1, 2), Random.Range(1, 2), Random.Range(1, 2));
+            // Each axis is scaled by a random factor from 1 to 2.
+            branch.transform.localScale = new Vector3(Random.Range(1f, 2f), Random.Range(1f, 2f), Random.Range(1f, 2f));
 
             currentBranches++;
 
@@ -175,10 +174,11 @@ public class StaticTornadoTree : MonoBehaviour
 
             lastTornado = tornado;
 
-            // StopCoroutine with a fresh enumerator does not stop the running one.
-            StopCoroutine(InstantiateBranches());
-            StartCoroutine(UpdateLeaves());
-            StartCoroutine(InstantiateBranches());
+            // Coroutines still running from an earlier entry are stopped before they start again.
+            StopCoroutine("UpdateLeaves");
+            StopCoroutine("InstantiateBranches");
+            StartCoroutine("UpdateLeaves");
+            StartCoroutine("InstantiateBranches");
         }
     }
 
