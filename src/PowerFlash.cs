@@ -5,7 +5,7 @@ using UnityEngine;
 public class PowerFlash : MonoBehaviour
 {
 	[Tooltip("External light to flicker; you can leave this null if you attach script to a light")]
-	Light light;
+	public Light light;
 	
 	[Tooltip("Maximum random light intensity")]
 	public float maxIntensity = 1f;
@@ -33,7 +33,7 @@ public class PowerFlash : MonoBehaviour
 	
 	// Continuous average calculation via FIFO queue
 	// Saves us iterating every time we update, we just change by the delta
-	Queue<float> smoothQueue;
+	Queue<float> smoothQueue = new Queue<float>();
 	float lastSum = 0;
 	
 	/// <summary>
@@ -43,7 +43,6 @@ public class PowerFlash : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
-		// Requires Start to have run first, since the queue is created there.
 		smoothQueue.Clear();
 		lastSum = 0;
 	}
