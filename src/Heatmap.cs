@@ -26,9 +26,9 @@ public class Heatmap : MonoBehaviour {
 
 	void updateShader(){
 		count = gameController.getTornados().Count;
-		// With no tornados this returns before any upload, so the material keeps the last points
-		// it received.
+		// With no tornados a zero length is uploaded, so the overlay shows none.
 		if (count <= 0) {
+				material.SetInt ("_Points_Length", 0);
 				return;
 		}
 		positions = new Vector4[maxPointCount];

@@ -55,6 +55,10 @@ public class HeatmapCell
             {
                 newTopLefts.AddRange(Split4(topLeft, size));
                 Diamond(grid, topLeft, size, randRange);
+            }
+            // Every diamond centre of the level is set before a square step averages them.
+            foreach (int[] topLeft in topLefts)
+            {
                 Square(grid, topLeft, size, origSize, randRange);
             }
             topLefts = newTopLefts;
@@ -142,11 +146,12 @@ public class HeatmapCell
         {
             int i = center[0];
             int j = center[1];
-            // Neighbour reads wrap via mod so edge midpoints average cells from the opposite side.
-            float diamondAverage = grid[mod(i - (size - 1) / 2, origSize), j];
-            diamondAverage += grid[mod(i + (size - 1) / 2, origSize), j];
-            diamondAverage += grid[i, mod(j - (size - 1) / 2, origSize)];
-            diamondAverage += grid[i, mod(j + (size - 1) / 2, origSize)];
+            // Neighbour reads wrap so edge midpoints average cells from the opposite side; the
+            // first and last rows (and columns) are the same edge, so the period is origSize - 1.
+            float diamondAverage = grid[mod(i - (size - 1) / 2, origSize - 1), j];
+            diamondAverage += grid[mod(i + (size - 1) / 2 - 1, origSize - 1) + 1, j];
+            diamondAverage += grid[i, mod(j - (size - 1) / 2, origSize - 1)];
+            diamondAverage += grid[i, mod(j + (size - 1) / 2 - 1, origSize - 1) + 1];
             diamondAverage /= 4;
             float randomPush = (float)(randRange - rnd.NextDouble() * 2 * randRange);
             grid[center[0], center[1]] = diamondAverage + randomPush;
@@ -196,15 +201,17 @@ public class HeatmapCell
     }
     public static void outputRadar(int[,,] radarArray,int width,int height, string name)
     {
-        Bitmap bitmap = new Bitmap(width, height);
-        for (int i = 0; i < width; i++)
+        using (Bitmap bitmap = new Bitmap(width, height))
         {
-            for (int j = 0; j < height; j++)
+            for (int i = 0; i < width; i++)
             {
-                bitmap.SetPixel(i, j, System.Drawing.Color.FromArgb(255, radarArray[i,j,0], radarArray[i, j, 1], radarArray[i, j, 2]));
+                for (int j = 0; j < height; j++)
+                {
+                    bitmap.SetPixel(i, j, System.Drawing.Color.FromArgb(255, radarArray[i,j,0], radarArray[i, j, 1], radarArray[i, j, 2]));
+                }
             }
+            bitmap.Save(name);
         }
-        bitmap.Save(name);
     }
     /// <summary>
     /// Appends colours in column-major order (i outer, j inner), width * height entries.
