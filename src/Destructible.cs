@@ -46,7 +46,9 @@ public class Destructible : MonoBehaviour
     {
         gameObject.SetActive(false);
 
-        brokenVersionInstance = GameObject.Instantiate(brokenVersion);
+        // The copy cached at start is used when there is one; otherwise one is made now.
+        if (!brokenVersionInstance)
+            brokenVersionInstance = GameObject.Instantiate(brokenVersion);
         brokenVersionInstance.gameObject.SetActive(true);
         brokenVersionInstance.transform.parent = transform.parent;
         brokenVersionInstance.transform.position = transform.position;

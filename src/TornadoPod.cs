@@ -148,9 +148,9 @@ public class TornadoPod : Photon.MonoBehaviour
 
         if (photonView != null && !photonView.isMine)
         {
-            // Interpolation waits until a non-default transform has arrived, so a copy does not
-            // drift toward the origin.
-            if (networkTransformPosition != Vector3.zero && networkTransformRotation != Quaternion.identity)
+            // Interpolation waits until a non-default position or rotation has arrived, so a copy
+            // does not drift toward the origin.
+            if (networkTransformPosition != Vector3.zero || networkTransformRotation != Quaternion.identity)
             {
                 transform.position = Vector3.Lerp(transform.position, networkTransformPosition, Time.deltaTime * 5);
                 transform.rotation = Quaternion.Lerp(transform.rotation, networkTransformRotation, Time.deltaTime * 5);
