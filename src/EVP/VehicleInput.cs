@@ -65,27 +65,25 @@ public class VehicleInput : MonoBehaviour
 		if(rewiredPlayer.GetButtonDown("ToggleSirenLight"))
 			car.toggleSirenRPC();
 
-		// With the FM radio disabled, everything below is skipped, not only the radio keys: horn,
-		// turn signals, UI toggle, command overlays and quick chats too.
-		if(!GlobalValues.Instance.carFMRadioEnabled())
-			return;
+		// With the FM radio disabled, only the radio's keys and its controls overlay are skipped.
+		bool radioEnabled = GlobalValues.Instance.carFMRadioEnabled();
 
-		if(rewiredPlayer.GetButtonDown("ChangeStation-"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("ChangeStation-"))
 			car.radioPlayer.changeTrack(CarRadioPlayer.SeekDirection.Backward);
 
-		if(rewiredPlayer.GetButtonDown("ChangeStation+"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("ChangeStation+"))
 			car.radioPlayer.changeTrack(CarRadioPlayer.SeekDirection.Forward);
 
-		if(rewiredPlayer.GetAxisRaw("RadioVolume") > 0f)
+		if(radioEnabled && rewiredPlayer.GetAxisRaw("RadioVolume") > 0f)
 			car.radioPlayer.setRadioVolumeUp();
 
-		if(rewiredPlayer.GetAxisRaw("RadioVolume") < 0f)
+		if(radioEnabled && rewiredPlayer.GetAxisRaw("RadioVolume") < 0f)
 			car.radioPlayer.setRadioVolumeDown();	
 
-		if(rewiredPlayer.GetButtonDown("RadioVolumeUp"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("RadioVolumeUp"))
 			car.radioPlayer.setRadioVolumeUp();	
 
-		if(rewiredPlayer.GetButtonDown("RadioVolumeDown"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("RadioVolumeDown"))
 			car.radioPlayer.setRadioVolumeDown();
 		
 		if(rewiredPlayer.GetButtonDown("ToggleUI"))
@@ -109,7 +107,7 @@ public class VehicleInput : MonoBehaviour
 		if(rewiredPlayer.GetButtonDown("ShowCarCommands"))
 			GameController.Instance.showCarCommandsControls();
 
-		if(rewiredPlayer.GetButtonDown("ShowCarFMRadioControls"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("ShowCarFMRadioControls"))
 			GameController.Instance.showCarFMRadioControls();
 
 		// The controls overlay hides only when the released key's partner is not still held.
@@ -132,7 +130,7 @@ public class VehicleInput : MonoBehaviour
 		if(rewiredPlayer.GetButtonDown("QuickChat5"))
 			GameController.Instance.selectCarControl(5);
 
-		if(rewiredPlayer.GetButtonDown("ToggleFMRadioMode"))
+		if(radioEnabled && rewiredPlayer.GetButtonDown("ToggleFMRadioMode"))
 			car.radioPlayer.toggleRadioMode();
 	}
 	
