@@ -1406,7 +1406,7 @@ public class CarTornado : Photon.MonoBehaviour
                         }
                         else
                         {
-                            targetValue = 1f - (((Mathf.Abs(windAngleWithCar) - 90f) / 180f));
+                            targetValue = 0.5f - (((Mathf.Abs(windAngleWithCar) - 90f) / 180f));
                         }
                         targetValue = windAngleWithCar < 0f ? -targetValue : targetValue;
 
