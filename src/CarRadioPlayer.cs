@@ -604,7 +604,10 @@ public class CarRadioPlayer : MonoBehaviour {
         if(Path.GetExtension(path) == ".mp3")
         {
             ThreadPool.QueueUserWorkItem(delegate (object obj) {
+                // Each load keeps its own reader and samples, so overlapping loads do not mix them.
                 int samples;
+                AudioFileReader audioFileReader;
+                float[] audioData;
                 try
                 {
                     audioFileReader = new AudioFileReader(path);
