@@ -187,6 +187,25 @@ public class CarRadioTests
 	}
 
 	[Fact]
+	public void AnUnreadableMp3IsPassedOverAndTheNextTrackPlays()
+	{
+		Begin();
+		string folder = MusicFolder();
+		WriteWav(Path.Combine(folder, "Thunder.wav"), 1f);
+		File.WriteAllText(Path.Combine(folder, "Broken.mp3"), "not an mp3");
+		SetMusicFolder(folder);
+		CarTornado car = DriveCar();
+		Play.Do("press ToggleFMRadioMode", "press ToggleFMRadioMode");
+		// Between the two plays of the track the radio has been past the broken file once.
+		for (int i = 0; i < 2; i++)
+		{
+			WaitForText("FMRadioInfoText", t => t.EndsWith(" - Thunder"));
+			Assert.True(car.radioPlayer.radioAudioSource.isPlaying);
+			Play.Do("wait 1.1");
+		}
+	}
+
+	[Fact]
 	public void OnlineStationsComeFromTheUserStationFileAndStepBothWays()
 	{
 		Begin();

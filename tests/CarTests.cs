@@ -161,6 +161,51 @@ public class CarTests
 		Assert.False(LocalCar.sirenLight.activeSelf);
 	}
 
+	[Fact]
+	public void WithTheRadioDisabledTheTurnSignalsStillWork()
+	{
+		StartInTheDriverSeat();
+		GlobalValues.Instance.carFMRadio = false;
+		Play.Do("press CarLeftTurnSignal", "wait 0.25");
+		Assert.NotEqual(LocalCar.disabledIconColor, LocalCar.leftTurnIcon.color);
+		Assert.Equal(LocalCar.disabledIconColor, LocalCar.rightTurnIcon.color);
+	}
+
+	[Fact]
+	public void DrivingOnEarthDustsEveryWheelAlike()
+	{
+		StartInTheDriverSeat();
+		Play.Do("axis Vertical 1", "wait 8");
+		float dust = LocalCar.truckController.Wheels[0].GetComponent<Renderer>().sharedMaterial.GetFloat("_DustAmount");
+		Assert.True(dust > 0f);
+		foreach (GameObject wheel in LocalCar.truckController.Wheels)
+			Assert.Equal(dust, wheel.GetComponent<Renderer>().sharedMaterial.GetFloat("_DustAmount"));
+	}
+
+	[Fact]
+	public void AHeadWindNearATornadoGivesNoSideGust()
+	{
+		StartInTheDriverSeat();
+		// The car drives along z, into a wind blowing along -z, with an EF5 tornado 150 m to the side.
+		GameController.Instance.windDirection = GameController.Instance.targetWindDirection = Vector2.down;
+		GameObject tornadoObject = new GameObject("Tornado");
+		tornadoObject.SetActive(false);
+		Tornado tornado = tornadoObject.AddComponent<Tornado>();
+		tornado.state = Tornado.TornadoState.ENABLED;
+		tornado.category = Tornado.TornadoCategory.EF5;
+		tornado.transform.position = LocalCar.transform.position + new Vector3(150f, 0f, 0f);
+		GameController.Instance.addTornado(tornado);
+		float gust = 0f;
+		Play.Do("axis Vertical 1", "wait 4");
+		for (int i = 0; i < 80; i++)
+		{
+			Play.Do("wait 0.1");
+			gust = Mathf.Max(gust, Mathf.Abs(LocalCar.gustsOfWindForce));
+		}
+		Assert.True(LocalCar.getSpeed() > 10f);
+		Assert.InRange(gust, 0f, 0.05f);
+	}
+
 	// From the driver seat of a stopped car: get out by the driver door, step back to the fuel cap and look at it.
 	internal static void GetOutAndGoToTheFuelCap()
 	{
