@@ -40,8 +40,9 @@ public class CarPlayerTrigger : MonoBehaviour {
         {
             if (other.GetComponent<Player>() != null && !other.GetComponent<Player>().isInsideCar)
             {
-                // Seats are only offered when this client owns the car's PhotonView; other parts
-                // are offered to a player whose current interaction is not a seat.
+                // Any part is offered when this client owns the car's PhotonView; otherwise a part
+                // is offered to a player whose current interaction is not a seat, and the player then
+                // tells a non-owner on a seat that the car is locked or someone else's.
                 if  (car.photonView.isMine  // Any seat
                 || (other.GetComponent<Player>().carInteractionType != TriggerType.DRIVER_SEAT && other.GetComponent<Player>().carInteractionType != TriggerType.COPILOT_SEAT))
                 {
