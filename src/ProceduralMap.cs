@@ -1614,7 +1614,7 @@ public class ProceduralMap : MonoBehaviour {
             //Move horizontaly const units
             marker.Translate(0, 0, parcelSize);
             //Create a new Cube image
-            GameObject go = Instantiate(Resources.Load<GameObject>(markerName)) as GameObject;
+            GameObject go = Instantiate(Resources.Load<GameObject>(markerName));
             go.gameObject.transform.position = marker.position;
             // Only x and z are scaled to parcelSize, so neighbouring cells touch edge to edge. The
             // prefab keeps its own height.

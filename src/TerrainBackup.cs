@@ -11,7 +11,7 @@ public class TerrainBackup : MonoBehaviour
 		if (GetComponent<Terrain>() == null) { Debug.LogError ("No terrain on GameObject: " + gameObject); return; }
 
 		// Instantiate a copy so runtime height edits land on the copy, never on the backup asset.
-		TerrainData terrainData = Instantiate(backupTerrainData) as TerrainData;
+		TerrainData terrainData = Instantiate(backupTerrainData);
 		GetComponent<Terrain>().terrainData = terrainData;
 		// Terrain and collider must share one data object or collisions drift from the visible
 		// heights.
