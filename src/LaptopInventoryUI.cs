@@ -157,7 +157,7 @@ public class LaptopInventoryUI : MonoBehaviour
 			}
 
 			//battery progress
-			cameraBatteryProgress.Value = (int)GameController.Instance.cameraBattery.Value;
+			cameraBatteryProgress.Value = GameController.Instance.cameraBattery.Value;
 			// Key is zero-based, so Key 0 is shown as battery 1.
 			cameraBatteryText.text = string.Format (LanguageManager.Instance.GetTextValue ("UI.Ingame.Laptop.Battery.CameraUsing"),
 				(GameController.Instance.cameraBattery.Key + 1));
@@ -176,7 +176,7 @@ public class LaptopInventoryUI : MonoBehaviour
 				// A charging battery can be installed only while the camera is empty.
 				chargingBatteriesButtons [i].interactable = (GameController.Instance.cameraBattery.Key == -1);
 				chargingBatteriesProgress [i].enabled = true;
-				chargingBatteriesProgress [i].Value = (int)GameController.Instance.chargingBatteries [i];
+				chargingBatteriesProgress [i].Value = GameController.Instance.chargingBatteries [i];
 				chargingBatteriesTexts [i].text = string.Format (LanguageManager.Instance.GetTextValue ("UI.Ingame.Laptop.Battery.Charging"), (i + 1));
 				chargingBatteriesImages [i].sprite = chargingBatteryIcon;
 			} else {
@@ -203,8 +203,7 @@ public class LaptopInventoryUI : MonoBehaviour
 			inventoryUICanvas.SetActive (false);
 			inventoryOperationUICanvas.SetActive (true);
 
-			// Percent is truncated to an int for the bar.
-			cameraBatteryOperationProgress.Value = (int)GameController.Instance.cameraOperationPercent;
+			cameraBatteryOperationProgress.Value = GameController.Instance.cameraOperationPercent;
 			switch (GameController.Instance.cameraInventoryOperation) {
 			case GameController.CameraInventoryOperation.INSTALLING_BATTERY:
 				cameraBatteryOperationText.text = LanguageManager.Instance.GetTextValue ("UI.Ingame.Laptop.Battery.Installing");
