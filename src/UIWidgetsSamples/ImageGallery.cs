@@ -97,15 +97,14 @@ namespace UIWidgetsSamples
         public void shareImageDialog()
         {
             // A new Steam callback is created on each share, and the result is only logged.
-            Callback<ScreenshotReady_t>.DispatchDelegate pCallbackFunc = new Callback<ScreenshotReady_t>.DispatchDelegate(this.OnScreenshotReadyResult);
-            Callback<ScreenshotReady_t>.Create(pCallbackFunc);
+            Callback<ScreenshotReady_t>.Create(OnScreenshotReadyResult);
             ScreenshotHandle handle = SteamScreenshots.AddScreenshotToLibrary(imageGalleryTiles.DataSource[selectedImageIndex].FilePath, string.Empty, fullScreenImage.sprite.texture.width, fullScreenImage.sprite.texture.height);
             print(string.Concat(new object[] { "SteamScreenshots.AddScreenshotToLibrary(\"", imageGalleryTiles.DataSource[selectedImageIndex].FilePath, "\", \"\", ", fullScreenImage.sprite.texture.width, ", ", fullScreenImage.sprite.texture.height, ") : ", handle }));
         }
 
         public void OnScreenshotReadyResult(ScreenshotReady_t pCallback)
         {
-            Debug.Log(string.Concat(new object[] { "[", 0x8fd, " - ScreenshotReady] - ", pCallback.m_hLocal, " -- ", pCallback.m_eResult }));
+            Debug.Log(string.Concat(new object[] { "[", ScreenshotReady_t.k_iCallback, " - ScreenshotReady] - ", pCallback.m_hLocal, " -- ", pCallback.m_eResult }));
         }
 
         public void deleteImageDialog()
