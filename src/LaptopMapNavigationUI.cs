@@ -110,7 +110,7 @@ public class LaptopMapNavigationUI : MonoBehaviour
 		foreach (var cam in GPSCameras) {
 			// Clamped to [minOrthoSize, maxOrthoSize]. A full axis changes size by
 			// zoomSensitivity, 50 by default, each frame.
-			newSize = cam.orthographicSize = cam.orthographicSize = Mathf.Max (
+			newSize = cam.orthographicSize = Mathf.Max (
 				minOrthoSize, Mathf.Min (
 					maxOrthoSize, cam.orthographicSize + (rightTrigger * zoomSensitivity)
 				));
