@@ -119,24 +119,24 @@ namespace UIWidgetsSamples
     [RequireComponent(typeof(MissionsTileView))]
     public class MissionsTileDropSupport : MonoBehaviour, IDropSupport<MissionsTileItem>
     {
-        private MissionsTileView tistView;
+        private MissionsTileView tileView;
 
         /// <summary>
         /// Gets the component.
         /// </summary>
         /// <value>The component.</value>
-        public MissionsTileView TistView
+        public MissionsTileView TileView
         {
             get
             {
                 // Looks up the view lazily once; RequireComponent keeps it present on the same
                 // object.
-                if (tistView == null)
+                if (tileView == null)
                 {
-                    tistView = GetComponent<MissionsTileView>();
+                    tileView = GetComponent<MissionsTileView>();
                 }
                 
-                return tistView;
+                return tileView;
             }
         }
 
@@ -152,7 +152,7 @@ namespace UIWidgetsSamples
         public bool CanReceiveDrop(MissionsTileItem data, UnityEngine.EventSystems.PointerEventData eventData)
         {
             // Always accepts the drop and only moves the indicator to the nearest slot.
-            var index = TistView.GetNearestIndex(eventData);
+            var index = TileView.GetNearestIndex(eventData);
 
             ShowDropIndicator(index);
 
@@ -166,7 +166,7 @@ namespace UIWidgetsSamples
         /// <param name="eventData">Event data.</param>
         public void Drop(MissionsTileItem data, UnityEngine.EventSystems.PointerEventData eventData)
         {
-            var index = TistView.GetNearestIndex(eventData);
+            var index = TileView.GetNearestIndex(eventData);
             DropItem(data, index);
 
             // The indicator is hidden after the item is placed, and also when the drop is
@@ -188,7 +188,7 @@ namespace UIWidgetsSamples
         {
             if (DropIndicator != null)
             {
-                DropIndicator.Show(index, TistView);
+                DropIndicator.Show(index, TileView);
             }
         }
         
@@ -205,11 +205,11 @@ namespace UIWidgetsSamples
             // A nearest index of -1 means no slot was found, so the item is appended at the end.
             if (index == -1)
             {
-                TistView.DataSource.Add(item);
+                TileView.DataSource.Add(item);
             }
             else
             {
-                TistView.DataSource.Insert(index, item);
+                TileView.DataSource.Insert(index, item);
             }
         }
     }
