@@ -40,7 +40,7 @@ public class SkyCloudsGenerator : MonoBehaviour {
             initposition = new Vector3(transform.position.x + Random.Range(-mapSize.x, mapSize.x), transform.position.y + Random.Range(-mapSize.y, mapSize.y), transform.position.z + Random.Range(-mapSize.z, mapSize.z));
         }
         // Throws if cloudPrefabs is empty.
-        GameObject cloudObject = (GameObject) GameObject.Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)], initposition, Quaternion.identity);
+        GameObject cloudObject = GameObject.Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)], initposition, Quaternion.identity);
         cloudObject.transform.localScale = new Vector3(Random.Range(cloudMinWidth, cloudMaxWidth), Random.Range(cloudMinHeight, cloudMaxHeight), Random.Range(cloudMinWidth, cloudMaxWidth));
         // Height is never more than width or depth, so clouds stay flat.
         cloudObject.transform.localScale = new Vector3(cloudObject.transform.localScale.x, Mathf.Min(cloudObject.transform.localScale.x, cloudObject.transform.localScale.y, cloudObject.transform.localScale.z), cloudObject.transform.localScale.z);
