@@ -89,7 +89,7 @@ public class Heatmap : MonoBehaviour {
 							// The trail point sits behind the tornado, opposite its direction of
 							// travel. With speed 3, radius 128 and lerp 1 it is 96 units back,
 							// capped at maxWindTrailDistance.
-							positions [j + 1] = (Vector4)(tornado.transform.position - tornado.GetComponent<NoiseMove> ().getCurrentDirectionInVector3 ().normalized * Mathf.Min (maxWindTrailDistance, speed * radius * 0.25f * lerp));
+							positions [j + 1] = tornado.transform.position - tornado.GetComponent<NoiseMove> ().getCurrentDirectionInVector3 ().normalized * Mathf.Min (maxWindTrailDistance, speed * radius * 0.25f * lerp);
 							properties [j + 1] = new Vector4 (radius * Mathf.Min (0.75f, speed * 0.15f), lerp * Mathf.Min (0.5f, speed * 0.1f), 0, 0);
 					}
 
