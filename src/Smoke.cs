@@ -18,8 +18,7 @@ public class Smoke
             ParticleSystem.EmissionModule emission = exhaust.emission;
             ParticleSystem.MinMaxCurve rateCurve = new ParticleSystem.MinMaxCurve();
             rateCurve.constantMax = (controller.engine.currentRpm / controller.engine.maxRpm * 25f);
-            ParticleSystem.MinMaxCurve rate = rateCurve;
-            emission.rate = rate;
+            emission.rate = rateCurve;
         }
     }
 }
