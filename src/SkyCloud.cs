@@ -106,7 +106,7 @@ public class SkyCloud : MonoBehaviour {
         actualScale = transform.localScale;
         // Shrinks only under weather index 11: 1 - min(d, 5000)/5000, so 1000 away gives 0.8 and
         // at 5000 or more gives 0.
-        if (gameController.weatherIndex == 11)
+        if (gameController.weatherIndex == GlobalValues.WEATHER_CLEAR)
         {
             // With no tornados the distance stays -1 and the factor is 1.0002, slightly above the
             // starting scale.
