@@ -92,14 +92,13 @@ public class ObjectDamage : MonoBehaviour {
         
         foreach (ContactPoint cp in col.contacts)
         {
-            // Names are swapped: thisCol is the other collider and hitCol ours.
-            Collider thisCol = cp.otherCollider;
-            Collider hitCol = cp.thisCollider;
+            Collider otherCol = cp.otherCollider;
+            Collider ownCol = cp.thisCollider;
 
-            if (thisCol == null || thisCol.attachedRigidbody != gameObject.GetComponent<Rigidbody>())
+            if (otherCol == null || otherCol.attachedRigidbody != gameObject.GetComponent<Rigidbody>())
             {
                 // Wheel contacts are skipped so driving does not count as impact.
-                if (thisCol.GetType() == typeof(WheelCollider) || hitCol.GetType() == typeof(WheelCollider))
+                if (otherCol.GetType() == typeof(WheelCollider) || ownCol.GetType() == typeof(WheelCollider))
                 {
                     continue;
                 }
