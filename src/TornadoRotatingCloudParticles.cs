@@ -95,9 +95,9 @@ public class TornadoRotatingCloudParticles : MonoBehaviour
 
             // MainModule.startColor is a struct copy, so it is read, changed and assigned back for
             // the change to apply.
-            ParticleSystem.MinMaxGradient sgradien = mainModule.startColor;
-            sgradien.color = tornadoColor;
-            mainModule.startColor = sgradien;
+            ParticleSystem.MinMaxGradient startColor = mainModule.startColor;
+            startColor.color = tornadoColor;
+            mainModule.startColor = startColor;
         }
 
 	}
