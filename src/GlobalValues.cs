@@ -469,9 +469,8 @@ public class GlobalValues : MonoBehaviour
             case TimeOfDay.NIGHT:
                 return 23;
             default:
-                // Unknown times of day yield 12, the numeric value of this constant, which reads
-                // as noon.
-                return WEATHER_HEAVY_RAIN;
+                // Unknown times of day yield noon.
+                return 12;
         }
     }
 
