@@ -232,7 +232,7 @@ public class GlobalValues : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject go = Instantiate(Resources.Load("GlobalValues", typeof(GameObject))) as GameObject;
+                Instantiate(Resources.Load("GlobalValues", typeof(GameObject)));
             }
             return instance;
         }
