@@ -763,7 +763,7 @@ public class GameController : Photon.MonoBehaviour {
 		if(GlobalValues.Instance.getWeather() != GlobalValues.Weather.EMPTY) {
 			weatherIndex = GlobalValues.Instance.getUnistormWeatherIndex();
 		} else {
-			weatherIndex = 11;
+			weatherIndex = GlobalValues.WEATHER_CLEAR;
 		}
 		if(GlobalValues.Instance.getTimeOfDay() != GlobalValues.TimeOfDay.EMPTY) {
 			timeOfDay = GlobalValues.getTimeOfDayHour(GlobalValues.Instance.getTimeOfDay());
@@ -1171,7 +1171,7 @@ public class GameController : Photon.MonoBehaviour {
 			unistorm.startTimeHour = timeOfDay;
 		}
 	
-		if(unistorm.weatherForecaster == 11) {
+		if(unistorm.weatherForecaster == GlobalValues.WEATHER_CLEAR) {
 			sunLight.GetComponent<LensFlare>().flare = sunLensFlare;
 		} else {
 			sunLight.GetComponent<LensFlare>().flare = null;
@@ -1313,7 +1313,7 @@ public class GameController : Photon.MonoBehaviour {
 	}
 
 	private void FixedUpdate() {
-		if(unistorm.weatherForecaster == 11) {
+		if(unistorm.weatherForecaster == GlobalValues.WEATHER_CLEAR) {
 			sunLight.GetComponent<LensFlare>().flare = sunLensFlare;
 		} else {
 			sunLight.GetComponent<LensFlare>().flare = null;
@@ -1553,17 +1553,17 @@ public class GameController : Photon.MonoBehaviour {
 	}
 
 	private void updateCloserTornadoWeather() {
-		if(weatherIndex == 11 || weatherIndex == 1 || weatherIndex == 2) {
+		if(weatherIndex == GlobalValues.WEATHER_CLEAR || weatherIndex == GlobalValues.WEATHER_CLOUDY || weatherIndex == GlobalValues.WEATHER_LIGHT_RAIN) {
 			if((localPlayer != null && localPlayer.isInsideHail) || (localTornadoController != null && localTornadoController.isInsideHail)) {
-				unistorm.ChangeWeather(12);
+				unistorm.ChangeWeather(GlobalValues.WEATHER_HEAVY_RAIN);
 			} else if(closerFakeOrRealTornadoDistance < closerFakeOrRealTornado.maxHailDistance * 0.75f) { //Because of the heavy cloudy and fog we dont need the full distance to see the wheather affected properly
 				if(localTornadoController == null || !closerFakeOrRealTornado.isControlled) {
 					if(closerFakeOrRealTornado.currentRainAmount > 0.75f) {
-						unistorm.ChangeWeather(12);
+						unistorm.ChangeWeather(GlobalValues.WEATHER_HEAVY_RAIN);
 					} else if(closerFakeOrRealTornado.currentRainAmount > 0.25f) {
-						unistorm.ChangeWeather(2);
+						unistorm.ChangeWeather(GlobalValues.WEATHER_LIGHT_RAIN);
 					} else if(weatherIndex != 2) {
-						unistorm.ChangeWeather(1);
+						unistorm.ChangeWeather(GlobalValues.WEATHER_CLOUDY);
 					} else if(unistorm.weatherForecaster != weatherIndex) {
 						unistorm.ChangeWeather(weatherIndex);
 					}
@@ -1604,22 +1604,22 @@ public class GameController : Photon.MonoBehaviour {
 
 	private void updateDynamicWeather() {
 		float randomValue = UnityEngine.Random.Range(0.0f, 10.0f);
-		if(unistorm.weatherForecaster == 11) {
+		if(unistorm.weatherForecaster == GlobalValues.WEATHER_CLEAR) {
 			if(randomValue >= 7.0f) {
-				weatherIndex = 1;
+				weatherIndex = GlobalValues.WEATHER_CLOUDY;
 				GlobalValues.Instance.weather = GlobalValues.Weather.CLOUDY;
 			}
-		} else if(unistorm.weatherForecaster == 1) {
+		} else if(unistorm.weatherForecaster == GlobalValues.WEATHER_CLOUDY) {
 			if(randomValue >= 7.0f) {
-				weatherIndex = 2;
+				weatherIndex = GlobalValues.WEATHER_LIGHT_RAIN;
 				GlobalValues.Instance.weather = GlobalValues.Weather.LIGHT_RAIN;
 			} else if(randomValue >= 3.0f) {
-				weatherIndex = 11;
+				weatherIndex = GlobalValues.WEATHER_CLEAR;
 				GlobalValues.Instance.weather = GlobalValues.Weather.CLEAR;
 			}
 		} else {
 			if(randomValue >= 5.0f) {
-				weatherIndex = 1;
+				weatherIndex = GlobalValues.WEATHER_CLOUDY;
 				GlobalValues.Instance.weather = GlobalValues.Weather.CLOUDY;
 			}
 		}
