@@ -22,15 +22,15 @@ public class PlayerSpawner : MonoBehaviour {
 	public void spawnPlayer (bool isTornado) {
 		// Spawns only if no Player owned by this client exists yet, so repeated calls never create
 		// a second local player.
-		bool spawn = false;
+		bool hasLocalPlayer = false;
 		Player[] players = GameObject.FindObjectsOfType<Player> ();
 		foreach (Player player in players) {
 			if (player != null && player.photonView != null && player.photonView.isMine) {
-				spawn = true;
+				hasLocalPlayer = true;
 				break;
 			}
 		}
-		if (!spawn) {
+		if (!hasLocalPlayer) {
 			Vector3 spawnPosition = this.transform.position;
 			// Random tornado spawns keep this spawner's height and pick x/z inside the playable
 			// square, whose y axis maps to world z.
