@@ -232,7 +232,7 @@ public class GlobalValues : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject go = Instantiate(Resources.Load("GlobalValues", typeof(GameObject))) as GameObject;
+                Instantiate(Resources.Load("GlobalValues", typeof(GameObject)));
             }
             return instance;
         }
@@ -469,9 +469,8 @@ public class GlobalValues : MonoBehaviour
             case TimeOfDay.NIGHT:
                 return 23;
             default:
-                // Unknown times of day yield 12, the numeric value of this constant, which reads
-                // as noon.
-                return WEATHER_HEAVY_RAIN;
+                // Unknown times of day yield noon.
+                return 12;
         }
     }
 
