@@ -46,11 +46,6 @@ public class CarRadioPlayer : MonoBehaviour {
 
     //For local FM music player
     private bool loadingLocalFile;
-    /// <summary>
-    /// Written from a thread-pool worker and read later on the main thread through UnityThread.
-    /// </summary>
-    private AudioFileReader audioFileReader;
-    private float[] audioData;
     [SerializeField, HideInInspector]
     private int currentIndex;
     private FileInfo[] soundFiles;
