@@ -888,8 +888,8 @@ public class CarTornado : Photon.MonoBehaviour
             }
         }
 
-        // The stuck timer only grows while the engine runs in reverse or neutral, where the gear
-        // is at most 0. Any forward gear resets it.
+        // The stuck timer only grows while the engine runs in neutral, where the gear is 0.
+        // Reverse or any forward gear resets it.
         if (lastGear == 0 && isEngineStarted)
         {
             stuckInMudTimer += Time.deltaTime;
