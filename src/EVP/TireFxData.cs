@@ -4,7 +4,7 @@ namespace EVP
 {
 
 	/// <summary>
-	/// Starts at -1, a value no valid array index can take.
+	/// lastMarksIndex starts at -1, a value no valid array index can take.
 	/// </summary>
 	public class TireFxData
 	{
