@@ -31,9 +31,12 @@ public class GalleryTests
 	{
 		Snapshot snapshot = PhotoTests.BeginWithCamera();
 		Tornado tornado = PhotoTests.PlaceTornado(snapshot, 400f, 0f, Tornado.TornadoCategory.EF2);
+		// File names keep the wall clock's second, so each photo waits a real second for its own.
 		Play.Do("press ToggleCamera", "press Snap", "wait 1.1");
+		System.Threading.Thread.Sleep(1000);
 		tornado.category = Tornado.TornadoCategory.EF5;
 		Play.Do("press Snap", "wait 1.1");
+		System.Threading.Thread.Sleep(1000);
 		GameController.Instance.removeTornado(tornado);
 		Play.Do("press Snap");
 		DateTime oldDate = DateTime.Now.AddDays(-100);
