@@ -1873,9 +1873,9 @@ public class CarTornado : Photon.MonoBehaviour
         isEngineStarted = true;
         vehicleController.engineStopped = false;
 
-        // Lights stay off at start only when weatherForecaster is 11 and it is not night. In every
+        // Lights stay off at start only in clear weather by day. In every
         // other case starting the engine switches them on.
-        if (gameController.unistorm.weatherForecaster == 11 && !gameController.isNightTime())
+        if (gameController.unistorm.weatherForecaster == GlobalValues.WEATHER_CLEAR && !gameController.isNightTime())
         {
             changeLight(false);
         }
@@ -2851,7 +2851,7 @@ public class CarTornado : Photon.MonoBehaviour
         //if change the direction from back to 1st gear
         if (lastGear == 0 && currentGear != 0)
         {
-            if (gameController.unistorm.weatherForecaster == 12 || gameController.unistorm.weatherForecaster == 2)
+            if (gameController.unistorm.weatherForecaster == GlobalValues.WEATHER_HEAVY_RAIN || gameController.unistorm.weatherForecaster == GlobalValues.WEATHER_LIGHT_RAIN)
             {
                 if (stuckInMudTimer > stuckInMudTime && vehicleController.getGroundMaterial() != null && vehicleController.getGroundMaterial().surfaceType == GroundMaterial.SurfaceType.Soft && Random.Range(0f, 1f) < stuckInMudProbability)
                 {

@@ -1562,7 +1562,7 @@ public class GameController : Photon.MonoBehaviour {
 						unistorm.ChangeWeather(GlobalValues.WEATHER_HEAVY_RAIN);
 					} else if(closerFakeOrRealTornado.currentRainAmount > 0.25f) {
 						unistorm.ChangeWeather(GlobalValues.WEATHER_LIGHT_RAIN);
-					} else if(weatherIndex != 2) {
+					} else if(weatherIndex != GlobalValues.WEATHER_LIGHT_RAIN) {
 						unistorm.ChangeWeather(GlobalValues.WEATHER_CLOUDY);
 					} else if(unistorm.weatherForecaster != weatherIndex) {
 						unistorm.ChangeWeather(weatherIndex);
