@@ -402,6 +402,9 @@ public class CarTests
 		Play.Begin("Loading");
 		GlobalValues.Instance.weather = GlobalValues.Weather.CLEAR;
 		Play.Do("wait 5");
+		// A tornado that wanders near brings its rain: the spawned ones keep the weather away.
+		foreach (Tornado tornado in GameController.Instance.getTornados())
+			tornado.maxHailDistance = 0f;
 		WalkToTheDriverDoor();
 		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
 		for (int i = 0; i < 8; i++)
