@@ -28,6 +28,13 @@ public class CarTests
 		Play.Do("press Interact", "wait 1.5");
 	}
 
+	// A tornado that wanders near brings its rain and hail: the spawned ones keep the weather away.
+	static void KeepTheTornadoesWeatherAway()
+	{
+		foreach (Tornado tornado in GameController.Instance.getTornados())
+			tornado.maxHailDistance = 0f;
+	}
+
 	static Color GearColor(string gear)
 	{
 		return GameObject.Find("GearBox" + gear).GetComponent<UnityEngine.UI.Text>().color;
@@ -306,6 +313,7 @@ public class CarTests
 	public void OnlyAHitOver600BreaksTheWindowsAndTheRepairMendsThemAll()
 	{
 		StartInTheDriverSeat();
+		KeepTheTornadoesWeatherAway();
 		LocalCar.damage(600f);
 		Assert.False(LocalCar.windowsAreBroken);
 		LocalCar.damage(601f);
@@ -402,9 +410,7 @@ public class CarTests
 		Play.Begin("Loading");
 		GlobalValues.Instance.weather = GlobalValues.Weather.CLEAR;
 		Play.Do("wait 5");
-		// A tornado that wanders near brings its rain: the spawned ones keep the weather away.
-		foreach (Tornado tornado in GameController.Instance.getTornados())
-			tornado.maxHailDistance = 0f;
+		KeepTheTornadoesWeatherAway();
 		WalkToTheDriverDoor();
 		Play.Do("press Interact", "wait 1.5", "axis Vertical 1", "wait 2", "axis Vertical 0", "wait 2");
 		for (int i = 0; i < 8; i++)
